@@ -1,0 +1,61 @@
+/*
+ * Loads every .ttf manifest resource of the running assembly into a private font collection and
+ * hooks TextAppearance.FindFontFamily so that family names resolve to those fonts. LoadFonts has
+ * to run before styles look fonts up.
+ */
+using System;
+using System.IO;
+using System.Reflection;
+using System.Drawing;
+using System.Drawing.Text;
+
+using Prodige.Drawing.Styles;
+
+namespace MapLoader20
+{
+	public class EmbeddedFont
+	{
+		static PrivateFontCollection pfc = new PrivateFontCollection();
+		
+		public static unsafe void LoadFonts()
+		{
+			Assembly assbly = Assembly.GetExecutingAssembly();
+			string[] resourceNames = assbly.GetManifestResourceNames();
+			foreach(string name in resourceNames)
+			{
+				if (name.ToLower().EndsWith(".ttf"))
+				{
+					Stream stream = assbly.GetManifestResourceStream(name);
+					byte[] data=new byte[stream.Length];
+					stream.Read(data, 0, (int)stream.Length);
+					stream.Close();
+					// Pins the array so its address stays fixed while AddMemoryFont reads it.
+					fixed(byte* pt=data)
+					{
+						pfc.AddMemoryFont((IntPtr)pt, data.Length);
+					}
+				}
+			}
+
+			TextAppearance.FindFontFamily += new FindFontFamilyEventHandler(TextAppearance_FindFontFamily);
+		}
+
+		public static FontFamily GetFontFamily(string name)
+		{
+			name = name.ToLower();
+			// Names match case-insensitively, and null is returned when no loaded family matches.
+			foreach(FontFamily ff in pfc.Families)
+			{
+				if (ff.Name.ToLower() == name)
+					return ff;
+			}
+			return null;
+		}
+
+		private static void TextAppearance_FindFontFamily(object sender, FindFontFamilyEventArgs args)
+		{
+			string name = args.FamilyName.ToLower();
+			args.FontFamily = GetFontFamily(name);
+		}
+	}
+}

@@ -1,0 +1,28 @@
+using System; 
+using System.Collections.Generic; 
+using Microsoft.VisualC; 
+namespace MSAPINET{
+    public class PackageData{
+        public PackageData()
+        {
+            m_package_data = new List<ServerRecord>();
+        }
+        public ServerRecord Find(String key, String value)
+        {
+            foreach(ServerRecord tmp in m_package_data)
+            {
+                if(tmp.get_attribute(key).ToLower() == value.ToLower())
+                {
+                    return tmp;
+                }
+            }
+            return null;
+        }
+        public List<ServerRecord> get_list()
+        {
+            return m_package_data;
+        }
+
+        private List<ServerRecord> m_package_data;
+    }
+}
