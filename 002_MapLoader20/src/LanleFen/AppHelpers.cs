@@ -4,7 +4,6 @@ using System.Text;
 using System.Net;
 
 using ICSharpCode.SharpZipLib.Zip;
-using NUnit.Framework;
 
 namespace LanleFen
 {
@@ -469,48 +468,5 @@ namespace LanleFen
 		{
 			return CreateFolder(folder_name, false);
 		}		
-	}
-
-	[TestFixture]
-	public class AppHelpersTest
-	{
-		[Test]
-		public void GetFileName()
-		{
-			Assert.AreEqual(AppHelpers.GetFileName("path/filename.file"), "filename.file");
-			Assert.AreEqual(AppHelpers.GetFileName("path/"), "");
-			Assert.AreEqual(AppHelpers.GetFileName("path\\filename.file"), "filename.file");
-			Assert.AreEqual(AppHelpers.GetFileName("path\\"), "");
-			
-			Assert.AreEqual(AppHelpers.GetFileName("/path/filename.file"), "filename.file");
-			Assert.AreEqual(AppHelpers.GetFileName("/path/"), "");
-			Assert.AreEqual(AppHelpers.GetFileName("\\path\\filename.file"), "filename.file");
-			Assert.AreEqual(AppHelpers.GetFileName("\\path\\"), "");
-
-			Assert.AreEqual(AppHelpers.GetFileName("path/path/filename.file"), "filename.file");
-			Assert.AreEqual(AppHelpers.GetFileName("path/path/"), "");
-			Assert.AreEqual(AppHelpers.GetFileName("path\\path\\filename.file"), "filename.file");
-			Assert.AreEqual(AppHelpers.GetFileName("path\\path\\"), "");
-
-			Assert.AreEqual(AppHelpers.GetFileName("/filename.file"), "filename.file");
-			Assert.AreEqual(AppHelpers.GetFileName("/"), "");
-			Assert.AreEqual(AppHelpers.GetFileName("\\filename.file"), "filename.file");
-			Assert.AreEqual(AppHelpers.GetFileName("\\"), "");
-
-			Assert.AreEqual(AppHelpers.GetFileName("filename"), "filename");
-			Assert.AreEqual(AppHelpers.GetFileName(""), "");
-		}
-
-		[Test]
-		public void FormPath()
-		{
-			Assert.AreEqual(AppHelpers.FormPath("dir", "file"), "dir\\file");
-			Assert.AreEqual(AppHelpers.FormPath("dir/", "file"), "dir/file");
-			Assert.AreEqual(AppHelpers.FormPath("dir\\", "file"), "dir\\file");
-			Assert.AreEqual(AppHelpers.FormPath("", "file"), "file");
-			Assert.AreEqual(AppHelpers.FormPath("/", "file"), "/file");
-			Assert.AreEqual(AppHelpers.FormPath("\\", "file"), "\\file");
-
-		}
 	}
 }

@@ -1,0 +1,48 @@
+using NUnit.Framework;
+using LanleFen;
+
+namespace MapLoader.Tests
+{
+	[TestFixture]
+	public class AppHelpersTest
+	{
+		[Test]
+		public void GetFileName()
+		{
+			Assert.AreEqual(AppHelpers.GetFileName("path/filename.file"), "filename.file");
+			Assert.AreEqual(AppHelpers.GetFileName("path/"), "");
+			Assert.AreEqual(AppHelpers.GetFileName("path\\filename.file"), "filename.file");
+			Assert.AreEqual(AppHelpers.GetFileName("path\\"), "");
+			
+			Assert.AreEqual(AppHelpers.GetFileName("/path/filename.file"), "filename.file");
+			Assert.AreEqual(AppHelpers.GetFileName("/path/"), "");
+			Assert.AreEqual(AppHelpers.GetFileName("\\path\\filename.file"), "filename.file");
+			Assert.AreEqual(AppHelpers.GetFileName("\\path\\"), "");
+
+			Assert.AreEqual(AppHelpers.GetFileName("path/path/filename.file"), "filename.file");
+			Assert.AreEqual(AppHelpers.GetFileName("path/path/"), "");
+			Assert.AreEqual(AppHelpers.GetFileName("path\\path\\filename.file"), "filename.file");
+			Assert.AreEqual(AppHelpers.GetFileName("path\\path\\"), "");
+
+			Assert.AreEqual(AppHelpers.GetFileName("/filename.file"), "filename.file");
+			Assert.AreEqual(AppHelpers.GetFileName("/"), "");
+			Assert.AreEqual(AppHelpers.GetFileName("\\filename.file"), "filename.file");
+			Assert.AreEqual(AppHelpers.GetFileName("\\"), "");
+
+			Assert.AreEqual(AppHelpers.GetFileName("filename"), "filename");
+			Assert.AreEqual(AppHelpers.GetFileName(""), "");
+		}
+
+		[Test]
+		public void FormPath()
+		{
+			Assert.AreEqual(AppHelpers.FormPath("dir", "file"), "dir\\file");
+			Assert.AreEqual(AppHelpers.FormPath("dir/", "file"), "dir/file");
+			Assert.AreEqual(AppHelpers.FormPath("dir\\", "file"), "dir\\file");
+			Assert.AreEqual(AppHelpers.FormPath("", "file"), "file");
+			Assert.AreEqual(AppHelpers.FormPath("/", "file"), "/file");
+			Assert.AreEqual(AppHelpers.FormPath("\\", "file"), "\\file");
+
+		}
+	}
+}
