@@ -75,9 +75,9 @@ namespace MapLoader20.UIElements
             Prodige.Drawing.Styles.TextAppearance textAppearance6 = new Prodige.Drawing.Styles.TextAppearance(System.Drawing.Color.White);
             this.background = new Prodige.Drawing.Rectangle();
             this.message = new Prodige.Drawing.Rectangle();
-            this.okButton = new MLCustomList.MsgBoxButton();
-            this.checkBox = new MLCustomList.Elements.CheckBox();
-            this.msgBoxCaption1 = new MLCustomList.MsgBoxCaption();
+            this.okButton = new MapLoader20.UIElements.MsgBoxButton();
+            this.checkBox = new MapLoader20.UIElements.CheckBox();
+            this.msgBoxCaption1 = new MapLoader20.UIElements.MsgBoxCaption();
             ((System.ComponentModel.ISupportInitialize)(this.okButton)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.checkBox)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.msgBoxCaption1)).BeginInit();
