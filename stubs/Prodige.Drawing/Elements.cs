@@ -64,7 +64,7 @@ namespace Prodige.Drawing
 		public void Insert(int index, Element e)
 		{
 			if (e.Parent != null) e.Parent.Elements.Remove(e);
-			_list.Insert(index, e);
+			_list.Insert(Math.Min(index, _list.Count), e);
 			e.SetParent(_owner);
 			_owner.Changed();
 		}
@@ -174,15 +174,28 @@ namespace Prodige.Drawing
 		// Asks the hosting canvas, if any, to repaint.
 		internal void Changed() { var c = GetCanvas(); if (c != null) c.Repaint(); }
 
-		internal Style FindStyle()
+		internal Style FindStyle() { return FindStyle(_style); }
+
+		internal Style FindStyle(string name)
 		{
-			if (_style == null) return null;
+			if (name == null) return null;
 			for (Element e = this; e != null; e = e.Parent) {
 				var p = e as Picture;
-				var s = p == null ? null : p.Styles[_style];
+				var s = p == null ? null : p.Styles[name];
 				if (s != null) return s;
 			}
 			return null;
+		}
+
+		// What a style leaves unset comes from its base style (looked up like the style itself).
+		Style BaseOf(Style s) { return s.BaseStyle == s.Name ? null : FindStyle(s.BaseStyle); }
+		Fill StyleFill(Style s) { return s == null ? null : s.Fill ?? StyleFill(BaseOf(s)); }
+		Stroke StyleStroke(Style s) { return s == null ? null : s.Stroke ?? StyleStroke(BaseOf(s)); }
+		TextAppearance StyleText(Style s)
+		{
+			if (s == null) return null;
+			var b = StyleText(BaseOf(s));
+			return s.TextAppearance == null ? b : s.TextAppearance.Over(b);
 		}
 
 		internal System.Drawing.Image FindImage(string name)
@@ -195,14 +208,13 @@ namespace Prodige.Drawing
 			return null;
 		}
 
-		internal Fill EffectiveFill { get { var s = FindStyle(); return _fill ?? (s == null ? null : s.Fill); } }
-		internal Stroke EffectiveStroke { get { var s = FindStyle(); return _stroke ?? (s == null ? null : s.Stroke); } }
+		internal Fill EffectiveFill { get { return _fill ?? StyleFill(FindStyle()); } }
+		internal Stroke EffectiveStroke { get { return _stroke ?? StyleStroke(FindStyle()); } }
 		internal TextAppearance EffectiveTextAppearance
 		{
 			get
 			{
-				var s = FindStyle();
-				var st = s == null ? null : s.TextAppearance;
+				var st = StyleText(FindStyle());
 				return _textAppearance == null ? st : _textAppearance.Over(st);
 			}
 		}
