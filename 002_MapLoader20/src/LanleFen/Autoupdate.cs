@@ -76,7 +76,7 @@ namespace LanleFen
 
             AppHelpers.DeleteFolder(updatefolder);            
 
-            MLAPI.SetServerURL("http://updates.example/");
+            MLAPI.SetServerURL(System.Configuration.ConfigurationManager.AppSettings["UpdateServer"] ?? "http://updates.example/");
             MLAPI.ClearURLs();
 
             string p_OSCode = Program.OSCode() + "-" + Program.LanguageCode();

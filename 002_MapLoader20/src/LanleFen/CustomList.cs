@@ -2,11 +2,9 @@ using System;
 
 using System.Text;
 
-using MLAPI;
-using MLAPI.LibraryInterface;
+using static LanleFen.MLAPI;
 using Prodige.Drawing;
 
-using MLAPI.CustomList;
 using System.Drawing.Drawing2D;
 
 using System.Windows.Forms;

@@ -10,7 +10,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Prodige.Drawing;
-using Prodige.Drawing.Serializer;
 using System.Resources;
 
 namespace LanleFen

@@ -425,6 +425,7 @@ namespace LanleFen
 				if (HandleMLAPIErrors(err, false))
 					return;
 
+				this._msgBoxCreatedEvent.Reset();
 				this.backgroundWorkerClearMaps.RunWorkerAsync();
 				this._msgBox = new MessageBox(this, Program.GetString("DELETINGMAPS"), false, true);
 				this._msgBoxCreatedEvent.Set();
@@ -586,8 +587,6 @@ namespace LanleFen
 		/// </summary>
 		private void ClearMapsThreadCallback(object sender, System.ComponentModel.DoWorkEventArgs e)
 		{
-			this._msgBoxCreatedEvent.Reset();
-
 			if (this.HandleMLAPIErrors(MLAPI.InitCard(), false))
 				return;
 
@@ -636,7 +635,7 @@ namespace LanleFen
 		/// </summary>
 		private int InitPND()
 		{
-			MLAPI.SetServerURL("http://download.mapserver.example/");
+			MLAPI.SetServerURL(System.Configuration.ConfigurationManager.AppSettings["MapServer"] ?? "http://download.mapserver.example/");
 			MLAPI.VersionInfo versionInfo = default(MLAPI.VersionInfo);
 			if (!MLAPI.GetVersionInfo(ref versionInfo))
 				return -1;
@@ -713,6 +712,7 @@ namespace LanleFen
 					firstTopButton = topButton;
 			}
 
+			this.formBackground.FitToCanvas();	// lay out the top buttons just added
 			this.formBackground.BringTopButtonToFront(firstTopButton);
 
 			MLCustomList.MLItemList[] array2 = this.ItemListArray(array[0]);

@@ -182,7 +182,7 @@ namespace LanleFen
 			}
 			else
 			{
-				Rectangle bounds = client.Bounds;
+				System.Drawing.Rectangle bounds = client.Bounds;
 
 				int x = bounds.X;
 				int y = client.Bounds.Y;

@@ -8,7 +8,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Prodige.Drawing.Win;
 using LanleFen.UIElements;
 using Prodige.Drawing;
 

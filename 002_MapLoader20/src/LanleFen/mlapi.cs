@@ -69,7 +69,7 @@ namespace LanleFen
                         if ( drive_count == requested_drive_count )
                         {
                             drives = new DriveInfo[requested_drive_count];
-                            Int32 ptr = (Int32)drive_block;
+                            Int64 ptr = (Int64)drive_block;
                             for ( Int32 i = 0; i < requested_drive_count; ++i )
                             {
                                 drives[i] = (DriveInfo)Marshal.PtrToStructure( (IntPtr)ptr, typeof( DriveInfo ) );
@@ -195,7 +195,7 @@ namespace LanleFen
                                        Int32 urls_size );
 
         [DllImport("mlapi.dll")]
-        private static extern void get_data_string( [MarshalAs( UnmanagedType.LPStr )] String path_key, [Out, In][MarshalAs( UnmanagedType.LPWStr )] String buffer, UInt64 buffer_length );
+        private static extern void get_data_string( [MarshalAs( UnmanagedType.LPStr )] String path_key, [Out, In][MarshalAs( UnmanagedType.LPWStr )] StringBuilder buffer, UInt64 buffer_length );
         [DllImport("mlapi.dll")]
         private static extern UInt32 get_data_string_length( [MarshalAs( UnmanagedType.LPStr )] String path_key );
 
@@ -207,9 +207,9 @@ namespace LanleFen
                 return "";
             }
 
-            String buffer = new String( '.', (int)len );
+            StringBuilder buffer = new StringBuilder( (int)len + 1 );
             MLAPI.get_data_string( path_key, buffer, len );
-            return buffer;
+            return buffer.ToString();
         }
 
         static URLInfo[] _urlArray = null;

@@ -11,7 +11,6 @@ namespace MapLoader20
 	using System.ComponentModel;
 	using System.Windows.Forms;
 	using System.Drawing.Drawing2D;
-	using MapLoader20.Extensions;
 	using System.Text;
 	using MapLoader20.UIElements;
 	using Prodige.Drawing;

@@ -7,10 +7,6 @@ using System.Text;
 using Prodige.Drawing.Styles;
 using Prodige.Drawing;
 
-using BaseContainer.Interface;
-using BaseContainer.UI;
-using BaseContainer.UIElements;
-using BaseContainer;
 
 using MLCustomList;
 
@@ -66,13 +62,13 @@ namespace MapLoader20
             Elements.Add(drive_type);
             
 
-            ((Prodige.Drawing.Element)this.rect_status).Tag = new MainWindow.LayoutAnchor(true, false, true, true);
-            ((Prodige.Drawing.Element)this.versionText).Tag = new MainWindow.LayoutAnchor(false, false, false, true);
-            ((Prodige.Drawing.Element)this.copyRightText).Tag = new MainWindow.LayoutAnchor(false, false, true, true);
-            ((Prodige.Drawing.Element)this.current_drive).Tag = new MainWindow.LayoutAnchor(true, false, false, true);
-            ((Prodige.Drawing.Element)this.button_select_drive).Tag = new MainWindow.LayoutAnchor(true, false, false, true);
-            ((Prodige.Drawing.Element)this.drive_type).Tag = new MainWindow.LayoutAnchor(true, false, false, true);
-            ((Prodige.Drawing.Element)this.tabBackground).Tag = new MainWindow.LayoutAnchor(true, true, true, true);
+            ((Prodige.Drawing.Element)this.rect_status).Tag = new LayoutAnchor(true, false, true, true);
+            ((Prodige.Drawing.Element)this.versionText).Tag = new LayoutAnchor(false, false, false, true);
+            ((Prodige.Drawing.Element)this.copyRightText).Tag = new LayoutAnchor(false, false, true, true);
+            ((Prodige.Drawing.Element)this.current_drive).Tag = new LayoutAnchor(true, false, false, true);
+            ((Prodige.Drawing.Element)this.button_select_drive).Tag = new LayoutAnchor(true, false, false, true);
+            ((Prodige.Drawing.Element)this.drive_type).Tag = new LayoutAnchor(true, false, false, true);
+            ((Prodige.Drawing.Element)this.tabBackground).Tag = new LayoutAnchor(true, true, true, true);
 
 
             copyRightText.Text = Program.GetString("COPYRIGHT");

@@ -199,7 +199,7 @@ namespace MapLoader20
 
                 int x, y, w, h;
 
-                Rectangle bounds = client.Bounds;
+                System.Drawing.Rectangle bounds = client.Bounds;
                 x = bounds.X;
                 y = client.Bounds.Y;
                 w = client.Width;

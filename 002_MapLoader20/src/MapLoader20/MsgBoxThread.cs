@@ -8,7 +8,6 @@
 using System;
 using System.Windows.Forms;
 using MSAPINET;
-using MultiLang;
 using System.Reflection;
 
 namespace MapLoader20 {

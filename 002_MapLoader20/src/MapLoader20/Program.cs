@@ -12,9 +12,9 @@ namespace MapLoader20
 	static class Program
 	{
 		// Settings
-		private static string _content_server = "http://content.mobile.mapservice.example/shop/ml/";
-		private static string _pelvatia_server = "https://licenses.example/";
-		private static string _server_root = "mapservice.example";
+		private static string _content_server = System.Configuration.ConfigurationManager.AppSettings["ContentServer"] ?? "http://content.mobile.mapservice.example/shop/ml/";
+		private static string _pelvatia_server = System.Configuration.ConfigurationManager.AppSettings["PelvatiaServer"] ?? "https://licenses.example/";
+		private static string _server_root = System.Configuration.ConfigurationManager.AppSettings["ServerRoot"] ?? "mapservice.example";
 		private static string _pelvatia_username = "YOUR_USERNAME";
 		private static string _pelvatia_password = "YOUR_PASSWORD";
 		private static string _pelvatia_rid = "YOUR_RID";

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Prodige.Drawing;
-using Prodige.Drawing.Operations;
 using Prodige.Drawing.Styles;
 using System.Drawing;
 

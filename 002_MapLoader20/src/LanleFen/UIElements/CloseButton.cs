@@ -1,5 +1,4 @@
 using Prodige.Drawing;
-using Prodige.Drawing.Serializer;
 using Prodige.Drawing.Styles;
 using System.Resources;
 using System.Drawing;

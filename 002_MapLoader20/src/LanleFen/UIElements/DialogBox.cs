@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Prodige.Drawing;
-using Prodige.Drawing.Operations;
 using Prodige.Drawing.Styles;
 using System.Drawing;
 using System.Windows.Forms;
@@ -133,13 +132,13 @@ namespace LanleFen.UIElements
             this.path1.Style = "mainHeader";
             this.path1.WindowOperation = Prodige.Drawing.WindowOperation.Callback;
             this.okButton.Location = new Prodige.Drawing.Vector(128f, 92.5f);
-            this.okButton.WindowOperation = Prodige.Drawing.WindowOperation.Callback | Prodige.Drawing.WindowOperation.Highlight;
+            this.okButton.WindowOperation = Prodige.Drawing.WindowOperation.Close;
             this.okButton.Click += new Prodige.Drawing.InputEventHandler(this.okButton_Click);
             this.cancelButton.Location = new Prodige.Drawing.Vector(184f, 92.5f);
-            this.cancelButton.WindowOperation = Prodige.Drawing.WindowOperation.Callback | Prodige.Drawing.WindowOperation.Highlight;
+            this.cancelButton.WindowOperation = Prodige.Drawing.WindowOperation.Close;
             this.cancelButton.Click += new Prodige.Drawing.InputEventHandler(this.cancelButton_Click);
             this.closeButton1.Location = new Prodige.Drawing.Vector(336.064f, 9.431999f);
-            this.closeButton1.WindowOperation = Prodige.Drawing.WindowOperation.Callback | Prodige.Drawing.WindowOperation.Highlight;
+            this.closeButton1.WindowOperation = Prodige.Drawing.WindowOperation.Close;
             this.Elements.AddRange(new Prodige.Drawing.Element[] {
                                                                      this.background,
                                                                      this.okButton,

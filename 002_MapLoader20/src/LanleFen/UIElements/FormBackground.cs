@@ -1,12 +1,10 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using MLAPI;
+using static LanleFen.MLAPI;
 using Prodige.Drawing;
 using Prodige.Drawing.Styles;
 using System.Windows.Forms ;
-using MLAPI.LOC ;
-using MLAPI.UI ;
 
 namespace LanleFen.UIElements
 {

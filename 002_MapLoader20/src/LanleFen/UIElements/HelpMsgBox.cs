@@ -3,11 +3,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using Prodige.Drawing;
 using System.IO;
-using ML_CustomList;
 using System.Collections.Generic;
 using ICSharpCode.SharpZipLib.Zip;
 using Prodige;
-using ICSharpCode.SharpZipLib.Checksums;
 
 namespace LanleFen.UIElements
 {
@@ -121,7 +119,7 @@ namespace LanleFen.UIElements
 			resources.ApplyResources(this.pointText1, "pointText1");
 			this.pointText1.Style = "mainHeader";
 			resources.ApplyResources(this.okButton, "okButton");
-			this.okButton.WindowOperation = Prodige.Drawing.WindowOperation.None;
+			this.okButton.WindowOperation = Prodige.Drawing.WindowOperation.Close;
 			this.checkBox.Checked = false;
 			this.checkBox.FontSize = 8F;
 			resources.ApplyResources(this.checkBox, "checkBox");
@@ -129,7 +127,7 @@ namespace LanleFen.UIElements
 			this.checkBox.TextAppearance = textAppearance2;
 			this.checkBox.WindowOperation = Prodige.Drawing.WindowOperation.None;
 			resources.ApplyResources(this.closeButton1, "closeButton1");
-			this.closeButton1.WindowOperation = Prodige.Drawing.WindowOperation.None;
+			this.closeButton1.WindowOperation = Prodige.Drawing.WindowOperation.Close;
 			this.Elements.AddRange(new Prodige.Drawing.Element[] {
 																	 this.background,
 																	 this.okButton,

@@ -7,7 +7,6 @@
  */
 using System.Collections.Generic;
 using Prodige.Drawing;
-using Prodige.Drawing.Controls;
 using Prodige.Drawing.Styles;
 
 namespace LanleFen.UIElements

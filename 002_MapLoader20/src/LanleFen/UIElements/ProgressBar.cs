@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Text;
-using Prodige.Drawing.Design;
 using Prodige.Drawing.Styles;
 
 namespace LanleFen.UIElements

@@ -2,7 +2,6 @@ using System.Resources;
 using System.Collections.Generic;
 using Prodige.Drawing;
 using Prodige.Drawing.Styles;
-using Prodige.Drawing.Serializer;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.ComponentModel;

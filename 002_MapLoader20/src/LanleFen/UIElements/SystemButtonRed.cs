@@ -99,7 +99,7 @@ namespace LanleFen.UIElements
 		
 		private void background_MouseMove(object sender, ElementMouseEventArgs e)
 		{
-			if (e.Button == Prodige.Drawing.MouseButtons.None)
+			if (e.Button == System.Windows.Forms.MouseButtons.None)
 			{
 				this.background.Style = "mouse_over";
 			}

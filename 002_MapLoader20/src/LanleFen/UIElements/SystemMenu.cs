@@ -4,9 +4,7 @@
  */
 using System.Windows.Forms;
 using Prodige.Drawing;
-using Prodige.Drawing.Controls;
 using Prodige.Drawing.Styles;
-using Prodige.Winforms;
 using LanleFen;
 
 namespace LanleFen.UIElements

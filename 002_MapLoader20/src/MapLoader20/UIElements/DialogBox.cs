@@ -10,7 +10,6 @@ using System.Drawing.Drawing2D;
 using System.ComponentModel;
 using Prodige.Drawing;
 using Prodige.Drawing.Styles;
-using MapLoader20.Extensions;
 
 using Size = System.Drawing.Size;
 using Graphics = System.Drawing.Graphics;

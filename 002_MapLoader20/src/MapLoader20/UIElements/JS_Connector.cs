@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
 using MapLoader20;
-using MapLoader20.MapIndex;
-using MapLoader20.Utility;
 using System.Security.Permissions;
 using System.Reflection;
 

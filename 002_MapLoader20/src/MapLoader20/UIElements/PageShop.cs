@@ -315,6 +315,7 @@ namespace MapLoader20.UIElements
       Program.Log_Info(System.Reflection.MethodBase.GetCurrentMethod(), "Navigating event: {0} / {1}", e.Url, e.TargetFrameName);
       if (e.Url.Query.ToLower() == "?op=download")
       {
+        OB_ResponseHandler.Instance.Url = e.Url;
         start_watch_response();
       }
     }
@@ -322,7 +323,8 @@ namespace MapLoader20.UIElements
     private void _web_control_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
     {
       Program.Log_Info(System.Reflection.MethodBase.GetCurrentMethod(), "DocumentCompleted event: {0}", e.Url);
-      _web_control_top.Document.BackColor = PageShop.GetColor();
+      if (null != _web_control_top.Document)
+        _web_control_top.Document.BackColor = PageShop.GetColor();
       if (e.Url.AbsolutePath.ToLower().EndsWith("/src_20/main.html"))
       {
         MSAPINET.Phone phone = Form1.CurrentPhone;
@@ -362,7 +364,7 @@ namespace MapLoader20.UIElements
     {
       Program.Log_Info(System.Reflection.MethodBase.GetCurrentMethod(), "PageShop: begin watching for response", null);
       PelvatiaResponse resp = PelvatiaResponse.Instance;
-      if (resp.Start(this.Control))
+      if (resp.Start(this.Control.FindForm()))
       {
         BackgroundWorker worker = new BackgroundWorker();
         worker.DoWork += new DoWorkEventHandler(response_thread_DoWork);
@@ -660,6 +662,8 @@ namespace MapLoader20.UIElements
       try
       {
         _web_control_top.Navigate(url, "", post_data, additional_header);
+        if (WebBrowserReadyState.Uninitialized == _web_control_top.ReadyState)
+          StopNavigating(url); // no browser engine: nothing will load
       }
       catch (System.Exception exc)
       {
@@ -678,6 +682,8 @@ namespace MapLoader20.UIElements
         Uri uri = new Uri(url);
         StartNavigating(uri.Host);
         _web_control_top.Navigate(url);
+        if (WebBrowserReadyState.Uninitialized == _web_control_top.ReadyState)
+          StopNavigating(url); // no browser engine: nothing will load
       }
       catch (System.Exception exc)
       {

@@ -5,7 +5,6 @@ using Prodige.Drawing.Styles;
 using System.Drawing;
 using System.Windows.Forms;
 using MSAPINET;
-using MapLoaderLib;
 using System.Drawing.Text;
 
 namespace MapLoader20.UIElements
@@ -190,7 +189,7 @@ namespace MapLoader20.UIElements
             this.image1 = new Prodige.Drawing.Image();
             this.pointText1 = new Prodige.Drawing.PointText();
             this.okButton = new MsgBoxButton();
-            this.closeButton1 = new MapLoader20.CloseButton();
+            this.closeButton1 = new UIElements.CloseButton();
             this.rectangle1 = new Prodige.Drawing.Rectangle();
             ((System.ComponentModel.ISupportInitialize)(this.okButton)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.closeButton1)).BeginInit();

@@ -74,7 +74,7 @@ namespace MapLoader20.UIElements
 
             this.CloseButton.WindowOperation = WindowOperation.None;
 		}
-		public Prodige.Drawing.CloseButton CloseButton { get { return this.msgBoxCaption1.CloseButton; } }
+		public UIElements.CloseButton CloseButton { get { return this.msgBoxCaption1.CloseButton; } }
 
 		public void EnableCancel(bool enable)
 		{

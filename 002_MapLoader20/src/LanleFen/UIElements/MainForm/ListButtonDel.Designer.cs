@@ -22,7 +22,7 @@ namespace LanleFen.UIElements.MainForm
         private void InitializeComponent()
         {
             Stroke style_stroke = new Stroke(System.Drawing.Color.White);
-            this.listButton1 = new LanleFen.UIElements.ListButton();
+            this.listButton1 = new LanleFen.UIElements.MainForm.ListButton();
             this.polyline1 = new Prodige.Drawing.Polyline();
             this.group1 = new Prodige.Drawing.Group();
             ((System.ComponentModel.ISupportInitialize)(this.listButton1)).BeginInit();

@@ -7,7 +7,7 @@ using System.Drawing.Text;
 using System.Drawing;
 using Prodige.Drawing.Styles;
 using System.Windows.Forms;
-using MLAPI;
+using static LanleFen.MLAPI;
 using LanleFen;
 
 namespace LanleFen.UIElements.MessageBox
@@ -213,8 +213,8 @@ namespace LanleFen.UIElements.MessageBox
             this.ptHeaderAvailable = new Prodige.Drawing.PointText();
             this.ptHeader = new Prodige.Drawing.Rectangle();
             this.ptHint = new Prodige.Drawing.Rectangle();
-            this.okButton = new LanleFen.UIElements.MessageBox.MsgBoxButton();
-            this.closeButton1 = new LanleFen.UIElements.MessageBox.CloseButton();
+            this.okButton = new LanleFen.UIElements.MsgBoxButton();
+            this.closeButton1 = new LanleFen.UIElements.CloseButton();
             ((System.ComponentModel.ISupportInitialize)(this.okButton)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.closeButton1)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this)).BeginInit();

@@ -19,4 +19,6 @@ namespace Lizard.Windows.Skin
             get { return _subObject; }
         }
     }
+
+    public delegate void ChildPropertyChangedEventHandler(object sender,ChildPropertyChangedEventArgs args);
 }

@@ -1,0 +1,43 @@
+/*
+ * Start-up splash: a small borderless window with the program's title, shown while the program
+ * starts and closed when the main window shows or a dialog needs the screen.
+ */
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace MapLoader20
+{
+	static class Splash
+	{
+		private static Form _splash;
+
+		public static void ShowSplash()
+		{
+			if (_splash != null)
+				return;
+			_splash = new Form();
+			_splash.FormBorderStyle = FormBorderStyle.None;
+			_splash.StartPosition = FormStartPosition.CenterScreen;
+			_splash.ShowInTaskbar = false;
+			_splash.Size = new Size(360, 120);
+			_splash.BackColor = Color.FromArgb(68, 165, 28);
+			Label label = new Label();
+			label.Dock = DockStyle.Fill;
+			label.TextAlign = ContentAlignment.MiddleCenter;
+			label.ForeColor = Color.White;
+			label.Font = new Font(Program.FontName(Program.MLFonts.MLFONT_BOLD), 16f);
+			label.Text = Program.AppTitle;
+			_splash.Controls.Add(label);
+			_splash.Show();
+			_splash.Refresh();
+		}
+
+		public static void CloseSplash()
+		{
+			if (_splash == null)
+				return;
+			_splash.Close();
+			_splash = null;
+		}
+	}
+}

@@ -1,0 +1,249 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Resources;
+using System.Windows.Forms;
+using LanleFen;
+using LanleFen.UIElements;
+using NUnit.Framework;
+using Prodige.Drawing;
+using MainForm = LanleFen.MainForm;
+using Path = System.IO.Path;
+
+namespace MapLoader.Tests
+{
+	// LanleFen's MainForm against the content server stand-in and card folders served by stubs/mlapi
+	// (MLAPI_CONFIG names its settings). Modal dialogs are answered from a timer on the test thread:
+	// each dialog's text is recorded in Shown, then it gets the answer registered for its resource
+	// key (default: Enter); boxes without a button (UPDATINGMMC, DELETINGMAPS) close themselves.
+	[TestFixture, NonParallelizable]
+	public class LanleFenTests
+	{
+		const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+		static readonly string[] SelfClosing = { "UPDATINGMMC", "DELETINGMAPS", "DOWNLOADBEINGCANCELLED" };
+		readonly List<string> Shown = new List<string>();
+		readonly Dictionary<string, Action<Form>> answers = new Dictionary<string, Action<Form>>();
+		readonly HashSet<Form> seen = new HashSet<Form>();
+		string tmp, updates;
+		Timer timer;
+		MainForm form;
+
+		[OneTimeSetUp]
+		public void Start()
+		{
+			tmp = Path.Combine(Path.GetTempPath(), "lanlefen-" + Guid.NewGuid().ToString("N"));
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", tmp);	// Prefs' prefs.xml
+			updates = Path.Combine(tmp, "updates");
+			Directory.CreateDirectory(Path.Combine(updates, "update"));
+			ContentServer.Program.Start(ConfigurationManager.AppSettings["MapServer"], Path.Combine(Path.GetDirectoryName(typeof(ContentServer.Program).Assembly.Location), "data"));
+			ContentServer.Program.Start(ConfigurationManager.AppSettings["UpdateServer"], updates);
+			typeof(LanleFen.Program).GetField("_res", Any).SetValue(null, new ResourceManager(typeof(AppRes)));
+		}
+
+		[SetUp]
+		public void Answerer()
+		{
+			Shown.Clear();
+			answers.Clear();
+			timer = new Timer { Interval = 50 };
+			timer.Tick += (s, e) =>
+			{
+				foreach (Form f in Application.OpenForms.OfType<TranslucentForm>().Where(f => f.Visible && !(f is ProgressMessageBox) && seen.Add(f)).ToArray())
+				{
+					string text = Text(f);
+					Shown.Add(text);
+					string key = Keys().FirstOrDefault(k => LanleFen.Program.GetString(k) == text);
+					if (!SelfClosing.Contains(key))
+						(key != null && answers.ContainsKey(key) ? answers[key] : f2 => Key(f2, '\r'))(f);
+				}
+			};
+			timer.Start();
+		}
+
+		[TearDown]
+		public void Close()
+		{
+			timer.Dispose();
+			if (form != null)
+				form.Dispose();
+			form = null;
+		}
+
+		[Test]
+		public void StartUpShowsCatalogueRootsAsTopButtonsAndFirstRootsItems()
+		{
+			Open(Card("card"));
+			Assert.That(TopButtons(), Is.EqualTo(new[] { "Europe", "North America", "Voices" }));
+			Assert.That(Rows(), Has.Some.StartsWith("Germany"));
+		}
+
+		[Test]
+		public void SecondOfTwoCardsBecomesCurrent()
+		{
+			string card2 = Card("card2");
+			answers["CHOOSEDRIVE"] = f =>
+			{
+				((TranslucentForm)f).Picture.Elements.OfType<LanleFen.UIElements.CheckBox>().Last().OnClick(new InputEventArgs());
+				Key(f, '\r');
+			};
+			Open(Card("card1"), card2);
+			Assert.That(Shown, Does.Contain(Res("CHOOSEDRIVE")));
+			Assert.That(MLAPI.GetDataPath("diskcache"), Is.EqualTo(Path.Combine(card2, "maps")));
+		}
+
+		[Test]
+		public void ChildOfListedRegionIsRefused()
+		{
+			Open(Card("card"));
+			Row("Germany", true);
+			Row("Germany", false);
+			Row("Berlin", true);
+			Assert.That(Shown.Last(), Is.EqualTo(Res("ALREADYCONTAINED")));
+			Assert.That(Download().Items.Count, Is.EqualTo(1));
+		}
+
+		[Test]
+		public void DownloadPutsRegionsAndVoiceOnCard()
+		{
+			string card = Card("card");
+			Open(card);
+			Row("France", true);
+			Row("Germany", false);
+			Row("Berlin", true);
+			TopButton("Voices");
+			Row("English", true);
+			Background().downloadButton.OnClick(new InputEventArgs());
+			Assert.That(Shown.Last(), Is.EqualTo(Res("DOWNLOADSUCCESS")));
+			Assert.That(Download().Items.Count, Is.EqualTo(0));
+			foreach (string dir in new[] { "maps/France", "maps/Berlin", "voices/English_US" })
+				Assert.That(Directory.GetFiles(Path.Combine(card, dir)), Is.Not.Empty, dir);
+		}
+
+		[Test]
+		public void EmptyListIsNotDownloaded()
+		{
+			Open(Card("card"));
+			Background().downloadButton.OnClick(new InputEventArgs());
+			Assert.That(Shown.Last(), Is.EqualTo(Res("ENOMAPSSELECTED")));
+		}
+
+		[Test]
+		public void ClearMapsRemovesTheCardsMaps()
+		{
+			string card = Card("card");
+			Directory.CreateDirectory(Path.Combine(card, "maps", "Berlin"));
+			File.WriteAllText(Path.Combine(card, "maps", "Berlin", "roads.txt"), "roads");
+			Open(card);
+			Background().clearMapsButton.OnClick(new InputEventArgs());
+			Assert.That(Shown, Does.Contain(Res("DELETEMAPSQUESTION")));
+			Assert.That(Shown.Last(), Is.EqualTo(Res("MAPSDELETED")));
+			Assert.That(Directory.Exists(Path.Combine(card, "maps")), Is.False);
+			Assert.That(File.Exists(Path.Combine(card, "phone.txt")));
+		}
+
+		[TestCase("9.9.9", true)]
+		[TestCase("0.9.0", false)]
+		public void UpdateIsOfferedOnlyWhenNewer(string version, bool offered)
+		{
+			File.WriteAllText(Path.Combine(updates, "update", "info.txt"), "version=" + version + "\ndescription=Fixes\n");
+			File.WriteAllText(Path.Combine(updates, "update", "setup.exe"), "not a program");
+			Assert.That(AutoUpdate.Update(), Is.False);
+			Assert.That(Shown.Any(s => s.Contains(version) && s.Contains("Fixes")), Is.EqualTo(offered));
+			// The offer is accepted; the download is then refused for lacking the "MZ" mark.
+			Assert.That(Shown.Contains(Res("DOWNLOADFILECORRUPT")), Is.EqualTo(offered));
+		}
+
+		[Test]
+		public void HelpStaysAwayAfterDoNotShowAgain()
+		{
+			answers["HELP"] = f =>
+			{
+				((HelpMsgBox)((TranslucentForm)f).Picture).CheckBox.Elements.First().OnClick(new InputEventArgs());
+				Key(f, '\r');
+			};
+			Prefs.Instance.ShowAtStartup = true;
+			Prefs.Store();
+			Open(Card("card"));
+			form.Dispose();
+			Open(Card("card"));
+			Assert.That(Shown.Count(s => s == Res("HELP")), Is.EqualTo(1));
+			Assert.That(Prefs.Instance.ShowAtStartup, Is.False);
+		}
+
+		// --- shared helpers ---
+
+		void Open(params string[] cards)
+		{
+			string config = Path.Combine(tmp, "mlapi.conf");
+			File.WriteAllText(config, "cards=" + string.Join(";", cards) + "\n");
+			Environment.SetEnvironmentVariable("MLAPI_CONFIG", config);
+			form = new MainForm();
+			form.Show();
+			Application.DoEvents();
+		}
+
+		string Card(string name)
+		{
+			string card = Path.Combine(tmp, name + "-" + Guid.NewGuid().ToString("N").Substring(0, 6));
+			Directory.CreateDirectory(card);
+			File.WriteAllText(Path.Combine(card, "phone.txt"), "model=Test phone\nmaps_version=2.0.0\n");
+			return card;
+		}
+
+		static string Res(string key) { return LanleFen.Program.GetString(key); }
+
+		static IEnumerable<string> Keys()
+		{
+			return typeof(AppRes).GetProperties(Any).Where(p => p.PropertyType == typeof(string)).Select(p => p.Name)
+				.Concat(new[] { "CHECKINGFORMAPS", "ENOMMC", "TRANSFERRING" });
+		}
+
+		static object Field(object o, string name)
+		{
+			FieldInfo f = o.GetType().GetField(name, Any);
+			return f == null ? null : f.GetValue(o);
+		}
+
+		// The dialog's message (or header) as drawn.
+		static string Text(Form f)
+		{
+			Picture view = ((TranslucentForm)f).Picture;
+			return ((Shape)(Field(view, "message") ?? Field(view, "ptHeader"))).Text;
+		}
+
+		// A key typed into the dialog, through its own KeyPress handler.
+		static void Key(Form f, char key)
+		{
+			typeof(Control).GetMethod("OnKeyPress", Any).Invoke(f, new object[] { new KeyPressEventArgs(key) });
+			f.Invalidate();
+		}
+
+		FormBackground Background() { return (FormBackground)Field(form, "formBackground"); }
+
+		MLCustomList.MLCustomList Download() { return (MLCustomList.MLCustomList)Field(form, "listDownload"); }
+
+		MLCustomList.MLCustomList Explorer() { return (MLCustomList.MLCustomList)Field(Field(form, "mlExplorer"), "_list"); }
+
+		List<string> Rows() { return Explorer().Items.Cast<object>().Select(i => i is MLCustomList.MLItemList r ? r._text : null).ToList(); }
+
+		IEnumerable<TopButton> TopButtonElements()
+		{
+			return ((Composite)Field(Background(), "_topRegionContainer")).Elements.OfType<TopButton>();
+		}
+
+		List<string> TopButtons() { return TopButtonElements().OrderBy(b => b.Left).Select(b => b.Tag.Name()).ToList(); }
+
+		void TopButton(string name) { TopButtonElements().First(b => b.Tag.Name() == name).OnClick(new InputEventArgs()); }
+
+		// Clicks a row of the explorer: on its plus icon, or on the row itself.
+		void Row(string text, bool icon)
+		{
+			MLCustomList.MLCustomList list = Explorer();
+			list.SelectedIndex = Rows().FindIndex(t => t != null && t.StartsWith(text));
+			(icon ? list.IconClickEventHandler : list.ItemClickEventHandler)(list, EventArgs.Empty);
+		}
+	}
+}

@@ -1,0 +1,383 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using MapLoader20;
+using MapLoader20.UIElements;
+using MLCustomList;
+using MSAPINET;
+using NUnit.Framework;
+using Prodige.Drawing;
+using Path = System.IO.Path;
+
+namespace MapLoader.Tests
+{
+	// MapLoader20 runs through Program.Main on its own UI thread for the whole fixture, against its
+	// own content server and card folders. Its modal dialogs are answered from a timer on the UI
+	// thread: the dialog's drawn text is recorded, then the answer registered for it (by resource
+	// key) runs, else the dialog is closed (Cancel).
+	[TestFixture, NonParallelizable]
+	public class MapLoader20Tests
+	{
+		static readonly List<string> shown = new List<string>();
+		static readonly Dictionary<string, Action<Form>> answers = new Dictionary<string, Action<Form>>();
+		static readonly Action<Form> Yes = f => Key(f, '\r');
+		string data, card1, card2, startCard, startText;
+		List<string> startTabs;
+		bool startHelp;
+		Thread ui;
+
+		[OneTimeSetUp]
+		public void Start()
+		{
+			string tmp = Path.Combine(Path.GetTempPath(), "ml20-" + Guid.NewGuid().ToString("N"));
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", tmp);
+			data = StartServer(tmp);
+			card1 = NewCard(tmp, "card1", "2.0.1");
+			card2 = NewCard(tmp, "card2", "2.0.1");
+			MapsService.Settings.Cards = card1 + ";" + card2;
+			ReleaseInstanceLock();
+			MapsService.Host.LockPath = Path.Combine(tmp, "lock");
+			answers["CHOOSEDRIVE"] = f => { Key(f, '1'); Key(f, '\r'); };
+			answers["HELP"] = f => { Element box = Find<MapLoader20.UIElements.CheckBox>(((TranslucentForm)f).Picture).First().Elements.First(); box.OnClick(new InputEventArgs()); f.Close(); };
+			ui = new Thread(() =>
+			{
+				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+				timer.Tick += Answer;
+				timer.Start();
+				try { typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new string[0] }); } catch (Exception ex) { Console.Error.WriteLine("DBG main: " + ex); }
+Console.Error.WriteLine("DBG main ended");
+			});
+			ui.SetApartmentState(ApartmentState.STA);
+			ui.Start();
+			WaitFor(() => Program.MainForm != null && Program.MainForm.Visible && Tabs().Count > 0);
+			startCard = Form1.CurrentDrive.Drive.home_path();
+			Ui(() => startText = Texts(Canvas().Picture));
+			startTabs = Tabs().Select(t => t.Text).ToList();
+			startHelp = Shown("HELP");
+		}
+
+		[SetUp]
+		public void ForgetMessages()
+		{
+			lock (shown)
+				shown.Clear();
+		}
+
+		[OneTimeTearDown]
+		public void Stop()
+		{
+			Ui(() => Program.MainForm.Close());
+			Console.Error.WriteLine("DBG closed " + Program.MainForm.IsDisposed + " " + ui.Join(10000));
+			ReleaseInstanceLock();
+		}
+
+		[Test]
+		public void StartShowsTheCardAndOneTabPerCatalogueRoot()
+		{
+			Assert.AreEqual(card1, startCard);
+			StringAssert.Contains(Program.FormatString("_CURRENT_DRIVE", "Example Phone 100", "2.0.1"), startText);
+			CollectionAssert.AreEqual(new[] { "Europe", "North America", "Voices", "Services" }, startTabs);
+		}
+
+		[Test]
+		public void ChoosingTheSecondCardMakesItCurrent()
+		{
+			answers["CHOOSEDRIVE"] = f => { Key(f, '2'); Key(f, '\r'); };
+			Ui(() => Program.MainForm.OnSelectDrive());
+			Assert.AreEqual(card2, Form1.CurrentDrive.Drive.home_path());
+		}
+
+		[Test]
+		public void AddingAChildOfAListedItemOrAnItemTwiceIsRefused()
+		{
+			Ui(() =>
+			{
+				PageDownload.ListDownload.Items.Clear();
+				Tab("Europe");
+				Pick("Germany", true);
+				Pick("France", true);
+				Pick("France", true);
+				Pick("Germany", false);
+				Pick("Berlin", true);
+			});
+			Assert.IsTrue(Shown("EMAPDUPLICATE") && Shown("ALREADYCONTAINED"));
+			Assert.AreEqual(2, PageDownload.ListDownload.Items.Count);
+		}
+
+		[Test]
+		public void DownloadingTwoRegionsAndAVoicePutsThemOnTheCard()
+		{
+			Ui(() =>
+			{
+				PageDownload.ListDownload.Items.Clear();
+				Tab("Europe");
+				Pick("France", true);
+				Pick("Germany", false);
+				Pick("Berlin", true);
+				Tab("Voices");
+				Pick("English", true);
+				Program.MainForm.OnDownload(PageDownload.ListDownload);
+			});
+			WaitFor(() => Shown("DOWNLOADSUCCESS"));
+			string card = Form1.CurrentDrive.Drive.home_path();
+			Assert.IsTrue(File.Exists(Path.Combine(card, "maps/France/roads.txt")) && File.Exists(Path.Combine(card, "maps/Berlin/roads.txt")));
+			Assert.IsTrue(File.Exists(Path.Combine(card, "voices/English_US/prompts.txt")));
+			Assert.AreEqual(0, PageDownload.ListDownload.Items.Count);
+		}
+
+		[Test]
+		public void DownloadingAnEmptyListSaysNoMapsSelected()
+		{
+			Ui(() => { PageDownload.ListDownload.Items.Clear(); Program.MainForm.OnDownload(PageDownload.ListDownload); });
+			Assert.IsTrue(Shown("ENOMAPSSELECTED"));
+		}
+
+		[Test]
+		public void ACancelledDownloadLeavesTheItemOffTheCard()
+		{
+			ManualResetEvent started = new ManualResetEvent(false), cancelled = new ManualResetEvent(false);
+			Form1.ProgressDelegate hold = m => { if (m.m_progress_type == ML_Message.ProgressType.PST_CONTENT_PROGRESS && started.Set()) cancelled.WaitOne(10000); };
+			answers["CANCELDOWNLOADQUESTION"] = Yes;
+			Program.MainForm.OnDownloadProgressDelegate += hold;
+			try
+			{
+				Ui(() => { PageDownload.ListDownload.Items.Clear(); Tab("North America"); Pick("Canada", true); Program.MainForm.OnDownload(PageDownload.ListDownload); });
+				Assert.IsTrue(started.WaitOne(10000));
+				Ui(() => Application.OpenForms.OfType<ProgressMessageBox>().Single().progressMsgBoxView.HandleKey((char)27));
+				cancelled.Set();
+				WaitFor(() => Shown("DOWNLOADBEINGCANCELLED"));
+			}
+			finally { Program.MainForm.OnDownloadProgressDelegate -= hold; }
+			Assert.IsFalse(Directory.Exists(Path.Combine(Form1.CurrentDrive.Drive.home_path(), "maps/Canada")));
+			string installed = Path.Combine(Form1.CurrentDrive.Drive.home_path(), "installed.txt");
+			Assert.IsFalse(File.Exists(installed) && File.ReadAllText(installed).Contains("Canada"));
+		}
+
+		[Test]
+		public void ClearMapsEmptiesTheCardsMaps()
+		{
+			string card = Form1.CurrentDrive.Drive.home_path();
+			Directory.CreateDirectory(Path.Combine(card, "maps/Berlin"));
+			File.WriteAllText(Path.Combine(card, "installed.txt"), "1\tRegion\t1.2.0\t1\t\tmaps/Berlin\tBerlin\n");
+			answers["DELETEMAPSQUESTION"] = Yes;
+			Ui(() => Program.MainForm.OnClearMaps());
+			WaitFor(() => Shown("MAPSDELETED"));
+			Assert.IsFalse(Directory.Exists(Path.Combine(card, "maps/Berlin")));
+		}
+
+		[Test]
+		public void OldMapDataIsUpdatedAndItsRegionsComeBack()
+		{
+			uint france = Form1.CurrentDrive.Downloaditems.Single(i => i.title() == "Europe").sub_items().Single(i => i.title() == "France").id();
+			string card3 = NewCard(Path.GetDirectoryName(card1), "card3", "1.0.0");
+			File.WriteAllText(Path.Combine(card3, "installed.txt"), france + "\tRegion\t1.0.0\t77\t\tmaps/France\tFrance\n");
+			MapsService.Settings.Cards = card1 + ";" + card2 + ";" + card3;
+			answers["CHOOSEDRIVE"] = f => { Key(f, '3'); Key(f, '\r'); };
+			answers["MAPDATAUPDATE"] = Yes;
+			Ui(() => Program.MainForm.OnSelectDrive());
+			WaitFor(() => Shown("NEWFEATURES"));
+			StringAssert.Contains("maps_version=2.0.1", File.ReadAllText(Path.Combine(card3, "phone.txt")));
+			Assert.IsTrue(File.Exists(Path.Combine(card3, "maps/France/roads.txt")));
+		}
+
+		[Test]
+		public void HelpStaysAwayAfterDoNotShowAgain()
+		{
+			Assert.IsTrue(startHelp);
+			Prefs.Instance = new Prefs();
+			Prefs.Load();
+			Assert.IsFalse(Prefs.Instance.ShowAtStartup);
+		}
+
+		[Test]
+		public void ANewerVersionIsOfferedAndAnOlderOneIsNot()
+		{
+			Directory.CreateDirectory(Path.Combine(data, "update"));
+			File.WriteAllText(Path.Combine(data, "update/MapLoader20.exe"), "not a program");
+			AutoUpdate.UpdateStatus newer = AutoUpdate.UpdateStatus.Updated, older = newer;
+			answers["UPDATEQUESTION"] = Yes;
+			try
+			{
+				File.WriteAllText(Path.Combine(data, "update/info.txt"), "version=9.0.0\ndescription=Faster\n");
+				Ui(() => newer = AutoUpdate.Update());
+				File.WriteAllText(Path.Combine(data, "update/info.txt"), "version=1.0.0\n");
+				Ui(() => older = AutoUpdate.Update());
+			}
+			finally { Directory.Delete(Path.Combine(data, "update"), true); Ui(Splash.CloseSplash); }
+			Assert.AreEqual(AutoUpdate.UpdateStatus.DownloadFailed, newer);
+			Assert.IsTrue(Shown("UPDATEQUESTION") && Shown("DOWNLOADFILECORRUPT"));
+			Assert.AreEqual(AutoUpdate.UpdateStatus.NoUpdateNeeded, older);
+		}
+
+		[Test]
+		public void TheOfflinePromptClearsTheFlagOnOkAndKeepsItOnCancel()
+		{
+			const string key = @"HKEY_CURRENT_USER\Software\Microsoft\Windows\CurrentVersion\Internet Settings";
+			MethodInfo setOnline = typeof(Program).GetMethod("SetIEOnline", BindingFlags.NonPublic | BindingFlags.Static);
+			bool ok = false, cancel = true;
+			try
+			{
+				Microsoft.Win32.Registry.SetValue(key, "GlobalUserOffline", 1);
+				answers["IEOFFLINE"] = Yes;
+				Ui(() => ok = (bool)setOnline.Invoke(null, null));
+				Assert.AreEqual(0, Microsoft.Win32.Registry.GetValue(key, "GlobalUserOffline", null));
+				Microsoft.Win32.Registry.SetValue(key, "GlobalUserOffline", 1);
+				answers.Remove("IEOFFLINE");
+				Ui(() => cancel = (bool)setOnline.Invoke(null, null));
+				Assert.AreEqual(1, Microsoft.Win32.Registry.GetValue(key, "GlobalUserOffline", null));
+			}
+			finally { Microsoft.Win32.Registry.SetValue(key, "GlobalUserOffline", 0); Ui(Splash.CloseSplash); }
+			Assert.IsTrue(ok && !cancel && Shown("IEDENIED"));
+		}
+
+		[Test]
+		public void ASecondInstanceIsRefused()
+		{
+			Form1 running = Program.MainForm;
+			bool refused = false;
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+			timer.Tick += delegate
+			{
+				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !(f is TranslucentForm)).ToList())
+				{
+					refused = true;
+					f.Close();
+				}
+			};
+			timer.Start();
+			typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new string[0] });
+			timer.Dispose();
+			Assert.IsTrue(refused);
+			Assert.AreSame(running, Program.MainForm);
+		}
+
+		// the seam: answers the modal dialogs that are open
+		static void Answer(object sender, EventArgs e)
+		{
+			foreach (TranslucentForm f in Application.OpenForms.OfType<TranslucentForm>().Where(f => f.Modal && f.Visible && f.Tag == null).ToList())
+			{
+				string text = Texts(f.Picture);
+Console.Error.WriteLine("DBG shown: " + f.GetType().Name + ": " + text);
+				f.Tag = text;
+				Action<Form> answer;
+				lock (shown)
+				{
+					shown.Add(text);
+					answer = answers.Where(a => text.Contains(Program.GetString(a.Key))).Select(a => a.Value).FirstOrDefault();
+				}
+				(answer ?? (x => x.Close()))(f);
+			}
+		}
+
+		static bool Shown(string key)
+		{
+			lock (shown)
+				return shown.Any(t => t.Contains(Program.GetString(key)));
+		}
+
+		static void Key(Form f, char c)
+		{
+			typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { new KeyPressEventArgs(c) });
+		}
+
+		static void Ui(Action action)
+		{
+			Exception error = null;
+			Program.MainForm.Invoke((MethodInvoker)delegate { try { action(); } catch (Exception e) { error = e; } });
+			if (error != null)
+				throw error;
+		}
+
+		static void WaitFor(Func<bool> condition)
+		{
+			for (int i = 0; i < 600 && !condition(); i++)
+				Thread.Sleep(50);
+			Assert.IsTrue(condition());
+		}
+
+		static Canvas Canvas()
+		{
+			return Program.MainForm.Controls.OfType<Canvas>().Single();
+		}
+
+		static List<TopButton> Tabs()
+		{
+			List<TopButton> tabs = null;
+			Ui(() => tabs = Find<TopButton>(Canvas().Picture).OrderBy(t => t.Index).ToList());
+			return tabs;
+		}
+
+		// shows the tab's page at its first level
+		static void Tab(string caption)
+		{
+			Find<TopButton>(Canvas().Picture).Single(t => t.Text == caption).OnClick(new InputEventArgs());
+			while (Explorer().Items.Count > 0 && Explorer().Items[0].GetType() != typeof(MLItemList))
+				Pick("\u25C4", false);
+		}
+
+		static MLCustomList.MLCustomList Explorer()
+		{
+			return Canvas().Controls.OfType<MLExplorer>().Single().Controls.OfType<MLCustomList.MLCustomList>().Single();
+		}
+
+		// selects the explorer row starting with text; runs its plus icon or opens it
+		static void Pick(string text, bool plus)
+		{
+			MLCustomList.MLCustomList list = Explorer();
+			list.SelectedIndex = list.Items.Cast<object>().ToList().FindIndex(o => ((MLItemList)o)._text.StartsWith(text));
+			(plus ? list.IconClickEventHandler : list.ItemClickEventHandler)(list, EventArgs.Empty);
+		}
+
+		static IEnumerable<T> Find<T>(Composite c) where T : Element
+		{
+			return c.Elements.OfType<T>().Concat(c.Elements.OfType<Composite>().SelectMany(Find<T>));
+		}
+
+		static string Texts(Composite c)
+		{
+			return string.Join("\n", Find<Shape>(c).Select(s => s.Text).Where(t => t != null));
+		}
+
+		static string NewCard(string folder, string name, string mapsVersion)
+		{
+			string card = Path.Combine(folder, name);
+			Directory.CreateDirectory(card);
+			File.WriteAllText(Path.Combine(card, "phone.txt"), "model=Example Phone 100\nimei=1\nimsi=2\niccid=3\nclient_id=maps2.0\nclient_version=2.0.1\n"
+				+ "connection=bt\ndevice=s60\nmaps_version=" + mapsVersion + "\nvoices_version=2.0.1\n");
+			return card;
+		}
+
+		// a content server of the fixture's own, on a copy of the shipped data
+		static string StartServer(string tmp)
+		{
+			ContentServerFixture.Start();
+			string copy = Path.Combine(tmp, "data");
+			foreach (string f in Directory.GetFiles(ContentServerFixture.DataFolder, "*", SearchOption.AllDirectories))
+			{
+				string to = Path.Combine(copy, f.Substring(ContentServerFixture.DataFolder.Length).TrimStart('/'));
+				Directory.CreateDirectory(Path.GetDirectoryName(to));
+				File.Copy(f, to);
+			}
+			System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			probe.Start();
+			string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/";
+			probe.Stop();
+			ContentServer.Program.Start(url, copy);
+			MapsService.Settings.ContentServer = url + "shop/ml/";
+			return copy;
+		}
+
+		// the maps service keeps its one-instance lock for the process; the fixture starts from none
+		static void ReleaseInstanceLock()
+		{
+			FieldInfo lockFile = typeof(MapsService.Host).GetField("s_lock", BindingFlags.NonPublic | BindingFlags.Static);
+			if (lockFile.GetValue(null) != null)
+				((IDisposable)lockFile.GetValue(null)).Dispose();
+			lockFile.SetValue(null, null);
+		}
+	}
+}
