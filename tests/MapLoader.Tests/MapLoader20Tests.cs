@@ -25,6 +25,8 @@ namespace MapLoader.Tests
 		static readonly List<string> shown = new List<string>();
 		static readonly Dictionary<string, Action<Form>> answers = new Dictionary<string, Action<Form>>();
 		static readonly Action<Form> Yes = f => Key(f, '\r');
+		static readonly Queue<Action> work = new Queue<Action>();
+		static bool working;
 		string data, card1, card2, startCard, startText;
 		List<string> startTabs;
 		bool startHelp;
@@ -48,8 +50,7 @@ namespace MapLoader.Tests
 				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
 				timer.Tick += Answer;
 				timer.Start();
-				try { typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new string[0] }); } catch (Exception ex) { Console.Error.WriteLine("DBG main: " + ex); }
-Console.Error.WriteLine("DBG main ended");
+				typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new string[0] });
 			});
 			ui.SetApartmentState(ApartmentState.STA);
 			ui.Start();
@@ -71,7 +72,7 @@ Console.Error.WriteLine("DBG main ended");
 		public void Stop()
 		{
 			Ui(() => Program.MainForm.Close());
-			Console.Error.WriteLine("DBG closed " + Program.MainForm.IsDisposed + " " + ui.Join(10000));
+			Assert.IsTrue(ui.Join(10000));
 			ReleaseInstanceLock();
 		}
 
@@ -255,13 +256,12 @@ Console.Error.WriteLine("DBG main ended");
 			Assert.AreSame(running, Program.MainForm);
 		}
 
-		// the seam: answers the modal dialogs that are open
+		// the seam: answers the modal dialogs that are open, then runs the tests' work on the UI thread
 		static void Answer(object sender, EventArgs e)
 		{
 			foreach (TranslucentForm f in Application.OpenForms.OfType<TranslucentForm>().Where(f => f.Modal && f.Visible && f.Tag == null).ToList())
 			{
 				string text = Texts(f.Picture);
-Console.Error.WriteLine("DBG shown: " + f.GetType().Name + ": " + text);
 				f.Tag = text;
 				Action<Form> answer;
 				lock (shown)
@@ -271,6 +271,15 @@ Console.Error.WriteLine("DBG shown: " + f.GetType().Name + ": " + text);
 				}
 				(answer ?? (x => x.Close()))(f);
 			}
+			Action next = null;
+			lock (work)
+				if (!working && work.Count > 0)
+					next = work.Dequeue();
+			if (next == null)
+				return;
+			working = true;
+			next();
+			working = false;
 		}
 
 		static bool Shown(string key)
@@ -287,7 +296,10 @@ Console.Error.WriteLine("DBG shown: " + f.GetType().Name + ": " + text);
 		static void Ui(Action action)
 		{
 			Exception error = null;
-			Program.MainForm.Invoke((MethodInvoker)delegate { try { action(); } catch (Exception e) { error = e; } });
+			ManualResetEvent done = new ManualResetEvent(false);
+			lock (work)
+				work.Enqueue(() => { try { action(); } catch (Exception e) { error = e; } finally { done.Set(); } });
+			Assert.IsTrue(done.WaitOne(60000));
 			if (error != null)
 				throw error;
 		}

@@ -170,9 +170,9 @@ namespace MapLoader20
 			if (!dlg.GetResult())
 				BeginInvoke(new MethodInvoker(Close));
 			else if (maps)
-				new MapUpdater(CurrentDrive, OnUpdated, "NEWFEATURES", true).Perform();
+				new MapUpdater(CurrentDrive, OnUi(OnUpdated), "NEWFEATURES", true).Perform();
 			else
-				new VoiceUpdater(CurrentDrive, OnUpdated, "RESTART").Perform();
+				new VoiceUpdater(CurrentDrive, OnUi(OnUpdated), "RESTART").Perform();
 		}
 
 		private void OnUpdated(MSAPI.Result result, object message)
@@ -257,7 +257,7 @@ namespace MapLoader20
 			List<DownloadItem> items = new List<DownloadItem>();
 			foreach (MLItemList row in list.Items)
 				items.Add((DownloadItem)row._tag);
-			new Downloader(CurrentDrive, OnDownloadComplete, list).Download(items, size);
+			new Downloader(CurrentDrive, OnUi(OnDownloadComplete), list).Download(items, size);
 		}
 
 		private void OnDownloadComplete(MSAPI.Result result, object list)
@@ -274,7 +274,7 @@ namespace MapLoader20
 			DialogBoxCtrl dlg = new DialogBoxCtrl(this, Program.GetString("DELETEMAPSQUESTION"), Program.AppTitle, "ok", "cancel");
 			dlg.ShowDialog();
 			if (dlg.GetResult())
-				new ClearMapsWorker(CurrentDrive, OnMapsCleared, null).Perform();
+				new ClearMapsWorker(CurrentDrive, OnUi(OnMapsCleared), null).Perform();
 		}
 
 		private void OnMapsCleared(MSAPI.Result result, object param)
@@ -310,6 +310,12 @@ namespace MapLoader20
 					break;
 			}
 			Program.ShowResMsgBox(key);
+		}
+
+		// a job's completion, run on the window's thread whichever thread the job ends on
+		private DownloadCompleteDelegate OnUi(DownloadCompleteDelegate done)
+		{
+			return delegate(MSAPI.Result result, object param) { Console.Error.WriteLine("DBG done req " + InvokeRequired); BeginInvoke(done, result, param); };
 		}
 
 		private static void Raise(int channel, ML_Message msg)
