@@ -67,9 +67,12 @@ namespace MapLoader.Tests
 		public void Close()
 		{
 			timer.Dispose();
-			if (form != null)
-				form.Dispose();
 			form = null;
+			foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+			{
+				Console.WriteLine("DBG open: " + f.GetType() + " " + f.Visible);
+				f.Dispose();
+			}
 		}
 
 		[Test]

@@ -26,7 +26,6 @@ namespace MapLoader.Tests
 		static readonly Dictionary<string, Action<Form>> answers = new Dictionary<string, Action<Form>>();
 		static readonly Action<Form> Yes = f => Key(f, '\r');
 		static readonly Queue<Action> work = new Queue<Action>();
-		static bool working;
 		string data, card1, card2, startCard, startText;
 		List<string> startTabs;
 		bool startHelp;
@@ -256,7 +255,7 @@ namespace MapLoader.Tests
 			Assert.AreSame(running, Program.MainForm);
 		}
 
-		// the seam: answers the modal dialogs that are open, then runs the tests' work on the UI thread
+		// the seam: answers the modal dialogs that are open; hands the tests' work to the UI thread
 		static void Answer(object sender, EventArgs e)
 		{
 			foreach (TranslucentForm f in Application.OpenForms.OfType<TranslucentForm>().Where(f => f.Modal && f.Visible && f.Tag == null).ToList())
@@ -271,15 +270,9 @@ namespace MapLoader.Tests
 				}
 				(answer ?? (x => x.Close()))(f);
 			}
-			Action next = null;
 			lock (work)
-				if (!working && work.Count > 0)
-					next = work.Dequeue();
-			if (next == null)
-				return;
-			working = true;
-			next();
-			working = false;
+				while (work.Count > 0)
+					Program.MainForm.BeginInvoke(work.Dequeue());
 		}
 
 		static bool Shown(string key)

@@ -85,6 +85,8 @@ namespace LanleFen
 		{
 			this.HelpButton = true;
 			this.HelpRequested += new HelpEventHandler(MainForm_HelpRequested);
+			this.KeyPreview = true;	// Mono raises no HelpRequested for F1
+			this.KeyDown += (sender, e) => { if (e.KeyCode == Keys.F1) this.OnHelpRequested(new HelpEventArgs(Cursor.Position)); };
 
 			this._plusIconClick = new System.EventHandler((sender, e) => this.OnPlusIconClick());
 

@@ -170,14 +170,15 @@ namespace MapLoader20
 			if (!dlg.GetResult())
 				BeginInvoke(new MethodInvoker(Close));
 			else if (maps)
-				new MapUpdater(CurrentDrive, OnUi(OnUpdated), "NEWFEATURES", true).Perform();
+				new MapUpdater(CurrentDrive, OnUpdated, "NEWFEATURES", true).Perform();
 			else
-				new VoiceUpdater(CurrentDrive, OnUi(OnUpdated), "RESTART").Perform();
+				new VoiceUpdater(CurrentDrive, OnUpdated, "RESTART").Perform();
 		}
 
 		private void OnUpdated(MSAPI.Result result, object message)
 		{
 			UpdateCard();
+			mainBackground.ShowSelectedDrive(CurrentDrive);
 			if (result != MSAPI.Result.rOK)
 			{
 				ShowErrorCode(result);
@@ -257,7 +258,7 @@ namespace MapLoader20
 			List<DownloadItem> items = new List<DownloadItem>();
 			foreach (MLItemList row in list.Items)
 				items.Add((DownloadItem)row._tag);
-			new Downloader(CurrentDrive, OnUi(OnDownloadComplete), list).Download(items, size);
+			new Downloader(CurrentDrive, OnDownloadComplete, list).Download(items, size);
 		}
 
 		private void OnDownloadComplete(MSAPI.Result result, object list)
@@ -274,7 +275,7 @@ namespace MapLoader20
 			DialogBoxCtrl dlg = new DialogBoxCtrl(this, Program.GetString("DELETEMAPSQUESTION"), Program.AppTitle, "ok", "cancel");
 			dlg.ShowDialog();
 			if (dlg.GetResult())
-				new ClearMapsWorker(CurrentDrive, OnUi(OnMapsCleared), null).Perform();
+				new ClearMapsWorker(CurrentDrive, OnMapsCleared, null).Perform();
 		}
 
 		private void OnMapsCleared(MSAPI.Result result, object param)
@@ -310,12 +311,6 @@ namespace MapLoader20
 					break;
 			}
 			Program.ShowResMsgBox(key);
-		}
-
-		// a job's completion, run on the window's thread whichever thread the job ends on
-		private DownloadCompleteDelegate OnUi(DownloadCompleteDelegate done)
-		{
-			return delegate(MSAPI.Result result, object param) { Console.Error.WriteLine("DBG done req " + InvokeRequired); BeginInvoke(done, result, param); };
 		}
 
 		private static void Raise(int channel, ML_Message msg)
