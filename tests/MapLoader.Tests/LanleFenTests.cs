@@ -19,7 +19,9 @@ namespace MapLoader.Tests
 	// (MLAPI_CONFIG names its settings). Modal dialogs are answered from a timer on the test thread:
 	// each dialog's text is recorded in Shown, then it gets the answer registered for its resource
 	// key (default: Enter); boxes without a button (UPDATINGMMC, DELETINGMAPS) close themselves.
-	[TestFixture, NonParallelizable]
+	// STA: NUnit runs the fixture on its own thread, after the MTA fixtures (MapLoader20Tests runs
+	// its program on another UI thread; under Mono a UI thread used before it keeps it from showing).
+	[TestFixture, NonParallelizable, Apartment(System.Threading.ApartmentState.STA)]
 	public class LanleFenTests
 	{
 		const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
@@ -48,6 +50,13 @@ namespace MapLoader.Tests
 		{
 			Shown.Clear();
 			answers.Clear();
+			// Mono's WinForms context posts through one control made on the first UI thread (another
+			// fixture's); the workers' completions must come back to this thread instead.
+			Control marshal = new Control();
+			marshal.CreateControl();
+			FieldInfo post = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", Any);
+			if (post != null)
+				post.SetValue(null, marshal);
 			timer = new Timer { Interval = 50 };
 			timer.Tick += (s, e) =>
 			{
@@ -69,10 +78,7 @@ namespace MapLoader.Tests
 			timer.Dispose();
 			form = null;
 			foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
-			{
-				Console.WriteLine("DBG open: " + f.GetType() + " " + f.Visible);
 				f.Dispose();
-			}
 		}
 
 		[Test]

@@ -77,7 +77,6 @@ namespace MapLoader20
 
 		public void BringTopButtonToFront(TopButton button)
 		{
-			Elements.Remove(button);
 			Elements.Add(button);
 		}
 

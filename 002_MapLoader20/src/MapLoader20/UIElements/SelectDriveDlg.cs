@@ -91,7 +91,7 @@ namespace MapLoader20.UIElements
 		public void AddDrive(DriveInfo drive)
 		{
 			CheckBox cbox = new CheckBox(ptHeaderCapacity.Left - ptHeaderDevice.Left);
-			cbox.Location = new Vector(ptHeaderDevice.Left - 15, ptHeaderDevice.Bottom + 10 + _checkboxes.Count * cbox.Height * 1.5f);
+			cbox.Location = new Vector(ptHeaderDevice.Left - 15, ptHeaderDevice.Top + 25 + _checkboxes.Count * cbox.Height * 1.5f);
 			cbox.Name = "checkBox" + _checkboxes.Count;
 			cbox.FontSize = 10;
 			cbox.Text = drive.Phone.friendly_name() + " (" + drive.Drive.drive_name() + ")";
@@ -156,7 +156,7 @@ namespace MapLoader20.UIElements
 		// the hint under the last row, OK under the hint, the background around both
 		private void Arrange()
 		{
-			float top = _checkboxes.Count > 0 ? _checkboxes[_checkboxes.Count - 1].Bottom : ptHeaderDevice.Bottom;
+			float top = _checkboxes.Count > 0 ? _checkboxes[_checkboxes.Count - 1].Bottom : ptHeaderDevice.Top + 15;
 			ptHint.Top = top + 20;
 			okButton.Top = ptHint.Bottom + 20;
 			background.Height = okButton.Bottom + 20;
@@ -191,24 +191,24 @@ namespace MapLoader20.UIElements
 			((System.ComponentModel.ISupportInitialize)(this)).BeginInit();
 			this.background.CornerRadii = new Radii(2F, 2F);
 			this.background.Location = new Vector(0F, 0F);
-			this.background.Size = new FSize(500F, 296F);
+			this.background.Size = new FSize(572F, 296F);
 			this.background.Style = "background";
 			this.ptHeaderDevice.Location = new Vector(35F, 90F);
 			this.ptHeaderDevice.Style = "text";
-			this.ptHeaderCapacity.Location = new Vector(250F, 90F);
+			this.ptHeaderCapacity.Location = new Vector(330F, 90F);
 			this.ptHeaderCapacity.Style = "text";
-			this.ptHeaderAvailable.Location = new Vector(380F, 90F);
+			this.ptHeaderAvailable.Location = new Vector(450F, 90F);
 			this.ptHeaderAvailable.Style = "text";
 			foreach (Prodige.Drawing.Rectangle text in new Prodige.Drawing.Rectangle[] { this.ptHeader, this.ptHint })
 			{
 				text.DrawAction = ShapeDrawAction.Fill;
 				text.Fill = new Prodige.Drawing.Styles.SolidFill(0F);
-				text.Size = new FSize(460F, 20F);
+				text.Size = new FSize(530F, 20F);
 				text.Style = "text";
 			}
 			this.ptHeader.Location = new Vector(20F, 50F);
 			this.ptHint.Location = new Vector(20F, 145F);
-			this.okButton.Location = new Vector(225F, 244F);
+			this.okButton.Location = new Vector(261F, 244F);
 			this.okButton.Click += new InputEventHandler(this.okButton_Click);
 			this.Elements.AddRange(new Element[] {
 				this.background,
