@@ -18,7 +18,8 @@ namespace MapLoader.Tests
 	// MapLoader20 runs through Program.Main on its own UI thread for the whole fixture, against its
 	// own content server and card folders. Its modal dialogs are answered from a timer on the UI
 	// thread: the dialog's drawn text is recorded, then the answer registered for it (by resource
-	// key) runs, else the dialog is closed (Cancel).
+	// key) runs, else the dialog is closed (Cancel). The same timer hands the tests' work (Ui) to
+	// the UI thread, so it runs there as the program's own event handlers do.
 	[TestFixture, NonParallelizable]
 	public class MapLoader20Tests
 	{
@@ -52,6 +53,7 @@ namespace MapLoader.Tests
 				typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new string[0] });
 			});
 			ui.SetApartmentState(ApartmentState.STA);
+			ui.IsBackground = true;
 			ui.Start();
 			WaitFor(() => Program.MainForm != null && Program.MainForm.Visible && Tabs().Count > 0);
 			startCard = Form1.CurrentDrive.Drive.home_path();
