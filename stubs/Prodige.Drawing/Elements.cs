@@ -174,7 +174,8 @@ namespace Prodige.Drawing
 		// Asks the hosting canvas, if any, to repaint.
 		internal void Changed() { var c = GetCanvas(); if (c != null) c.Repaint(); }
 
-		internal Style FindStyle() { return FindStyle(_style); }
+		// An element without a style of its own takes the style of the group it is in.
+		internal Style FindStyle() { return _style == null && _parent is Group ? _parent.FindStyle() : FindStyle(_style); }
 
 		internal Style FindStyle(string name)
 		{
@@ -464,12 +465,14 @@ namespace Prodige.Drawing
 		public Composite() { _elements = new ChildCollection(this); }
 		public ChildCollection Elements { get { return _elements; } }
 
-		// The union of the children's bounds; the own bounds while there are no children.
+		// The union of the visible children's bounds (of all children while none is visible); the own bounds while there are no children.
 		protected override FRectangle GetBoundsCore()
 		{
 			FRectangle? u = null;
+			bool anyVisible = _elements.Any(e => e.Visible);
 			foreach (var e in _elements)
-				u = u == null ? e.Bounds : FRectangle.Union(u.Value, e.Bounds);
+				if (e.Visible || !anyVisible)
+					u = u == null ? e.Bounds : FRectangle.Union(u.Value, e.Bounds);
 			return u ?? base.GetBoundsCore();
 		}
 
