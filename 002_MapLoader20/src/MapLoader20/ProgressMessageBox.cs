@@ -44,7 +44,7 @@ namespace MapLoader20
 			timerProgress.Interval = 100;
 			timerProgress.Tick += timerTick;
 			timerProgress.Enabled = true;
-			FitHeight();
+			FitSize();
 		}
 
 		public void SetStatus(ProgressStatus status)
@@ -64,7 +64,7 @@ namespace MapLoader20
 
 		public void EnableCancel(bool enable)
 		{
-			OnUi(delegate { progressMsgBoxView.EnableCancel(enable); FitHeight(); });
+			OnUi(delegate { progressMsgBoxView.EnableCancel(enable); FitSize(); });
 		}
 
 		public new void Close()
@@ -72,9 +72,9 @@ namespace MapLoader20
 			OnUi(delegate { timerProgress.Enabled = false; base.Close(); });
 		}
 
-		private void FitHeight()
+		private void FitSize()
 		{
-			Height = (int)progressMsgBoxView.Height + 5;
+			Size = new System.Drawing.Size((int)progressMsgBoxView.Width + 1, (int)progressMsgBoxView.Height + 5);
 		}
 
 		private void OnUi(MethodInvoker action)
