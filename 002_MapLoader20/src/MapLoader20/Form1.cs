@@ -29,8 +29,6 @@ namespace MapLoader20
 		public static bool S40;
 		public static long CurrentCapacity = -1;
 
-		private static readonly string[] LicenseTypeKeys = { "_LICTYPE_UNDEFINED", "_LICTYPE_DRIVE_WALK", "_LICTYPE_WALK", "_LICTYPE_DRIVE", "_LICTYPE_TRAFFIC", "_LICTYPE_GUIDE" };
-
 		private Canvas canvas;
 		private MainBackground mainBackground;
 		private Dictionary<uint, Phone> _phones = new Dictionary<uint, Phone>();
@@ -65,11 +63,6 @@ namespace MapLoader20
 			Phone phone;
 			_phones.TryGetValue(drive.id(), out phone);
 			return phone;
-		}
-
-		public static string LicenseTypeName(PelvatiaLicenses.LicenseInfo.Category category)
-		{
-			return Program.GetString(LicenseTypeKeys[(int)category + 1]);
 		}
 
 		// lists the cards, takes the current one, shows the help, checks the card and loads its catalogue
