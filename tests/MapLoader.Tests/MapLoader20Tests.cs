@@ -21,7 +21,7 @@ namespace MapLoader.Tests
 	// key) runs, else the dialog is closed (Cancel). The same timer hands the tests' work (Ui) to
 	// the UI thread, so it runs there as the program's own event handlers do.
 	[TestFixture, NonParallelizable]
-	public class MapLoader20Tests
+	public partial class MapLoader20Tests
 	{
 		static readonly List<string> shown = new List<string>();
 		static readonly Dictionary<string, Action<Form>> answers = new Dictionary<string, Action<Form>>();

@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using MapLoader20;
+using MapLoader20.UIElements;
+using NUnit.Framework;
+using Prodige.Drawing;
+using Path = System.IO.Path;
+
+namespace MapLoader.Tests
+{
+	// The shop tab, in MapLoader20Tests' running program with its dialog answers. The browser has no
+	// engine here, so the tests call the handlers that the page loading and its script would call.
+	public partial class MapLoader20Tests
+	{
+		static string Server { get { return MapsService.Settings.ContentServer.Replace("shop/ml/", ""); } }
+
+		[Test]
+		public void ShopLicenceListFromTheLicenceServerIsEmpty()
+		{
+			OpenShop();
+			List<PelvatiaLicenses.LicenseInfo> licences = new List<PelvatiaLicenses.LicenseInfo>(), none = new List<PelvatiaLicenses.LicenseInfo>();
+			bool ok = false, failed = true;
+			Ui(() =>
+			{
+				ok = new PelvatiaLicenses(Server + "MapLoader/MapLoaderServlet", "1", "2", "3", "en", "v2.0.1").GetLicenses(licences);
+				failed = new PelvatiaLicenses(Server + "MapLoader/missing", "1", "2", "3", "en", "v2.0.1").GetLicenses(none);
+			});
+			Assert.IsTrue(ok && !failed);
+			Assert.AreEqual(0, licences.Count + none.Count);
+		}
+
+		[Test]
+		public void ShopBuyNeedingMoreSpaceThanTheCardHasIsRefused()
+		{
+			OpenShop();
+			Assert.AreEqual(1, Buy(Server + "package/1.zip", 1L << 50));
+			Assert.IsTrue(Shown(Form1.S40 ? "ENOTENOUGHSPACES40" : "ENOTENOUGHSPACE"));
+			Assert.IsFalse(Shown("_DISCLAIMER_PURCHASE") || Directory.Exists(Path.Combine(Form1.CurrentDrive.Drive.home_path(), "guides")));
+		}
+
+		[Test]
+		public void ShopBuyThatFitsLoadsTheItemAfterTheDisclaimerThenGoesToThePurchasePage()
+		{
+			PageShop page = OpenShop();
+			JS_Connector js = null;
+			Ui(() => js = Script());
+			string card = Form1.CurrentDrive.Drive.home_path();
+			uint france = Form1.CurrentDrive.Downloaditems.Single(i => i.title() == "Europe").sub_items().Single(i => i.title() == "France").id();
+			// the purchase page is not shown (no engine); the program's log says where it goes
+			StringWriter log = new StringWriter();
+			TextWriterTraceListener listener = new TextWriterTraceListener(log);
+			TraceSwitch level = (TraceSwitch)typeof(Program).GetField("trace_level", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			TraceLevel before = level.Level;
+			level.Level = TraceLevel.Info;
+			Trace.Listeners.Add(listener);
+			answers["_DISCLAIMER_PURCHASE"] = Yes;
+			try
+			{
+				Assert.AreEqual(0, Buy(Server + "package/" + france + ".zip", 1000));
+				WaitFor(() => Shown("DOWNLOADSUCCESS") && log.ToString().Contains("start navigate to " + Server + "MapLoader/index.jsp?"));
+				// the purchase page's reply to ?op=download: the licence server refuses
+				MethodInfo navigating = typeof(PageShop).GetMethod("_web_control_Navigating", BindingFlags.NonPublic | BindingFlags.Instance);
+				Ui(() => navigating.Invoke(page, new object[] { null, new WebBrowserNavigatingEventArgs(new Uri(Server + "MapLoader/index.jsp?op=download"), "") }));
+				WaitFor(() => Shown("_NOLICENSE"));
+			}
+			finally
+			{
+				Trace.Listeners.Remove(listener);
+				level.Level = before;
+				answers.Remove("_DISCLAIMER_PURCHASE");
+				Ui(() => js.OnPurchase(1));
+			}
+			Assert.IsTrue(Shown("_DISCLAIMER_PURCHASE") && File.Exists(Path.Combine(card, "guides", france + ".zip")));
+			Assert.IsFalse(Directory.Exists(Path.Combine(card, "licenses")));
+		}
+
+		[Test]
+		public void ShopLocalisedNamesComeFromListXmlWithAFallbackVersion()
+		{
+			Serve();
+			Assert.AreEqual("Drive & Walk Europe", LocalizedAID.GetLocalizedName("DW-EUR", "en", "v2.0", "DriveWalk"));
+			Assert.AreEqual("Drive Europe", LocalizedAID.GetLocalizedName("DW-EUR", "en", "v1.0", "drivewalk"));
+			Assert.AreEqual("City guide Berlin", LocalizedAID.GetLocalizedName("GD-BER", "en", "v2.0", "Guide"));
+			Assert.IsNull(LocalizedAID.GetLocalizedName("GD-XX", "en", "v2.0", "Guide"));
+		}
+
+		// points the program's content and licence server settings at the fixture's server
+		static void Serve()
+		{
+			typeof(Program).GetField("_content_server", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Server + "shop/ml/");
+			typeof(Program).GetField("_pelvatia_server", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Server);
+		}
+
+		// enters the shop tab and runs what the loaded page sets off (the licence list)
+		static PageShop OpenShop()
+		{
+			Serve();
+			// an earlier test's work (e.g. a catalogue reload) may still run: wait until no box stays open
+			WaitFor(() => Enumerable.Range(0, 3).All(i => Idle()));
+			PageShop page = null;
+			Ui(() =>
+			{
+				Find<TopButton>(Canvas().Picture).Single(t => t.Text == Program.GetString("_SERVICES")).OnClick(new InputEventArgs());
+				page = Find<PageShop>(Canvas().Picture).Single();
+				typeof(PageShop).GetMethod("_web_control_DocumentCompleted", BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(page, new object[] { null, new WebBrowserDocumentCompletedEventArgs(new Uri(Server + "shop/ml/src_20/main.html")) });
+			});
+			return page;
+		}
+
+		static bool Idle()
+		{
+			bool idle = false;
+			Ui(() => idle = !Application.OpenForms.OfType<TranslucentForm>().Any(f => f.Visible));
+			return idle;
+		}
+
+		static JS_Connector Script()
+		{
+			return (JS_Connector)Canvas().Controls.OfType<WebBrowser>().Single().ObjectForScripting;
+		}
+
+		// the page's buy button: a guide with its file
+		static int Buy(string uri, long size)
+		{
+			int result = -1;
+			Ui(() =>
+			{
+				JS_Connector js = Script();
+				js.setBuyParameter("feature", "guides", 1);
+				js.setBuyParameter("lmaid", "GD-BER", 0);
+				js.setBuyParameter("name", "City guide Berlin", 0);
+				js.setBuyParameter("uri", uri, 0);
+				result = js.setBuyParameter("filesize", size.ToString(), 2);
+			});
+			return result;
+		}
+	}
+}
