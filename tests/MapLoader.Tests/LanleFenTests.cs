@@ -160,6 +160,7 @@ namespace MapLoader.Tests
 			File.WriteAllText(Path.Combine(updates, "update", "info.txt"), "version=" + version + "\ndescription=Fixes\n");
 			File.WriteAllText(Path.Combine(updates, "update", "setup.exe"), "not a program");
 			Assert.That(AutoUpdate.Update(), Is.False);
+			Assert.That(MLAPI.URLArray(0).Single()._version, Is.EqualTo(version), "the update server answered");
 			Assert.That(Shown.Any(s => s.Contains(version) && s.Contains("Fixes")), Is.EqualTo(offered));
 			// The offer is accepted; the download is then refused for lacking the "MZ" mark.
 			Assert.That(Shown.Contains(Res("DOWNLOADFILECORRUPT")), Is.EqualTo(offered));

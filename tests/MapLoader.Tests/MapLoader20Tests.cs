@@ -37,6 +37,8 @@ namespace MapLoader.Tests
 		{
 			string tmp = Path.Combine(Path.GetTempPath(), "ml20-" + Guid.NewGuid().ToString("N"));
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", tmp);
+			// the shop's HttpUtility would start Mono's HttpRuntime, whose config system does not read this process's .config
+			System.Web.Util.HttpEncoder.Current = System.Web.Util.HttpEncoder.Default;
 			data = StartServer(tmp);
 			card1 = NewCard(tmp, "card1", "2.0.1");
 			card2 = NewCard(tmp, "card2", "2.0.1");

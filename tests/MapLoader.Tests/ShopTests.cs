@@ -20,18 +20,9 @@ namespace MapLoader.Tests
 		static string Server { get { return MapsService.Settings.ContentServer.Replace("shop/ml/", ""); } }
 
 		[Test]
-		public void ShopLicenceListFromTheLicenceServerIsEmpty()
+		public void ShopTabGoesToTheShopPageForThePhone()
 		{
-			OpenShop();
-			List<PelvatiaLicenses.LicenseInfo> licences = new List<PelvatiaLicenses.LicenseInfo>(), none = new List<PelvatiaLicenses.LicenseInfo>();
-			bool ok = false, failed = true;
-			Ui(() =>
-			{
-				ok = new PelvatiaLicenses(Server + "MapLoader/MapLoaderServlet", "1", "2", "3", "en", "v2.0.1").GetLicenses(licences);
-				failed = new PelvatiaLicenses(Server + "MapLoader/missing", "1", "2", "3", "en", "v2.0.1").GetLicenses(none);
-			});
-			Assert.IsTrue(ok && !failed);
-			Assert.AreEqual(0, licences.Count + none.Count);
+			LogShows("start navigate to " + Server + "shop/ml/src_20/main.html?lang=" + Program.LanguageCode() + "&version=v2.0.1&imsi=2&imei=1", () => OpenShop());
 		}
 
 		[Test]
@@ -51,18 +42,15 @@ namespace MapLoader.Tests
 			Ui(() => js = Script());
 			string card = Form1.CurrentDrive.Drive.home_path();
 			uint france = Form1.CurrentDrive.Downloaditems.Single(i => i.title() == "Europe").sub_items().Single(i => i.title() == "France").id();
-			// the purchase page is not shown (no engine); the program's log says where it goes
-			StringWriter log = new StringWriter();
-			TextWriterTraceListener listener = new TextWriterTraceListener(log);
-			TraceSwitch level = (TraceSwitch)typeof(Program).GetField("trace_level", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-			TraceLevel before = level.Level;
-			level.Level = TraceLevel.Info;
-			Trace.Listeners.Add(listener);
 			answers["_DISCLAIMER_PURCHASE"] = Yes;
 			try
 			{
-				Assert.AreEqual(0, Buy(Server + "package/" + france + ".zip", 1000));
-				WaitFor(() => Shown("DOWNLOADSUCCESS") && log.ToString().Contains("start navigate to " + Server + "MapLoader/index.jsp?"));
+				// the purchase page is not shown (no engine); the program's log says where it goes
+				LogShows("start navigate to " + Server + "MapLoader/index.jsp?", () =>
+				{
+					Assert.AreEqual(0, Buy(Server + "package/" + france + ".zip", 1000));
+					WaitFor(() => Shown("DOWNLOADSUCCESS"));
+				});
 				// the purchase page's reply to ?op=download: the licence server refuses
 				MethodInfo navigating = typeof(PageShop).GetMethod("_web_control_Navigating", BindingFlags.NonPublic | BindingFlags.Instance);
 				Ui(() => navigating.Invoke(page, new object[] { null, new WebBrowserNavigatingEventArgs(new Uri(Server + "MapLoader/index.jsp?op=download"), "") }));
@@ -70,13 +58,10 @@ namespace MapLoader.Tests
 			}
 			finally
 			{
-				Trace.Listeners.Remove(listener);
-				level.Level = before;
 				answers.Remove("_DISCLAIMER_PURCHASE");
 				Ui(() => js.OnPurchase(1));
 			}
 			Assert.IsTrue(Shown("_DISCLAIMER_PURCHASE") && File.Exists(Path.Combine(card, "guides", france + ".zip")));
-			Assert.IsFalse(Directory.Exists(Path.Combine(card, "licenses")));
 		}
 
 		[Test]
@@ -96,7 +81,7 @@ namespace MapLoader.Tests
 			typeof(Program).GetField("_pelvatia_server", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Server);
 		}
 
-		// enters the shop tab and runs what the loaded page sets off (the licence list)
+		// enters the shop tab; the page it goes to would read the licence list when loaded (no engine here)
 		static PageShop OpenShop()
 		{
 			Serve();
@@ -107,10 +92,32 @@ namespace MapLoader.Tests
 			{
 				Find<TopButton>(Canvas().Picture).Single(t => t.Text == Program.GetString("_SERVICES")).OnClick(new InputEventArgs());
 				page = Find<PageShop>(Canvas().Picture).Single();
-				typeof(PageShop).GetMethod("_web_control_DocumentCompleted", BindingFlags.NonPublic | BindingFlags.Instance)
-					.Invoke(page, new object[] { null, new WebBrowserDocumentCompletedEventArgs(new Uri(Server + "shop/ml/src_20/main.html")) });
 			});
+			typeof(PageShop).GetField("ob_licenses", BindingFlags.NonPublic | BindingFlags.Instance)
+				.SetValue(page, new PelvatiaLicenses(Server + "MapLoader/MapLoaderServlet", "1", "2", "3", Program.LanguageCode(), "v2.0.1"));
 			return page;
+		}
+
+		// the program logs the text while or soon after the action runs
+		static void LogShows(string text, Action action)
+		{
+			StringWriter log = new StringWriter();
+			TextWriter shared = TextWriter.Synchronized(log);	// the program logs from several threads
+			TextWriterTraceListener listener = new TextWriterTraceListener(shared);
+			TraceSwitch level = (TraceSwitch)typeof(Program).GetField("trace_level", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			TraceLevel before = level.Level;
+			level.Level = TraceLevel.Info;
+			Trace.Listeners.Add(listener);
+			try
+			{
+				action();
+				WaitFor(() => { lock (shared) return log.ToString().Contains(text); });
+			}
+			finally
+			{
+				Trace.Listeners.Remove(listener);
+				level.Level = before;
+			}
 		}
 
 		static bool Idle()

@@ -282,7 +282,7 @@ namespace LanleFen
 					// this a background thread and cannot update UI directly
 					_cancelMsgBox.BeginInvoke(new MessageBox.DelegateClose(_cancelMsgBox.Close));
 			} else if (_progressMsgBox != null) {
-				while (!_progressMsgBox.Modal) // wait until dialog has been displayed
+				while (!_progressMsgBox.Modal || !_progressMsgBox.IsHandleCreated) // wait until dialog has been displayed
 					Thread.Sleep(1);
 
 				_progressMsgBox.BeginInvoke(new ProgressMessageBox.DelegateClose(_progressMsgBox.Close));

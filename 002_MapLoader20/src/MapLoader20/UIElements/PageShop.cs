@@ -323,8 +323,7 @@ namespace MapLoader20.UIElements
     private void _web_control_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
     {
       Program.Log_Info(System.Reflection.MethodBase.GetCurrentMethod(), "DocumentCompleted event: {0}", e.Url);
-      if (null != _web_control_top.Document)
-        _web_control_top.Document.BackColor = PageShop.GetColor();
+      _web_control_top.Document.BackColor = PageShop.GetColor();
       if (e.Url.AbsolutePath.ToLower().EndsWith("/src_20/main.html"))
       {
         MSAPINET.Phone phone = Form1.CurrentPhone;
