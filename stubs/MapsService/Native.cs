@@ -10,15 +10,9 @@ namespace MapsService
 	public static class Settings
 	{
 		// content server base URL and the card folders (';'-separated); tests set them directly
-		public static string ContentServer = Read("ContentServer", "http://127.0.0.1:8717/shop/ml/");
-		public static string Cards = Read("Cards", "");
+		public static string ContentServer = ConfigurationManager.AppSettings["ContentServer"] ?? "http://127.0.0.1:8717/shop/ml/";
+		public static string Cards = ConfigurationManager.AppSettings["Cards"] ?? "";
 		public static string UserAgent = "MapsService";
-
-		static string Read(string key, string fallback)
-		{
-			try { return ConfigurationManager.AppSettings[key] ?? fallback; }
-			catch (Exception) { return fallback; }
-		}
 	}
 
 	public enum Status { OK, Failed, ConnectionError, Offline, Cancelled, InternetError, CardWriteError, DiskFull, WriteProtected, CorruptDownload }
