@@ -52,7 +52,7 @@ namespace Prodige.Drawing
 						using (var brush = fill.MakeBrush(b, s.FindImage))
 							if (brush != null) g.FillPath(brush, path);
 					Stroke stroke = s.EffectiveStroke;
-					if (s.Strokes && stroke != null)
+					if ((s.Strokes || s is Polyline) && stroke != null)
 						using (var pen = stroke.MakePen(b, s.FindImage))
 							if (pen != null) g.DrawPath(pen, path);
 				}
