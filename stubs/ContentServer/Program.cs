@@ -2,7 +2,7 @@
 // shop page) and the licence server (MapLoader/MapLoaderServlet, MapLoader/index.jsp) on 127.0.0.1.
 // Everything is served from a data folder of plain text files:
 //   maps/<area>/.../<region>/*   a folder with sub-folders is an Area, one without is a Region
-//   voices/<voice>/*             one Voice per folder
+//   voices/<voice>/*             one Voice per folder, all under one root (an Area) for voices/
 //   update/info.txt + one file   the program update (only when present)
 //   lists/<lang>/<version>/<feature>/list.xml, shop/main.html, shop/refused.html
 // An optional info.txt in a folder holds key=value lines (name, version, description, language);
@@ -94,7 +94,7 @@ namespace ContentServer
 				else if (last == "list.xml" && seg.Length >= 4 && File.Exists(ListFile(data, seg)))
 					Send(res, 200, "application/xml", File.ReadAllBytes(ListFile(data, seg)));
 				else if (prev == "src_20" && last == "main.html")
-					Send(res, 200, "text/html; charset=utf-8", Shop(data, ctx.Request.QueryString["lang"], ctx.Request.QueryString["version"]));
+					Send(res, 200, "text/html; charset=utf-8", Shop(data, ctx.Request.QueryString["lang"], ctx.Request.QueryString["version"], host));
 				else if (prev == "MapLoader" && last == "MapLoaderServlet" && ctx.Request.HttpMethod == "POST")
 					Send(res, 200, "application/xml", NoLicenses);
 				else if (prev == "MapLoader" && last == "index.jsp")
@@ -142,9 +142,15 @@ namespace ContentServer
 		static List<Node> Nodes(string data, string kind)
 		{
 			List<Node> list = new List<Node>();
-			string root = Path.Combine(data, kind == "maploadervoicepkg" ? "voices" : "maps");
-			if (kind == "maploaderzippkg" || kind == "maploadervoicepkg")
-				AddNodes(data, root, 0, kind == "maploaderzippkg", list);
+			if (kind == "maploaderzippkg")
+				AddNodes(data, Path.Combine(data, "maps"), 0, true, list);
+			else if (kind == "maploadervoicepkg" && Directory.Exists(Path.Combine(data, "voices")))
+			{
+				// one root that groups the voices
+				Node voices = new Node { Id = Id(data, Path.Combine(data, "voices")), Dir = Path.Combine(data, "voices"), Type = "Area" };
+				list.Add(voices);
+				AddNodes(data, voices.Dir, voices.Id, false, list);
+			}
 			return list;
 		}
 
@@ -252,14 +258,15 @@ namespace ContentServer
 			return "\"" + s.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("<", "\\x3c").Replace("\n", " ") + "\"";
 		}
 
-		// The shop offers the items of lists/<lang>/<version>/*/list.xml (lang falls back to en,
-		// version to the last one there is), each as [feature, lmaid, name].
-		static string Shop(string data, string lang, string version)
+		// The shop offers the items of lists/<lang>/<version>/*/list.xml (lang falls back to 10, English,
+		// version to the last one there is), each as [feature, lmaid, name, uri, file size, package id]: an item's
+		// <package> names the data folder (e.g. maps/Europe) whose package is its file.
+		static string Shop(string data, string lang, string version, string host)
 		{
 			string lists = Path.Combine(data, "lists");
 			string langDir = Path.Combine(lists, lang ?? "");
 			if (string.IsNullOrEmpty(lang) || !Directory.Exists(langDir))
-				langDir = Path.Combine(lists, "en");
+				langDir = Path.Combine(lists, "10");
 			string verDir = Path.Combine(langDir, version ?? "");
 			if (string.IsNullOrEmpty(version) || !Directory.Exists(verDir))
 				verDir = Directory.Exists(langDir) ? Directory.GetDirectories(langDir).OrderBy(d => d, StringComparer.Ordinal).LastOrDefault() : null;
@@ -275,8 +282,10 @@ namespace ContentServer
 					doc.Load(file);
 					foreach (XmlNode lmaid in doc.GetElementsByTagName("lmaid"))
 					{
-						XmlNode name = lmaid.ParentNode["name"];
-						items.Add("[" + Js(Path.GetFileName(featDir)) + ", " + Js(lmaid.InnerText.Trim()) + ", " + Js(name != null ? name.InnerText : lmaid.InnerText) + "]");
+						XmlNode name = lmaid.ParentNode["name"], package = lmaid.ParentNode["package"];
+						Node n = package == null ? null : AllNodes(data).FirstOrDefault(x => x.Id == Id(data, Path.Combine(data, package.InnerText.Trim())));
+						items.Add("[" + Js(Path.GetFileName(featDir)) + ", " + Js(lmaid.InnerText.Trim()) + ", " + Js(name != null ? name.InnerText : lmaid.InnerText)
+							+ (n == null ? "" : ", " + Js(host + "package/" + n.Id + ".zip") + ", " + Js(Zip(n).Length.ToString()) + ", " + Js("v" + n.Id)) + "]");
 					}
 				}
 			return File.ReadAllText(Path.Combine(data, "shop", "main.html")).Replace("/*ITEMS*/", string.Join(",\n\t", items));

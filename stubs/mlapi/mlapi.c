@@ -391,29 +391,6 @@ static void free_records(void)
 	record_count = 0;
 }
 
-/* Voices come from the server as roots; like the real voice catalogue they are listed under one
- * "Voices" root (id 1), so that they show as rows that can be added to the download list. */
-static void group_voices(void)
-{
-	uint32_t voices = 0;
-	for (uint32_t i = 0; i < record_count; i++)
-		if (records[i].f[F_TYPE] && !strcmp(records[i].f[F_TYPE], "Voice")
-			&& (!records[i].f[F_PARENT] || !strtoul(records[i].f[F_PARENT], NULL, 10))) {
-			free(records[i].f[F_PARENT]);
-			records[i].f[F_PARENT] = strdup("1");
-			voices++;
-		}
-	if (!voices)
-		return;
-	records = realloc(records, (record_count + 1) * sizeof *records);
-	Record *r = &records[record_count++];
-	memset(r, 0, sizeof *r);
-	r->f[F_ID] = strdup("1");
-	r->f[F_PARENT] = strdup("0");
-	r->f[F_TYPE] = strdup("Area");
-	r->f[F_NAME] = strdup("Voices");
-}
-
 /* Reads the catalogue answer: tab-separated, the first line naming the columns. */
 int32_t decode_response(const uint8_t *data, uint64_t data_size)
 {
@@ -453,7 +430,6 @@ int32_t decode_response(const uint8_t *data, uint64_t data_size)
 		}
 	}
 	free(text);
-	group_voices();
 	return columns ? 0 : -1;
 }
 
@@ -476,7 +452,8 @@ void url_unmarshall_urls(URLInfo *urls, int32_t urls_size)
 		to_utf16(u->language, URLLEN, r->f[F_LANG]);
 		to_utf16(u->md5, URLLEN, r->f[F_MD5]);
 		u->download_size = r->f[F_SIZE] ? strtoull(r->f[F_SIZE], NULL, 10) : 0;
-		u->content_size = r->f[F_CSIZE] ? strtoull(r->f[F_CSIZE], NULL, 10) : 0;
+		/* LanleFen downloads regions and voices: an area is no download of its own */
+		u->content_size = r->f[F_CSIZE] && r->f[F_TYPE] && strcmp(r->f[F_TYPE], "Area") ? strtoull(r->f[F_CSIZE], NULL, 10) : 0;
 		u->id = id;
 		u->parent_id = r->f[F_PARENT] ? strtoul(r->f[F_PARENT], NULL, 10) : 0;
 		u->has_children = 0;

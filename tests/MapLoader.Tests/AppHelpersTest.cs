@@ -34,6 +34,14 @@ namespace MapLoader.Tests
 		}
 
 		[Test]
+		public void FormatDouble()
+		{
+			Assert.AreEqual("1.8", AppHelpers.format_double(1.8, '.', 1));
+			Assert.AreEqual("-1.8", AppHelpers.format_double(-1.8, '.', 1));
+			Assert.AreEqual("-0.5", AppHelpers.format_double(-0.5, '.', 1));
+		}
+
+		[Test]
 		public void FormPath()
 		{
 			Assert.AreEqual(AppHelpers.FormPath("dir", "file"), "dir\\file");

@@ -25,7 +25,7 @@ namespace MapLoader.Tests
 	public class LanleFenTests
 	{
 		const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
-		static readonly string[] SelfClosing = { "UPDATINGMMC", "DELETINGMAPS", "DOWNLOADBEINGCANCELLED" };
+		static readonly string[] SelfClosing = { "UPDATINGMMC", "DELETINGMAPS" };
 		readonly List<string> Shown = new List<string>();
 		readonly Dictionary<string, Action<Form>> answers = new Dictionary<string, Action<Form>>();
 		readonly HashSet<Form> seen = new HashSet<Form>();
@@ -164,6 +164,44 @@ namespace MapLoader.Tests
 			Assert.That(Shown.Any(s => s.Contains(version) && s.Contains("Fixes")), Is.EqualTo(offered));
 			// The offer is accepted; the download is then refused for lacking the "MZ" mark.
 			Assert.That(Shown.Contains(Res("DOWNLOADFILECORRUPT")), Is.EqualTo(offered));
+		}
+
+		[Test]
+		public void CancelAnsweredAfterTheDownloadEndedIsNoCancel()
+		{
+			HeldItem item = new HeldItem();
+			Downloader downloader = new Downloader(new DownloadItem[] { item }, null, false);
+			Form question = null;
+			answers["CANCELDOWNLOADQUESTION"] = f => { item.started.WaitOne(10000); question = f; item.go.Set(); };
+			answers["DOWNLOADBEINGCANCELLED"] = f => f.Close();	// it would wait for good
+			ProgressMessageBox box = null;
+			timer.Tick += delegate
+			{
+				if (box == null && (box = Application.OpenForms.OfType<ProgressMessageBox>().SingleOrDefault()) != null)
+					box.BeginInvoke(new MethodInvoker(() => box.progressMsgBoxView.cancelButton.OnClick(new InputEventArgs())));
+				else if (question != null && Field(downloader, "_currentItem") == null)	// the worker is through its items
+				{
+					Key(question, '\r');
+					question = null;
+				}
+			};
+			Assert.That(downloader.Download(), Is.EqualTo(Downloader.DownloadResult.OK));
+			Assert.That(Shown, Does.Contain(Res("CANCELDOWNLOADQUESTION")).And.No.Contain(Res("DOWNLOADBEINGCANCELLED")));
+		}
+
+		// a download item that ends when go is set
+		class HeldItem : DownloadItem
+		{
+			public readonly System.Threading.ManualResetEvent started = new System.Threading.ManualResetEvent(false), go = new System.Threading.ManualResetEvent(false);
+			public Downloader.DownloadResult Download() { started.Set(); go.WaitOne(10000); return Downloader.DownloadResult.OK; }
+			public long SecondsSpentTransferring() { return 0; }
+			public string GetDescription() { return "held"; }
+			public string GetActionName() { return "held"; }
+			public void Cancel() { }
+			public ulong GetDownloadSize() { return 1; }
+			public ulong BytesDownloaded() { return 0; }
+			public bool IsTransferring() { return false; }
+			public double TransferProgress() { return 0; }
 		}
 
 		[Test]

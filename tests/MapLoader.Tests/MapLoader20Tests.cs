@@ -140,25 +140,39 @@ namespace MapLoader.Tests
 			Assert.IsTrue(Shown("ENOMAPSSELECTED"));
 		}
 
-		[Test]
-		public void ACancelledDownloadLeavesTheItemOffTheCard()
+		// the download is held until the cancel question is answered, or (late) until the question is open
+		[TestCase(false, "Canada")]
+		[TestCase(true, "USA")]
+		public void ACancelTakesTheItemOffTheCardUnlessTheDownloadHasEnded(bool late, string region)
 		{
-			ManualResetEvent started = new ManualResetEvent(false), cancelled = new ManualResetEvent(false);
-			Form1.ProgressDelegate hold = m => { if (m.m_progress_type == ML_Message.ProgressType.PST_CONTENT_PROGRESS && started.Set()) cancelled.WaitOne(10000); };
-			answers["CANCELDOWNLOADQUESTION"] = Yes;
+			ManualResetEvent started = new ManualResetEvent(false), go = new ManualResetEvent(false);
+			Form1.ProgressDelegate hold = m => { if (m.m_progress_type == ML_Message.ProgressType.PST_CONTENT_PROGRESS && started.Set()) go.WaitOne(10000); };
+			Form question = null;
+			answers["CANCELDOWNLOADQUESTION"] = f => question = f;
 			Program.MainForm.OnDownloadProgressDelegate += hold;
 			try
 			{
-				Ui(() => { PageDownload.ListDownload.Items.Clear(); Tab("North America"); Pick("Canada", true); Program.MainForm.OnDownload(PageDownload.ListDownload); });
+				Ui(() => { PageDownload.ListDownload.Items.Clear(); Tab("North America"); Pick(region, true); Program.MainForm.OnDownload(PageDownload.ListDownload); });
 				Assert.IsTrue(started.WaitOne(10000));
-				Ui(() => Application.OpenForms.OfType<ProgressMessageBox>().Single().progressMsgBoxView.HandleKey((char)27));
-				cancelled.Set();
-				WaitFor(() => Shown("DOWNLOADBEINGCANCELLED"));
+				Program.MainForm.BeginInvoke(new MethodInvoker(() => Application.OpenForms.OfType<ProgressMessageBox>().Single().progressMsgBoxView.HandleKey((char)27)));
+				WaitFor(() => question != null);
+				if (late)
+				{
+					go.Set();
+					WaitFor(() => Shown("DOWNLOADSUCCESS"));
+				}
+				Ui(() => Key(question, '\r'));
+				Ui(() => go.Set());	// runs after AskCancel has taken the answer
+				WaitFor(() => Shown(late ? "DOWNLOADSUCCESS" : "DOWNLOADBEINGCANCELLED") && Idle());
 			}
-			finally { Program.MainForm.OnDownloadProgressDelegate -= hold; }
-			Assert.IsFalse(Directory.Exists(Path.Combine(Form1.CurrentDrive.Drive.home_path(), "maps/Canada")));
+			finally
+			{
+				Program.MainForm.OnDownloadProgressDelegate -= hold;
+				answers.Remove("CANCELDOWNLOADQUESTION");
+			}
+			Assert.AreEqual(late, Directory.Exists(Path.Combine(Form1.CurrentDrive.Drive.home_path(), "maps", region)));
 			string installed = Path.Combine(Form1.CurrentDrive.Drive.home_path(), "installed.txt");
-			Assert.IsFalse(File.Exists(installed) && File.ReadAllText(installed).Contains("Canada"));
+			Assert.AreEqual(late, File.Exists(installed) && File.ReadAllText(installed).Contains(region));
 		}
 
 		[Test]

@@ -68,10 +68,10 @@ namespace MapLoader.Tests
 		public void ShopLocalisedNamesComeFromListXmlWithAFallbackVersion()
 		{
 			Serve();
-			Assert.AreEqual("Drive & Walk Europe", LocalizedAID.GetLocalizedName("DW-EUR", "en", "v2.0", "DriveWalk"));
-			Assert.AreEqual("Drive Europe", LocalizedAID.GetLocalizedName("DW-EUR", "en", "v1.0", "drivewalk"));
-			Assert.AreEqual("City guide Berlin", LocalizedAID.GetLocalizedName("GD-BER", "en", "v2.0", "Guide"));
-			Assert.IsNull(LocalizedAID.GetLocalizedName("GD-XX", "en", "v2.0", "Guide"));
+			Assert.AreEqual("Drive & Walk Europe", LocalizedAID.GetLocalizedName("DW-EUR", "10", "v2.0", "DriveWalk"));
+			Assert.AreEqual("Drive Europe", LocalizedAID.GetLocalizedName("DW-EUR", "10", "v1.0", "drivewalk"));
+			Assert.AreEqual("City guide Berlin", LocalizedAID.GetLocalizedName("GD-BER", "10", "v2.0", "Guide"));
+			Assert.IsNull(LocalizedAID.GetLocalizedName("GD-XX", "10", "v2.0", "Guide"));
 		}
 
 		// points the program's content and licence server settings at the fixture's server

@@ -19,6 +19,8 @@ namespace LanleFen
 		}
 		public static string format_double(double v, char delim, int frac_length)
 		{
+			if (v < 0)
+				return "-" + format_double(-v, delim, frac_length);
 			double intpart = Math.Floor(v);
 			return intpart.ToString() + delim + 
 				Math.Floor((v - intpart)*(double)frac_length*10.0).ToString();

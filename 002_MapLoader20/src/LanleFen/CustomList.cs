@@ -206,6 +206,8 @@ namespace LanleFen
 				}
 
 				lock (_lock) {
+					if (_downloadFinished)
+						return;
 					_cancelDownload = true;
 					if (_currentItem != null)
 						_currentItem.Cancel();
@@ -272,6 +274,7 @@ namespace LanleFen
 			lock (_lock)
 			{
 				_currentItem = null;
+				_downloadFinished = true;
 			}
 
 			if (_cancelDownload)
@@ -294,6 +297,7 @@ namespace LanleFen
 		private DateTime _downloadStartTime;
 		private DownloadItem _currentItem;
 		private bool _cancelDownload;
+		private bool _downloadFinished;
 		private UInt64 _downloadedBytes;
 		private int _remainingTimeUpdateSkip;
 		private Int64 _lastSecondsRemaining;

@@ -1,6 +1,6 @@
 /*
- * The start-up splash window that MainForm shows and closes while it reads the card and the
- * catalogue (missing from the first commit): a small borderless box naming the program.
+ * Start-up splash: a small borderless window with the program's title, shown while the program
+ * starts and closed when the main window shows or a dialog needs the screen.
  */
 using System.Drawing;
 using System.Windows.Forms;
@@ -29,7 +29,7 @@ namespace LanleFen
 			label.Text = Program.GetString("APPTITLE");
 			_splash.Controls.Add(label);
 			_splash.Show();
-			_splash.Update();
+			Application.DoEvents();	// paint it once: the start's work holds the UI thread next
 		}
 
 		public static void CloseSplash()

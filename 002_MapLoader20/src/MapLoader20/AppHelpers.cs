@@ -44,7 +44,7 @@ namespace MapLoader20
             if (lang_id.ToLower().StartsWith("l"))
                 lang_id = lang_id.Substring(1);
 
-            int l_id; int.TryParse(lang_id, out l_id); // an ISO code such as "en" gives the default
+            int l_id = Convert.ToInt32(lang_id);
 
 
             switch (l_id)

@@ -12,7 +12,7 @@ namespace MapLoader20
 {
     class AutoUpdate
     {
-        private static bool version_is_bigger(string v1, string v2)
+        internal static bool version_is_bigger(string v1, string v2)
         {
             string[] array1 = v1.Split(new char[] { '.' });
             string[] array2 = v2.Split(new char[] { '.' });

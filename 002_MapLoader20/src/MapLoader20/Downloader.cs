@@ -7,7 +7,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
 using MSAPINET;
 
 namespace MapLoader20
@@ -71,10 +70,14 @@ namespace MapLoader20
 				string folder = Path.Combine(_drive.Drive.home_path(), "guides");
 				Directory.CreateDirectory(folder);
 				foreach (URLInfo url in _package)
-					new WebClient().DownloadFile(url.m_url, Path.Combine(folder, Path.GetFileName(new Uri(url.m_url).LocalPath)));
+				{
+					byte[] data;
+					if (!AppHelpers.DownloadFile(url.m_url, null, null, out data))
+						return MSAPI.Result.rInternet_Error;
+					File.WriteAllBytes(Path.Combine(folder, Path.GetFileName(new Uri(url.m_url).LocalPath)), data);
+				}
 				return MSAPI.Result.rOK;
 			}
-			catch (WebException) { return MSAPI.Result.rInternet_Error; }
 			catch (IOException) { return MSAPI.Result.rCard_Write_Error; }
 		}
 	}

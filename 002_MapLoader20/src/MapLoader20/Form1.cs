@@ -36,9 +36,9 @@ namespace MapLoader20
 		// the maps service reports progress on the thread that runs the job
 		static Form1()
 		{
-			MSAPI.OnDownloadProgress += delegate(ML_Message m) { Raise(0, m); };
-			MSAPI.OnUnzipProgress += delegate(ML_Message m) { Raise(1, m); };
-			MSAPI.OnDeleteProgress += delegate(ML_Message m) { Raise(2, m); };
+			MSAPI.OnDownloadProgress += delegate(ML_Message m) { Program.MainForm.OnDownloadProgressDelegate?.Invoke(m); };
+			MSAPI.OnUnzipProgress += delegate(ML_Message m) { Program.MainForm.OnUnzipProgressDelegate?.Invoke(m); };
+			MSAPI.OnDeleteProgress += delegate(ML_Message m) { Program.MainForm.OnDeleteProgressDelegate?.Invoke(m); };
 		}
 
 		public Form1()
@@ -68,6 +68,7 @@ namespace MapLoader20
 		// lists the cards, takes the current one, shows the help, checks the card and loads its catalogue
 		private void Start()
 		{
+			Splash.CloseSplash();
 			Prefs.Load();
 			ListDrives();
 			DriveInfo drive = Drives.Count > 1 ? AskDrive() : Drives.GetFirst();
@@ -77,17 +78,11 @@ namespace MapLoader20
 				return;
 			}
 			if (Prefs.Instance.ShowAtStartup)
-			{
-				Splash.CloseSplash();
 				new HelpMessageBox(this, Program.GetString(drive != null && drive.Phone.is_rover() ? "HELPROVER" : "HELP")).ShowDialog();
-			}
 			if (drive != null)
 				SelectDrive(drive);
 			else
-			{
-				Splash.CloseSplash();
 				Program.ShowResMsgBox(_phones.Count == 0 ? "_WAITDEVICE" : "NOTCOMPATIBLE");
-			}
 		}
 
 		private void ListDrives()
@@ -110,7 +105,6 @@ namespace MapLoader20
 
 		private DriveInfo AskDrive()
 		{
-			Splash.CloseSplash();
 			SelectDriveDialog dlg = new SelectDriveDialog(this, Drives);
 			dlg.ShowDialog();
 			return dlg.GetResult() ? dlg.SelectedDrive : null;
@@ -131,33 +125,18 @@ namespace MapLoader20
 			S40 = CurrentPhone.is_s40();
 			Program.Get_MSAPI.select_drive(drive.Drive);
 			mainBackground.ShowSelectedDrive(drive);
-			if (!drive.is_online)
-			{
-				Splash.CloseSplash();
-				Program.ShowResMsgBox("EMMCSTARTUP");
-			}
 			CheckCard();
 		}
 
-		// true when the card's data (maps or voices) is older than the phone's maps program needs
-		private static bool Older(string data, string client)
-		{
-			DriveInfo.VersionInfo d = DriveInfo.VersionInfo.FromString(data), c = DriveInfo.VersionInfo.FromString(client);
-			if (d == null || c == null)
-				return false;
-			return d.major != c.major ? d.major < c.major : d.minor != c.minor ? d.minor < c.minor : d.feature < c.feature;
-		}
-
-		// offers the map, then the voice data update the card needs; then loads the catalogue
+		// offers the map, then the voice data update the card needs (its data older than the phone's maps program); then loads the catalogue
 		private void CheckCard()
 		{
-			bool maps = Older(CurrentDrive.Drive.maps_version(), CurrentDrive.Drive.client_version());
-			if (!maps && !Older(CurrentDrive.Drive.voices_version(), CurrentDrive.Drive.client_version()))
+			bool maps = AutoUpdate.version_is_bigger(CurrentDrive.Drive.client_version(), CurrentDrive.Drive.maps_version());
+			if (!maps && !AutoUpdate.version_is_bigger(CurrentDrive.Drive.client_version(), CurrentDrive.Drive.voices_version()))
 			{
 				LoadCatalog();
 				return;
 			}
-			Splash.CloseSplash();
 			DialogBoxCtrl dlg = new DialogBoxCtrl(this, Program.GetString(maps ? "MAPDATAUPDATE" : "VOICEDATAUPDATE"), Program.AppTitle, "ok", "cancel");
 			dlg.ShowDialog();
 			if (!dlg.GetResult())
@@ -200,15 +179,8 @@ namespace MapLoader20
 				Program.ShowResMsgBox("_ERR_LOAD_CATALOG");
 			else if (CurrentDrive.Downloaditems.Count == 0)
 				Program.ShowResMsgBox("VERSIONERROR");
-			// the voices come as roots of their own; one tab holds them all
-			DownloadItem voices = new DownloadItem(new URLInfo { m_name = Program.GetString("VOICES") });
 			foreach (DownloadItem item in CurrentDrive.Downloaditems)
-				if (item.type() == DownloadItem.ItemType.ITEM_VOICE)
-					voices.sub_items().Add(item);
-				else
-					mainBackground.AddDownloadPage(item);
-			if (voices.sub_items().Count > 0)
-				mainBackground.AddDownloadPage(voices);
+				mainBackground.AddDownloadPage(item);
 			switch (CurrentDrive.ShowServicePage)
 			{
 				case DriveInfo.ServicePageOption.SP_SHOW:
@@ -263,8 +235,6 @@ namespace MapLoader20
 
 		public void OnClearMaps()
 		{
-			if (CurrentDrive == null)
-				return;
 			DialogBoxCtrl dlg = new DialogBoxCtrl(this, Program.GetString("DELETEMAPSQUESTION"), Program.AppTitle, "ok", "cancel");
 			dlg.ShowDialog();
 			if (dlg.GetResult())
@@ -295,7 +265,7 @@ namespace MapLoader20
 				case MSAPI.Result.rWrite_Protected: key = "DISKWRITEPROTECTED"; break;
 				case MSAPI.Result.rCorrupt_Download: key = "DOWNLOADFILECORRUPT"; break;
 				default:
-					if (CurrentDrive == null || !CurrentDrive.is_online)
+					if (!CurrentDrive.is_online)
 						key = "EMMC2";
 					else if (UIElements.TopButton.Active != null && UIElements.TopButton.Active.Page is UIElements.PageShop)
 						key = "_ERR_DOWNLOAD_GUIDE";
@@ -304,14 +274,6 @@ namespace MapLoader20
 					break;
 			}
 			Program.ShowResMsgBox(key);
-		}
-
-		private static void Raise(int channel, ML_Message msg)
-		{
-			Form1 f = Program.MainForm;
-			ProgressDelegate handler = f == null ? null : channel == 0 ? f.OnDownloadProgressDelegate : channel == 1 ? f.OnUnzipProgressDelegate : f.OnDeleteProgressDelegate;
-			if (handler != null)
-				handler(msg);
 		}
 	}
 }

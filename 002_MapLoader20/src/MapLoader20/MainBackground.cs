@@ -7,6 +7,7 @@ using System.Text;
 using Prodige.Drawing.Styles;
 using Prodige.Drawing;
 
+using MainWindow = MapLoader20;
 
 using MLCustomList;
 
@@ -62,13 +63,13 @@ namespace MapLoader20
             Elements.Add(drive_type);
             
 
-            ((Prodige.Drawing.Element)this.rect_status).Tag = new LayoutAnchor(true, false, true, true);
-            ((Prodige.Drawing.Element)this.versionText).Tag = new LayoutAnchor(false, false, false, true);
-            ((Prodige.Drawing.Element)this.copyRightText).Tag = new LayoutAnchor(false, false, true, true);
-            ((Prodige.Drawing.Element)this.current_drive).Tag = new LayoutAnchor(true, false, false, true);
-            ((Prodige.Drawing.Element)this.button_select_drive).Tag = new LayoutAnchor(true, false, false, true);
-            ((Prodige.Drawing.Element)this.drive_type).Tag = new LayoutAnchor(true, false, false, true);
-            ((Prodige.Drawing.Element)this.tabBackground).Tag = new LayoutAnchor(true, true, true, true);
+            ((Prodige.Drawing.Element)this.rect_status).Tag = new MainWindow.LayoutAnchor(true, false, true, true);
+            ((Prodige.Drawing.Element)this.versionText).Tag = new MainWindow.LayoutAnchor(false, false, false, true);
+            ((Prodige.Drawing.Element)this.copyRightText).Tag = new MainWindow.LayoutAnchor(false, false, true, true);
+            ((Prodige.Drawing.Element)this.current_drive).Tag = new MainWindow.LayoutAnchor(true, false, false, true);
+            ((Prodige.Drawing.Element)this.button_select_drive).Tag = new MainWindow.LayoutAnchor(true, false, false, true);
+            ((Prodige.Drawing.Element)this.drive_type).Tag = new MainWindow.LayoutAnchor(true, false, false, true);
+            ((Prodige.Drawing.Element)this.tabBackground).Tag = new MainWindow.LayoutAnchor(true, true, true, true);
 
 
             copyRightText.Text = Program.GetString("COPYRIGHT");

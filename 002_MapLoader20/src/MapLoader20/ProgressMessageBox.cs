@@ -15,13 +15,10 @@ namespace MapLoader20
 	{
 		public enum ProgressStatus { Preparing, Downloading, Saving, Deleting, Finished }
 
-		// one progress reading (bytes done, percent, total) and the one before it
+		// one progress reading (bytes done, percent, total; the reading before it), which the workers keep
 		public class Progress
 		{
-			public readonly UInt64 bytes, total;
-			public readonly double percent;
-			public readonly Progress last;
-			public Progress(UInt64 bytes, double percent, UInt64 total, Progress last) { this.bytes = bytes; this.percent = percent; this.total = total; this.last = last; }
+			public Progress(UInt64 bytes, double percent, UInt64 total, Progress last) { }
 		}
 
 		public ProgressMsgBox progressMsgBoxView;

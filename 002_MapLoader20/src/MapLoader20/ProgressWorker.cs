@@ -391,7 +391,12 @@ namespace MapLoader20
             DialogBoxCtrl dlg = new DialogBoxCtrl(Program.MainForm, Program.GetString("CANCELDOWNLOADQUESTION"), Program.AppTitle, "ok", "cancel");
             dlg.ShowDialog();
 
-            if (dlg.GetResult())
+            if (!worker_thread.IsBusy)
+            {
+                // the job ended while the question was open
+                CloseProgressWindow();
+            }
+            else if (dlg.GetResult())
             {
                 Program.Get_MSAPI.cancel_operation();
             }

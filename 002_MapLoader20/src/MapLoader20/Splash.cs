@@ -29,15 +29,19 @@ namespace MapLoader20
 			label.Text = Program.AppTitle;
 			_splash.Controls.Add(label);
 			_splash.Show();
-			_splash.Refresh();
+			Application.DoEvents();	// paint it once: the start's work holds the UI thread next
 		}
 
 		public static void CloseSplash()
 		{
-			if (_splash == null)
-				return;
-			_splash.Close();
+			Form splash = _splash;
 			_splash = null;
+			if (splash == null)
+				return;
+			if (splash.InvokeRequired)
+				splash.BeginInvoke(new MethodInvoker(splash.Close));
+			else
+				splash.Close();
 		}
 	}
 }
