@@ -96,6 +96,7 @@ namespace MapLoader20.UIElements
 			cbox.FontSize = 10;
 			cbox.Text = drive.Phone.friendly_name() + " (" + drive.Drive.drive_name() + ")";
 			cbox.Tag = drive;
+			cbox.Checked = false;
 			cbox.Click += delegate(object sender, InputEventArgs e) { SelectedDrive = drive; };
 			_checkboxes.Add(cbox);
 			AddRow(cbox);
