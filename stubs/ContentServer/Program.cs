@@ -283,9 +283,9 @@ namespace ContentServer
 					foreach (XmlNode lmaid in doc.GetElementsByTagName("lmaid"))
 					{
 						XmlNode name = lmaid.ParentNode["name"], package = lmaid.ParentNode["package"];
-						Node n = package == null ? null : AllNodes(data).FirstOrDefault(x => x.Id == Id(data, Path.Combine(data, package.InnerText.Trim())));
+						string dir = package == null ? null : Path.Combine(data, package.InnerText.Trim());
 						items.Add("[" + Js(Path.GetFileName(featDir)) + ", " + Js(lmaid.InnerText.Trim()) + ", " + Js(name != null ? name.InnerText : lmaid.InnerText)
-							+ (n == null ? "" : ", " + Js(host + "package/" + n.Id + ".zip") + ", " + Js(Zip(n).Length.ToString()) + ", " + Js("v" + n.Id)) + "]");
+							+ (dir == null ? "" : ", " + Js(host + "package/" + Id(data, dir) + ".zip") + ", " + Js(Zip(new Node { Dir = dir }).Length.ToString()) + ", " + Js("v" + Id(data, dir))) + "]");
 					}
 				}
 			return File.ReadAllText(Path.Combine(data, "shop", "main.html")).Replace("/*ITEMS*/", string.Join(",\n\t", items));
