@@ -153,17 +153,23 @@ namespace MapLoader.Tests
 			Assert.That(File.Exists(Path.Combine(card, "phone.txt")));
 		}
 
-		[TestCase("9.9.9", true)]
-		[TestCase("0.9.0", false)]
-		public void UpdateIsOfferedOnlyWhenNewer(string version, bool offered)
+		// The offer is accepted; the download is then refused for lacking the "MZ" mark or a trusted
+		// signature, or fails when the update has gone from the server by the time it is fetched.
+		[TestCase("9.9.9", true, "not a program", "DOWNLOADFILECORRUPT")]
+		[TestCase("9.9.9", true, "MZ, but not signed", "DOWNLOADFILECORRUPT")]
+		[TestCase("9.9.9", true, null, "DOWNLOADINTERNETERROR")]
+		[TestCase("0.9.0", false, "not a program", "DOWNLOADFILECORRUPT")]
+		public void UpdateIsOfferedOnlyWhenNewer(string version, bool offered, string program, string refusal)
 		{
+			string setup = Path.Combine(updates, "update", "setup.exe");
 			File.WriteAllText(Path.Combine(updates, "update", "info.txt"), "version=" + version + "\ndescription=Fixes\n");
-			File.WriteAllText(Path.Combine(updates, "update", "setup.exe"), "not a program");
+			File.WriteAllText(setup, program ?? "gone");
+			if (program == null)
+				timer.Tick += (s, e) => { if (Shown.Count > 0) File.Delete(setup); };
 			Assert.That(AutoUpdate.Update(), Is.False);
 			Assert.That(MLAPI.URLArray(0).Single()._version, Is.EqualTo(version), "the update server answered");
 			Assert.That(Shown.Any(s => s.Contains(version) && s.Contains("Fixes")), Is.EqualTo(offered));
-			// The offer is accepted; the download is then refused for lacking the "MZ" mark.
-			Assert.That(Shown.Contains(Res("DOWNLOADFILECORRUPT")), Is.EqualTo(offered));
+			Assert.That(Shown.Contains(Res(refusal)), Is.EqualTo(offered));
 		}
 
 		[Test]

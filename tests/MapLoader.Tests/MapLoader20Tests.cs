@@ -211,11 +211,13 @@ namespace MapLoader.Tests
 			Assert.IsFalse(Prefs.Instance.ShowAtStartup);
 		}
 
-		[Test]
-		public void ANewerVersionIsOfferedAndAnOlderOneIsNot()
+		// the download is refused for lacking the "MZ" mark or a trusted signature
+		[TestCase("not a program")]
+		[TestCase("MZ, but not signed")]
+		public void ANewerVersionIsOfferedAndAnOlderOneIsNot(string program)
 		{
 			Directory.CreateDirectory(Path.Combine(data, "update"));
-			File.WriteAllText(Path.Combine(data, "update/MapLoader20.exe"), "not a program");
+			File.WriteAllText(Path.Combine(data, "update/MapLoader20.exe"), program);
 			AutoUpdate.UpdateStatus newer = AutoUpdate.UpdateStatus.Updated, older = newer;
 			answers["UPDATEQUESTION"] = Yes;
 			try

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Net;
 using System.ComponentModel;
 using System.Diagnostics;
+using System.Runtime.InteropServices;
 using MSAPINET;
 
 
@@ -111,16 +112,17 @@ namespace MapLoader20
                 string destinationFile = Path.Combine(target_folder, Path.GetFileName(urli.m_url));
 
                 // after the download ends, we check the executable header ("MZ");
-                FileStream f1 = new FileStream(destinationFile, FileMode.Open);
+                bool header;
+                using (FileStream f1 = new FileStream(destinationFile, FileMode.Open))
+                    header = f1.ReadByte() == 0x4d && f1.ReadByte() == 0x5a;
 
-                // executable header "MZ"...
-                if (f1.ReadByte() != 0x4d || f1.ReadByte() != 0x5a)
+                // executable header "MZ" and a signature that Windows trusts...
+                if (!header || !IsTrusted(destinationFile))
                 {
                     MessageBox mb = new MessageBox(null, Program.GetString("DOWNLOADFILECORRUPT"));
                     mb.ShowDialog();
                     return UpdateStatus.DownloadFailed;
                 }
-                f1.Close();
                 // now, run the package
 
                 Process.Start(destinationFile);
@@ -243,7 +245,10 @@ namespace MapLoader20
                     //----- ok, the package exists and the program is every new. We download the file from the net
                     HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
                     if (resp.StatusCode != System.Net.HttpStatusCode.OK)
+                    {
+                        resp.Close();
                         return DownloadResult.InternetError;
+                    }
 
 
                     byte[] buffer = new byte[4096];
@@ -339,6 +344,52 @@ namespace MapLoader20
         private static bool CreateFolder(string folder_name)
         {
             return CreateFolder(folder_name, false);
+        }
+
+        // Authenticode: WinVerifyTrust answers 0 only for a file whose signature is intact and trusted.
+        // Where it can't be asked (no wintrust.dll), the file counts as untrusted.
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+        class WinTrustFileInfo
+        {
+            public int cbStruct = Marshal.SizeOf(typeof(WinTrustFileInfo));
+            public string pcwszFilePath;
+            public IntPtr hFile, pgKnownSubject;
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        class WinTrustData
+        {
+            public int cbStruct = Marshal.SizeOf(typeof(WinTrustData));
+            public IntPtr pPolicyCallbackData, pSIPClientData;
+            public int dwUIChoice = 2, fdwRevocationChecks, dwUnionChoice = 1; // no UI, a file
+            public IntPtr pFile;
+            public int dwStateAction;
+            public IntPtr hWVTStateData, pwszURLReference;
+            public int dwProvFlags, dwUIContext;
+        }
+
+        [DllImport("wintrust.dll", CharSet = CharSet.Unicode)]
+        static extern int WinVerifyTrust(IntPtr hwnd, [MarshalAs(UnmanagedType.LPStruct)] Guid action, WinTrustData data);
+
+        private static bool IsTrusted(string file)
+        {
+            IntPtr info = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(WinTrustFileInfo)));
+            Marshal.StructureToPtr(new WinTrustFileInfo { pcwszFilePath = file }, info, false);
+            try
+            {
+                // WINTRUST_ACTION_GENERIC_VERIFY_V2
+                return WinVerifyTrust(IntPtr.Zero, new Guid("00AAC56B-CD44-11d0-8CC2-00C04FC295EE"), new WinTrustData { pFile = info }) == 0;
+            }
+            catch (Exception e)
+            {
+                Program.Log_Exception(System.Reflection.MethodBase.GetCurrentMethod(), e);
+                return false;
+            }
+            finally
+            {
+                Marshal.DestroyStructure(info, typeof(WinTrustFileInfo));
+                Marshal.FreeHGlobal(info);
+            }
         }
     }
 }
