@@ -202,6 +202,70 @@ namespace MapLoader.Tests
 			Assert.IsTrue(File.Exists(Path.Combine(card3, "maps/France/roads.txt")));
 		}
 
+		// the card cannot be read while its space is checked (the worker's read meets a sharing violation)
+		[Test]
+		public void ASpaceCheckThatFailsStillEndsTheCheck()
+		{
+			MapLoader20.DriveInfo drive = new MapLoader20.DriveInfo(Form1.CurrentDrive.Drive);
+			System.ComponentModel.BackgroundWorker worker = (System.ComponentModel.BackgroundWorker)typeof(MapLoader20.DriveInfo).GetField("_worker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(drive);
+			FileStream busy = null;
+			try
+			{
+				Ui(() =>
+				{
+					lock (MapsService.Card.Sync)
+					{
+						drive.Start();
+						busy = File.Open(Path.Combine(drive.Drive.home_path(), "phone.txt"), FileMode.Open, FileAccess.Read, FileShare.None);
+					}
+				});
+				WaitFor(() => { bool running = true; Ui(() => running = worker.IsBusy); return !running; });
+			}
+			finally { if (busy != null) busy.Dispose(); }
+			Assert.IsTrue(drive.Wait(5000));
+			Assert.IsTrue(drive.IsChecked);
+		}
+
+		// the card's voice record cannot be read, so the voice data update fails
+		[Test]
+		public void AFailedVoiceUpdateIsReportedAndNotOfferedAgain()
+		{
+			string card4 = NewCard(Path.GetDirectoryName(card1), "card4", "2.0.1"), cards = MapsService.Settings.Cards;
+			File.AppendAllText(Path.Combine(card4, "phone.txt"), "voices_version=1.0.0\n");
+			File.WriteAllText(Path.Combine(card4, "installed.txt"), "x\tVoice\t1.0.0\t1\t\tvoices/English_US\tEnglish\n");
+			Action<Form> choose = answers["CHOOSEDRIVE"];
+			int asked = 0;
+			answers["CHOOSEDRIVE"] = f =>
+			{
+				List<MapLoader20.DriveInfo> online = new List<MapLoader20.DriveInfo>();
+				foreach (MapLoader20.DriveInfo d in Program.MainForm.Drives)
+					if (d.is_online)
+						online.Add(d);
+				Key(f, (char)('1' + online.FindIndex(d => d.Drive.home_path() == card4)));
+				Key(f, '\r');
+			};
+			// asked again only when the failure passed as success: the card is mended so that the loop ends
+			answers["VOICEDATAUPDATE"] = f => { if (++asked > 1) File.Delete(Path.Combine(card4, "installed.txt")); Yes(f); };
+			MapsService.Settings.Cards = cards + ";" + card4;
+			try
+			{
+				Ui(() => Program.MainForm.OnSelectDrive());
+				WaitFor(() => Shown("EMMC") || Shown("_ERR_DOWNLOAD_GUIDE") || asked > 1);
+				WaitFor(() => Enumerable.Range(0, 3).All(i => Idle()));
+				Assert.AreEqual(1, asked);
+				Assert.IsFalse(Shown("RESTART"));
+			}
+			finally
+			{
+				answers.Remove("VOICEDATAUPDATE");
+				File.Delete(Path.Combine(card4, "phone.txt"));
+				MapsService.Settings.Cards = cards;
+				answers["CHOOSEDRIVE"] = f => { Key(f, '1'); Key(f, '\r'); };
+				Ui(() => Program.MainForm.OnSelectDrive());
+				answers["CHOOSEDRIVE"] = choose;
+			}
+		}
+
 		[Test]
 		public void HelpStaysAwayAfterDoNotShowAgain()
 		{
@@ -209,6 +273,34 @@ namespace MapLoader.Tests
 			Prefs.Instance = new Prefs();
 			Prefs.Load();
 			Assert.IsFalse(Prefs.Instance.ShowAtStartup);
+		}
+
+		[Test]
+		public void MassStorageModeIsStoredAndLoadedWithThePreferences()
+		{
+			FieldInfo mode = typeof(Prefs).GetField("_massstoragemode", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+			Prefs.Load();
+			try
+			{
+				mode.SetValue(Prefs.Instance, 1);
+				Prefs.Store();
+				Prefs.Instance = new Prefs();
+				Prefs.Load();
+				Assert.IsTrue(Prefs.Instance.MassStorageMode);
+			}
+			finally { mode.SetValue(Prefs.Instance, -1); Prefs.Store(); }
+		}
+
+		[Test]
+		public void VerboseTracingKeepsMessagesWithPlaceholders()
+		{
+			System.Diagnostics.TraceSwitch level = (System.Diagnostics.TraceSwitch)typeof(Program).GetField("trace_level", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			System.Diagnostics.TraceLevel was = level.Level;
+			level.Level = System.Diagnostics.TraceLevel.Verbose;
+			try { Ui(() => Program.ShowResMsgBox("_ERR_MSAPI", MSAPI.Result.failed)); }
+			finally { level.Level = was; }
+			lock (shown)
+				Assert.IsTrue(shown.Any(t => t.Contains(string.Format(Program.GetString("_ERR_MSAPI"), MSAPI.Result.failed))));
 		}
 
 		[Test]

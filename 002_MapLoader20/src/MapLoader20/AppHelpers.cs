@@ -249,7 +249,7 @@ namespace MapLoader20
                     if (response.StatusCode == System.Net.HttpStatusCode.OK)
                     {
                         if ((content_type != null) &&
-                             (content_type.ToLower() != response.ContentType.ToLower()))
+                             (content_type.ToLower() != response.ContentType.Split(';')[0].Trim().ToLower()))
                         {
                             return false;
                         }
@@ -364,6 +364,7 @@ namespace MapLoader20
                 Brush b = new SolidBrush(Color.Black);
                 g.FillRectangle(b, rect1);
                 g.FillRectangle(b, rect2);
+                b.Dispose();
             }
 
             GraphicsPath path = new GraphicsPath();            
@@ -376,6 +377,7 @@ namespace MapLoader20
             path.AddLine(rect2.Right - rdi_w_mid, rect2.Bottom, rect1.Left + rdi_w_mid, rect1.Bottom);
 
             g.FillPath(brush, path);
+            path.Dispose();
 
             g.SmoothingMode = plugged;
         }

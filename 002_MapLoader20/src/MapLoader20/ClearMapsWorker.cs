@@ -65,6 +65,8 @@ namespace MapLoader20
             worker_thread.DoWork -= m_work_handler;
             worker_thread.RunWorkerCompleted -= m_complete_handler;
 
+            if (e.Error != null)
+                msapi_result = MSAPINET.MSAPI.Result.failed;
             Finish();
         }
     }

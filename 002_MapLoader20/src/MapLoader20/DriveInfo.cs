@@ -39,7 +39,7 @@ namespace MapLoader20
             bool ret = true;
             try {
                 if( timeout > 0 ) {
-                    _wait_handle.WaitOne( timeout, false );
+                    ret = _wait_handle.WaitOne( timeout, false );
                 } else {
                     Program.Log_Info( System.Reflection.MethodInfo.GetCurrentMethod(), 
                         "wait_handle set before WaitOne? {0}", _wait_set.ToString() );
@@ -203,8 +203,6 @@ namespace MapLoader20
             if( _worker.IsBusy ) {
                 Program.Log_Info( System.Reflection.MethodInfo.GetCurrentMethod(), "worker is busy (drive {0} at {1}); wait_handle set? {2}", 
                     Drive.drive_name(), Phone.friendly_name(), _wait_set.ToString() );
-                _wait_set = true;
-                _wait_handle.Set();
                 return;
             }
 
@@ -221,13 +219,16 @@ namespace MapLoader20
         }
 
         void _worker_DoWork( object sender, DoWorkEventArgs e ) {
-            Program.Log_Info( System.Reflection.MethodInfo.GetCurrentMethod(), "enter (drive {0} at {1})", Drive.drive_name(), Phone.friendly_name() );
-            if( is_online ) {
-                _drive.drive_space( ref _used_maps, ref _free_quota, ref _capacity, true );
+            try {
+                Program.Log_Info( System.Reflection.MethodInfo.GetCurrentMethod(), "enter (drive {0} at {1})", Drive.drive_name(), Phone.friendly_name() );
+                if( is_online ) {
+                    _drive.drive_space( ref _used_maps, ref _free_quota, ref _capacity, true );
+                }
+            } finally {
+                _checked = true;
+                _wait_set = true;
+                _wait_handle.Set();
             }
-            _checked = true;
-            _wait_set = true;
-            _wait_handle.Set();
             Program.Log_Info( System.Reflection.MethodInfo.GetCurrentMethod(), "leave (drive {0} at {1})", Drive.drive_name(), Phone.friendly_name() );
         }
 

@@ -8,6 +8,7 @@ using System.IO;
 using System.Reflection;
 using System.Drawing;
 using System.Drawing.Text;
+using System.Runtime.InteropServices;
 
 using Prodige.Drawing.Styles;
 
@@ -29,11 +30,10 @@ namespace MapLoader20
 					byte[] data=new byte[stream.Length];
 					stream.Read(data, 0, (int)stream.Length);
 					stream.Close();
-					// Pins the array so its address stays fixed while AddMemoryFont reads it.
-					fixed(byte* pt=data)
-					{
-						pfc.AddMemoryFont((IntPtr)pt, data.Length);
-					}
+					// The collection reads the font from this memory for its whole life, so the copy is never freed.
+					IntPtr pt = Marshal.AllocCoTaskMem(data.Length);
+					Marshal.Copy(data, 0, pt, data.Length);
+					pfc.AddMemoryFont(pt, data.Length);
 				}
 			}
 

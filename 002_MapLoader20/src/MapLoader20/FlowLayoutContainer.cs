@@ -98,7 +98,7 @@ namespace MapLoader20
 
         /// <summary>
         /// Percent cells take Value times the container width and Absolute cells take Value as is;
-        /// x advances by the width before the bounds are built, and the last element gets whatever
+        /// x advances by the width after the bounds are built, and the last element gets whatever
         /// remains of the width after x.
         /// </summary>
         private void DoLayout(FRectangle newBounds)
@@ -119,9 +119,8 @@ namespace MapLoader20
                 }
 
                 temp_width += width;
-                x += width;
                 if (Elements.IndexOf(e) == Elements.Count - 1) {
-                    width = newBounds.Width - x;
+                    width = newBounds.Right - x;
                 }
 
                 // If any of the four values is negative, each is raised to zero; non-negative ones
@@ -135,6 +134,7 @@ namespace MapLoader20
 
 
                 e.Bounds = new FRectangle(x, y, width, height);
+                x += width;
             }
         }
 

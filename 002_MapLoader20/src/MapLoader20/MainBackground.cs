@@ -397,6 +397,7 @@ namespace MapLoader20
                        rc_tabrect.Height);
             Program.Log_Info(MethodBase.GetCurrentMethod(), "calling DrawOVIRect() to paint rounded rects");
             AppHelpers.DrawOVIRect(g, brgBound, 17, main_bg, brhTransparent, System.Drawing.Drawing2D.SmoothingMode.None);
+            brhTransparent.Dispose();
         }
 
         private void MainBackground_DrawBackground(object sender, Prodige.Drawing.DrawEventArgs e)

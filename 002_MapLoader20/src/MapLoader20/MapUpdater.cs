@@ -83,6 +83,8 @@ namespace MapLoader20
 			worker_thread.DoWork -= m_update_work_handler;
 			worker_thread.RunWorkerCompleted -= m_update_complete_handler;
 
+			if (e.Error != null)
+				msapi_result = MSAPINET.MSAPI.Result.failed;
 			if (msapi_result == MSAPINET.MSAPI.Result.rOK)
 			{
 				StartCatalogThread();
@@ -121,7 +123,10 @@ namespace MapLoader20
 
 			// Check that drive isn't off line
 			if (!_drive.is_online)
+			{
+				msapi_result = MSAPINET.MSAPI.Result.failed;
 				return;
+			}
 
 			Program.Log_Info(MethodInfo.GetCurrentMethod(), "Get catalog for drive {0} ({1}) ", _drive.Drive.home_path(), _drive.Phone.friendly_name());
 			msapi_result = Program.MainForm.DoDownloadCatalog(_drive);
@@ -132,6 +137,8 @@ namespace MapLoader20
 			worker_thread.DoWork -= m_catalog_work_handler;
 			worker_thread.RunWorkerCompleted -= m_catalog_complete_handler;
 
+			if (e.Error != null)
+				msapi_result = MSAPINET.MSAPI.Result.failed;
 			if (msapi_result == MSAPINET.MSAPI.Result.rOK && _reload)
 			{
 				StartReloadThread();
@@ -207,6 +214,8 @@ namespace MapLoader20
 			worker_thread.DoWork -= m_reload_work_handler;
 			worker_thread.RunWorkerCompleted -= m_reload_complete_handler;
 
+			if (e.Error != null)
+				msapi_result = MSAPINET.MSAPI.Result.failed;
 			Finish();
 		}
 

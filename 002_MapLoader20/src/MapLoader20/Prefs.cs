@@ -14,7 +14,7 @@ namespace MapLoader20
         [XmlAttribute("showstartup")]
         private bool _showstartup = true;
         [XmlAttribute("massstoragemode")]
-        private int _massstoragemode = -1;
+        public int _massstoragemode = -1;
         private const string _prefsName = "prefs.xml";
         private static Prefs _prefs = new Prefs();
         private static string _prefsFolder = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "Nokia\\Nokia Map Loader");
@@ -49,9 +49,8 @@ namespace MapLoader20
                 if (AppHelpers.CreateFolder(_prefsFolder))
                 {
                     XmlSerializer xs = new XmlSerializer(typeof(Prefs));
-                    TextWriter tw = new StreamWriter(Path.Combine(_prefsFolder, _prefsName));
-                    xs.Serialize(tw, Instance);
-                    tw.Close();
+                    using (TextWriter tw = new StreamWriter(Path.Combine(_prefsFolder, _prefsName)))
+                        xs.Serialize(tw, Instance);
                 }
             }
             catch
@@ -65,9 +64,8 @@ namespace MapLoader20
             try
             {
                 XmlSerializer xs = new XmlSerializer(typeof(Prefs));
-                TextReader tr = new StreamReader(Path.Combine(_prefsFolder, _prefsName));
-                _prefs = (Prefs)xs.Deserialize(tr);
-                tr.Close();
+                using (TextReader tr = new StreamReader(Path.Combine(_prefsFolder, _prefsName)))
+                    _prefs = (Prefs)xs.Deserialize(tr);
             }
             catch
             {

@@ -368,7 +368,7 @@ namespace MapLoader20
 		{
 			if (trace_level.Level > TraceLevel.Info)
 			{
-				if (args != null)
+				if (args != null && args.Length > 0)
 					message = string.Format(message, args);
 				DoTrace("Verbose", callingMethod.DeclaringType.Name, callingMethod.Name, message);
 			}

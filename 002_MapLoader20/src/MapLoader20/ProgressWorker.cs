@@ -404,7 +404,7 @@ namespace MapLoader20
 
         protected void SetDownloadProgress(double percent, double percent_transfer, Int64 seconds_remaining)
         {
-            _progressMsgBox.SetDownloadProgress(percent, percent_transfer, -1);
+            _progressMsgBox.SetDownloadProgress(percent, percent_transfer, seconds_remaining);
         }
 
         protected void EnableCancelButton(bool enable)
