@@ -89,6 +89,44 @@ namespace MapLoader.Tests
 			Assert.That(Rows(), Has.Some.StartsWith("Germany"));
 		}
 
+		// A click makes its top button the active one (underlined), also when none was made active.
+		[Test]
+		public void ClickedTopButtonBecomesActiveWhenNoneWasActive()
+		{
+			typeof(TopButton).GetField("_active", Any).SetValue(null, null);	// as at start
+			TopButton button = new TopButton(new MLAPI.URLInfo { _name = "Europe" }, false, 0);
+			button.OnClick(new InputEventArgs());
+			Assert.That(button.Elements.OfType<Polyline>().Single().Visible, Is.True);
+		}
+
+		// The background fills the window and takes top buttons, whether or not it may be resized.
+		[TestCase(true)]
+		[TestCase(false)]
+		public void BackgroundFitsTheWindowAndTakesTopButtons(bool resizeEnabled)
+		{
+			FormBackground background = new FormBackground(resizeEnabled);
+			using (Canvas canvas = new Canvas { Size = new System.Drawing.Size(900, 700), Picture = background })
+			{
+				background.FitToCanvas();
+				background.AddTopButton(new MLAPI.URLInfo { _name = "Europe" }, delegate { }, true);
+				Assert.That(background.Width, Is.EqualTo(900));
+				Assert.That(((Composite)Field(background, "_topRegionContainer")).Elements.OfType<TopButton>().Count(), Is.EqualTo(1));
+			}
+		}
+
+		// The tick shows exactly when the box is checked: new, and after each click.
+		[TestCase(0)]
+		[TestCase(1)]
+		[TestCase(2)]
+		public void CheckBoxShowsItsTickOnlyWhenChecked(int clicks)
+		{
+			LanleFen.UIElements.CheckBox box = new LanleFen.UIElements.CheckBox();
+			for (int i = 0; i < clicks; i++)
+				box.Elements.First().OnClick(new InputEventArgs());
+			Assert.That(box.Checked, Is.EqualTo(clicks % 2 == 1));
+			Assert.That(box.Elements.OfType<Polyline>().Single().Visible, Is.EqualTo(box.Checked));
+		}
+
 		[Test]
 		public void SecondOfTwoCardsBecomesCurrent()
 		{

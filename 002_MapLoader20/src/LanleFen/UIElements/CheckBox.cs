@@ -140,6 +140,7 @@ namespace LanleFen.UIElements
             this.label.TextAppearance = textAppearance1;
             this.mark.DrawAction = Prodige.Drawing.ShapeDrawAction.EdgeOnly;
             this.mark.Enabled = false;
+            this.mark.Visible = false;
             this.mark.Points.AddRange(new Prodige.Drawing.Vector[] {
                                                                        new Prodige.Drawing.Vector(1.744829f, 11.65072f),
                                                                        new Prodige.Drawing.Vector(4.751304f, 16.16043f),

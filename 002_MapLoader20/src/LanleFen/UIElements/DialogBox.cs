@@ -60,6 +60,7 @@ namespace LanleFen.UIElements
         public void SetMessage(string message_text, string title, string okLabel, string cancelLabel, Graphics g)
         {
             message.Text = message_text;
+            pointText1.Text = title;
             okButton.SetImage(okLabel);
             cancelButton.SetImage(cancelLabel);
 
@@ -74,7 +75,9 @@ namespace LanleFen.UIElements
         }
         public static SizeF MeasureString(string message, Graphics g, TextAppearance ta, float width)
         {
-            return g.MeasureString(message, ta.ToFont(), (int)width, new StringFormat(StringFormatFlags.NoClip));
+            using (Font font = ta.ToFont())
+            using (StringFormat format = new StringFormat(StringFormatFlags.NoClip))
+                return g.MeasureString(message, font, (int)width, format);
         }
         private void InitializeComponent()
         {

@@ -117,10 +117,8 @@ namespace LanleFen.UIElements
 			return button;
 		}
 
-		public FormBackground( bool haveResizeEnabled )
+		public FormBackground( bool haveResizeEnabled ) : this()
 		{
-			InitializeComponent();
-
 			this._resizeEnabled = haveResizeEnabled;
 
 			if (!this._resizeEnabled)
@@ -517,10 +515,12 @@ namespace LanleFen.UIElements
 
 		public Region GetRegion()
 		{
-			GraphicsPath path = new GraphicsPath();
-			this.backgroundRect.AddToGraphicsPath(path);
+			using (GraphicsPath path = new GraphicsPath())
+			{
+				this.backgroundRect.AddToGraphicsPath(path);
 			
-			return new Region(path);
+				return new Region(path);
+			}
 		}
 
 		#endregion

@@ -129,7 +129,7 @@ namespace LanleFen.UIElements
             _layoutBuilder = new LayoutBuilder(this);
 
             _memCardStatusLabelString = Program.GetString("MEMCARDSTATUS");
-            this.status_l.Text = _memCardStatusLabelString;
+            this.status_label = _memCardStatusLabelString;
             
             this.selected_label = Program.GetString("DOWNLOADSIZELBL");
 
@@ -153,6 +153,7 @@ namespace LanleFen.UIElements
             {
 
                 status_label = Program.GetString("ENOMMC");
+                status_value = "";
 
             }
             else

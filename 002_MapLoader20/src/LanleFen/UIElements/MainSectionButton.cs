@@ -191,6 +191,9 @@ namespace LanleFen.UIElements
 			this.Styles.Add(new Prodige.Drawing.Styles.Style("leftShine", null, linearGradientFill7, null));
 			this.Styles.Add(new Prodige.Drawing.Styles.Style("rightShine_inactive", null, linearGradientFill8, null));
 			this.Styles.Add(new Prodige.Drawing.Styles.Style("rightShine", null, linearGradientFill9, null));
+			this.background.MouseEnter += new Prodige.Drawing.InputEventHandler(this.background_MouseEnter);
+			this.background.MouseLeave += new Prodige.Drawing.InputEventHandler(this.background_MouseLeave);
+			this.background.MouseHover += new Prodige.Drawing.InputEventHandler(this.background_MouseHover);
 			this.Click += new Prodige.Drawing.InputEventHandler(this.MainSectionButton_Click);
 			((System.ComponentModel.ISupportInitialize)(this)).EndInit();
 

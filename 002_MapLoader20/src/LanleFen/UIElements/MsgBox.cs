@@ -49,6 +49,7 @@ namespace LanleFen.UIElements
         public void SetMessage(string message_text, string title,System.Drawing.Graphics g,bool buttonEnabled)
         {
             message.Text = message_text;
+            pointText1.Text = title;
 
             System.Drawing.SizeF size = MeasureString(message_text, g, message.TextAppearance, message.Width);
 
@@ -80,7 +81,9 @@ namespace LanleFen.UIElements
         /// </summary>
         public static System.Drawing.SizeF MeasureString(string message, System.Drawing.Graphics g, TextAppearance ta, float width)
         {
-            return g.MeasureString(message, ta.ToFont(), (int)width, new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoClip));
+            using (System.Drawing.Font font = ta.ToFont())
+            using (System.Drawing.StringFormat format = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoClip))
+                return g.MeasureString(message, font, (int)width, format);
         }
 
         private void closeButton1_Click(object sender, Prodige.Drawing.InputEventArgs e)

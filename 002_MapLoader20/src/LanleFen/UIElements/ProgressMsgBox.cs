@@ -95,7 +95,6 @@ namespace LanleFen.UIElements {
 			}
 
 			remainingLabel.Visible=(percent_transfer==0); //show remaining download time if no progress is yet made on country transfer			
-			downloadProgressBar.SetProgress(percent);
 			saveProgressBar.SetProgress(percent_transfer);
 			remainingLabel.Text=remainingDownloadTimeString+" "+(seconds_remaining!=-1? AppHelpers.format_time_span(seconds_remaining) : "...");
 		}

@@ -206,7 +206,7 @@ namespace LanleFen.UIElements
             if (_active == this)
                 background.Style = "button_active";
             else
-                background.Style = "button_inactive";
+                background.Style = "button_inactive_over";
         }
 
         private void TopRegionButton_Click(object sender, InputEventArgs e)
@@ -214,11 +214,11 @@ namespace LanleFen.UIElements
             TopButton oldActive = _active;
             _active = this;
             SetStyleNormal();
-            oldActive.SetStyleNormal();
+            oldActive?.SetStyleNormal();
             HandleLine();
-            oldActive.HandleLine();
+            oldActive?.HandleLine();
             Invalidate();
-            oldActive.Invalidate();
+            oldActive?.Invalidate();
         }
 
         private MLAPI.InetItemBase _tag = null;

@@ -139,9 +139,12 @@ namespace LanleFen.UIElements.MessageBox
         {
             Prodige.Drawing.Styles.TextAppearance tt = control.TextAppearance;
 
-            SizeF size_of_text = g.MeasureString(control.Text, tt.ToFont(),
+            SizeF size_of_text;
+            using (Font font = tt.ToFont())
+            using (StringFormat format = new StringFormat(StringFormatFlags.NoClip))
+                size_of_text = g.MeasureString(control.Text, font,
                                                  (int)control.Width, // force word wrap here
-                                                     new StringFormat(StringFormatFlags.NoClip));
+                                                     format);
             if (!size_of_text.IsEmpty)
             {
                 control.Size = new FSize(size_of_text.Width, size_of_text.Height);
