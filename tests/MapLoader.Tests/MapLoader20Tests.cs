@@ -96,6 +96,27 @@ namespace MapLoader.Tests
 		}
 
 		[Test]
+		public void MakingATabActiveLeavesThePreviouslyActiveTab()
+		{
+			Page_ML europe = null, voices = null;
+			Ui(() =>
+			{
+				Tab("Europe");
+				TopButton.Active = Find<TopButton>(Canvas().Picture).Single(t => t.Text == "Voices");
+				europe = Find<TopButton>(Canvas().Picture).Single(t => t.Text == "Europe").Page;
+				voices = TopButton.Active.Page;
+			});
+			Assert.IsFalse(europe.Visible || europe.ControlVisible);
+			Assert.IsTrue(voices.Visible && voices.ControlVisible);
+		}
+
+		[Test]
+		public void ADownloadPageCanBeBuiltWithoutAnId()
+		{
+			Ui(() => new PageDownload().Dispose());
+		}
+
+		[Test]
 		public void AddingAChildOfAListedItemOrAnItemTwiceIsRefused()
 		{
 			Ui(() =>
@@ -200,6 +221,21 @@ namespace MapLoader.Tests
 			WaitFor(() => Shown("NEWFEATURES"));
 			StringAssert.Contains("maps_version=2.0.1", File.ReadAllText(Path.Combine(card3, "phone.txt")));
 			Assert.IsTrue(File.Exists(Path.Combine(card3, "maps/France/roads.txt")));
+		}
+
+		// a new box shows no tick until it is clicked; each click flips it
+		[Test]
+		public void ACheckBoxShowsItsTickOnlyWhileChecked()
+		{
+			List<bool> ticks = new List<bool>();
+			Ui(() =>
+			{
+				MapLoader20.UIElements.CheckBox box = new MapLoader20.UIElements.CheckBox();
+				Polyline tick = box.Elements.OfType<Polyline>().Single();
+				for (int i = 0; i < 3; i++, box.Elements.First().OnClick(new InputEventArgs()))
+					ticks.Add(tick.Visible);
+			});
+			CollectionAssert.AreEqual(new[] { false, true, false }, ticks);
 		}
 
 		[Test]

@@ -63,7 +63,8 @@ namespace MapLoader20
 		public bool	GetResult () { return this._dialogBoxView.DialogResult; }
 		private void	SetMessage (string message, string title, string yes_string, string no_string)
 		{
-			this._dialogBoxView.SetMessage (message, title, yes_string, no_string, System.Drawing.Graphics.FromHwnd(this.Handle));
+			using (System.Drawing.Graphics g = System.Drawing.Graphics.FromHwnd(this.Handle))
+				this._dialogBoxView.SetMessage (message, title, yes_string, no_string, g);
 			this.Height = (int)_dialogBoxView.Height + 5;
 		}
 		#endregion

@@ -58,7 +58,8 @@ namespace MapLoader20 {
         private void SetMessage(string message, string title) {
             // Reading Handle forces the window handle to exist so a Graphics can be made for
             // measuring; the form then takes the view's measured size, plus 5 pixels of height.
-            disclaimerMsgBoxView.SetMessage(message, title, Graphics.FromHwnd(Handle));
+            using (Graphics g = Graphics.FromHwnd(Handle))
+                disclaimerMsgBoxView.SetMessage(message, title, g);
             Height = (int)disclaimerMsgBoxView.Height + 5;
             Width = (int)disclaimerMsgBoxView.Width;
         }

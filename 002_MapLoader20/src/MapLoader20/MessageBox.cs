@@ -134,7 +134,8 @@ namespace MapLoader20
 
         public void SetMessage(string message)
         {
-            msgBoxView.SetMessage(message, _title, Graphics.FromHwnd(this.Handle), _button_enabled);
+            using (Graphics g = Graphics.FromHwnd(this.Handle))
+                msgBoxView.SetMessage(message, _title, g, _button_enabled);
             // The form's height follows the view's measured height plus 5 pixels. The width stays
             // at its designer value.
             this.Height = (int)msgBoxView.Height + 5;
@@ -142,7 +143,8 @@ namespace MapLoader20
 
         private void SetMessage(string message, string title, bool buttonEnabled)
         {
-            msgBoxView.SetMessage(message, title, Graphics.FromHwnd(this.Handle), buttonEnabled);
+            using (Graphics g = Graphics.FromHwnd(this.Handle))
+                msgBoxView.SetMessage(message, title, g, buttonEnabled);
             this.Height = (int)msgBoxView.Height + 5;
         }
 

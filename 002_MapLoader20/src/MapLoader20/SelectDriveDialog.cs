@@ -34,6 +34,7 @@ namespace MapLoader20
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
             selectDriveDlg1.SetHeaderText(g,Program.GetString("CHOOSEDRIVE"));
             selectDriveDlg1.SetHintText(g,Program.GetString("CHOOSEDRIVENOTE"));
+            g.Dispose();
             selectDriveDlg1.SetHeaderDeviceText(Program.GetString("DISKLABEL"));
             selectDriveDlg1.SetHeaderCapacityText(Program.GetString("DISKSIZE"));
             selectDriveDlg1.SetHeaderAvailableText(Program.GetString("DISKMAPSSPACE"));            

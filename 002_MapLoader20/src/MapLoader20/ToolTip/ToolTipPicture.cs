@@ -205,9 +205,12 @@ namespace MapLoader20.ToolTip
 				if (ta == null)
 				{
 					Program.Log_Error (MethodInfo.GetCurrentMethod (), "tipbox should have textappearance ", null);
-					tipBox.TextAppearance = GetTipAppearance ();
+					tipBox.TextAppearance = ta = GetTipAppearance ();
 				}
-				SizeF	size = graphics.MeasureString (text, ta.ToFont ());
+				SizeF	size;
+				using (Font font = ta.ToFont ())
+					size = graphics.MeasureString (text, font);
+				graphics.Dispose ();
 				// round sizes
 				size += new SizeF (5.0f, 5.0f);
 				tipBox.Size = (FSize)size;
@@ -227,9 +230,16 @@ namespace MapLoader20.ToolTip
 
 		void		HideTip ()
 		{
-			// If this is currently in tool tip, then just hide
+			// If this is currently in tool tip, then just hide; while no tip is shown yet, cancel the pending one
 			if (tipPicture != this)
+			{
+				if (tipPicture == null)
+				{
+					tipTimer.Stop ();
+					currentHoverElement = null;
+				}
 				return;
+			}
 
 			Program.Log_Info (MethodInfo.GetCurrentMethod (), "", null);
 

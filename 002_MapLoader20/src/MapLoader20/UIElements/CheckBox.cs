@@ -157,6 +157,7 @@ namespace MapLoader20.UIElements
             // 
             this.mark.DrawAction = Prodige.Drawing.ShapeDrawAction.None;
             this.mark.Enabled = false;
+            this.mark.Visible = false;
             this.mark.Points.AddRange(new Prodige.Drawing.Vector[] {
             new Prodige.Drawing.Vector(1.744829F, 11.65072F),
             new Prodige.Drawing.Vector(4.751304F, 16.16043F),

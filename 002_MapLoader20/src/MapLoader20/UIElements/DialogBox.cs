@@ -116,14 +116,16 @@ namespace MapLoader20.UIElements
 					}
 					cancelButton.Location = new Vector((float) Math.Ceiling(cancel_button_left), (float) Math.Ceiling(this.message.Location.Y + size.Height + 20));
 				}
-				background.Height = (int) Math.Ceiling(okButton.Bottom + 10);
+				background.Height = (int) Math.Ceiling((cancelButton.Visible && !okButton.Visible ? cancelButton : okButton).Bottom + 10);
 			}
 		}
 
 		public static SizeF MeasureString(string message, Graphics g, TextAppearance ta, float width)
 		{
 			// Wraps the text at the given width, truncated to a whole number.
-			return g.MeasureString(message, ta.ToFont(), (int)width, new StringFormat(StringFormatFlags.NoClip));
+			using (Font font = ta.ToFont())
+			using (StringFormat format = new StringFormat(StringFormatFlags.NoClip))
+				return g.MeasureString(message, font, (int)width, format);
 		}
 
 		private void InitializeComponent()

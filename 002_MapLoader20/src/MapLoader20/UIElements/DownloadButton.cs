@@ -21,31 +21,16 @@ namespace MapLoader20.UIElements
 
 			rectangle1.Text = Program.GetString("DOWNLOADMAPS");
 
+      // The styles keep these text appearances for drawing the label, so they are not disposed here.
       TextAppearance textApp = this.Styles["text_black"].TextAppearance;
-      try
-      {
-        textApp.Size = 9;
-        textApp.Wrap = true;
-        textApp.FaceName = Program.FontName(Program.MLFonts.MLFONT_BOLD);
-      }
-      finally
-      {
-        if (textApp != null)
-          textApp.Dispose();
-      }
+      textApp.Size = 9;
+      textApp.Wrap = true;
+      textApp.FaceName = Program.FontName(Program.MLFonts.MLFONT_BOLD);
 
       textApp = this.Styles["text_white"].TextAppearance;
-      try
-      {
-        textApp.Size = 9;
-        textApp.Wrap = true;
-        textApp.FaceName = Program.FontName(Program.MLFonts.MLFONT_BOLD);
-      }
-      finally
-      {
-        if (textApp != null)
-          textApp.Dispose();
-      }		
+      textApp.Size = 9;
+      textApp.Wrap = true;
+      textApp.FaceName = Program.FontName(Program.MLFonts.MLFONT_BOLD);
 		}
 
 		#region Designer-generated code

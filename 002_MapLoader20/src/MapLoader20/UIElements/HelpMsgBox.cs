@@ -45,14 +45,15 @@ namespace MapLoader20.UIElements
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
             this.message.Text = message;
             this.checkBox.Text = checkbox;
+            this.msgBoxCaption1.Caption = title;
             SizeF size = MsgBox.MeasureString(message, g, this.message.TextAppearance, this.message.Width);
             // An empty measured size leaves the designer layout unchanged.
             if (!size.IsEmpty)
             {
                 this.message.Size = new FSize(size.Width, size.Height);
                 // Each element sits 20 below the previous one. A message at Y 52 with height 40
-                // puts the checkbox at Y 112.
-                this.checkBox.Location = new Vector(this.message.Left, this.message.Location.Y + size.Height + 20);
+                // puts the checkbox at Y 112; right-to-left keeps the mirrored checkbox's left.
+                this.checkBox.Location = new Vector(Program.RightToLeft() ? this.checkBox.Left : this.message.Left, this.message.Location.Y + size.Height + 20);
                 this.okButton.Location = new Vector(this.okButton.Left, this.checkBox.Bottom + 20);
                 this.background.Height = this.okButton.Bottom+ 10;
             }

@@ -62,6 +62,7 @@ namespace MapLoader20.UIElements
             this.background.MouseMove += new Prodige.Drawing.ElementMouseEventHandler(this.background_MouseMove);
             this.background.MouseDown += new Prodige.Drawing.ElementMouseEventHandler(this.background_MouseDown);
             this.background.MouseLeave += new Prodige.Drawing.InputEventHandler(this.background_MouseLeave);
+            this.background.MouseUp += new Prodige.Drawing.ElementMouseEventHandler(this.background_MouseUp);
             // 
             // image1
             // 

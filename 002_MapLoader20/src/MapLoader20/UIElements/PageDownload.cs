@@ -110,11 +110,13 @@ namespace MapLoader20.UIElements
 		}
 
         /// <summary>
-        /// Builds only the drawn elements and their layout anchors. No list handlers are attached
-        /// here.
+        /// Builds the drawn elements, their layout anchors and the browser control. No list
+        /// handlers are attached here.
         /// </summary>
         public PageDownload()
         {
+            _mlExplorer = new MLCustomList.MLExplorer(EmbeddedFont.GetFontFamily("Nokia Standard Multiscript"));
+            this._pageControls.Add(_mlExplorer);
             InitializeComponent();
 
             (rectangle1.Tag) = new LayoutAnchor(true, true, true, true);

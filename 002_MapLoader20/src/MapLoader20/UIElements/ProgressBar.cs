@@ -177,7 +177,9 @@ namespace MapLoader20.UIElements
         }
 
         public static SizeF MeasureString( string message, Graphics g, TextAppearance ta, float width ) {
-            return g.MeasureString( message, ta.ToFont(), (int)width, new StringFormat( StringFormatFlags.NoClip ) );
+            using( Font font = ta.ToFont() )
+            using( StringFormat format = new StringFormat( StringFormatFlags.NoClip ) )
+                return g.MeasureString( message, font, (int)width, format );
         }
 
         private void InitializeComponent() {

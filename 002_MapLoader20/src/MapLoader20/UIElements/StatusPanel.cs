@@ -118,6 +118,7 @@ namespace MapLoader20.UIElements
 			if (totalAvailableBytes == -1)
 			{
 				this.status_label = Program.GetString("ENOMMC");
+				this.status_value = "";
 			}
 			else
 			{

@@ -67,10 +67,9 @@ namespace MapLoader20.UIElements {
             get { return TopButton._active; }
             set
             {
-                TopButton._active = value;
-                // Runs the click path for the new value, so setting Active has the same callbacks
-                // and restyling as a user click.
-                _active.OnButtonClick();
+                // Runs the click path for the new value, which makes it active, so setting Active
+                // has the same callbacks and restyling as a user click.
+                value.OnButtonClick();
             }
         }
 
