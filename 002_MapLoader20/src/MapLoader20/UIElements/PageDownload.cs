@@ -452,7 +452,8 @@ namespace MapLoader20.UIElements
 			FontFamily fontFamily = EmbeddedFont.GetFontFamily( "Nokia Standard Multiscript" );
 			if( fontFamily == null )
 			{
-				fontFamily = new FontFamily( "Nokia Standard Multiscript" );
+				try { fontFamily = new FontFamily( "Nokia Standard Multiscript" ); }
+				catch( ArgumentException ) { } // not installed
 				if ( fontFamily == null)
 					fontFamily = new FontFamily( GenericFontFamilies.SansSerif );
 			}
