@@ -153,6 +153,42 @@ namespace MapLoader.Tests
 			Assert.That(File.Exists(Path.Combine(card, "phone.txt")));
 		}
 
+		// The worker that clears the maps, as OnClearMaps starts it, when the card fails after the
+		// question was answered: its box must close so that OnClearMaps can report the card.
+		[Test]
+		public void ClearMapsWorkerClosesItsBoxWhenTheCardFails()
+		{
+			string card = Card("card");
+			Open(card);
+			Directory.Delete(card, true);
+			LanleFen.MessageBox box = new LanleFen.MessageBox(form, Res("DELETINGMAPS"), false, true);
+			typeof(MainForm).GetField("_msgBox", Any).SetValue(form, box);
+			((System.Threading.ManualResetEvent)Field(form, "_msgBoxCreatedEvent")).Set();
+			bool stuck = false;
+			Timer late = new Timer { Interval = 10000 };
+			late.Tick += (s, e) => { late.Stop(); stuck = true; box.Close(); };
+			late.Start();
+			((System.ComponentModel.BackgroundWorker)Field(form, "backgroundWorkerClearMaps")).RunWorkerAsync();
+			box.ShowDialog(form);
+			late.Dispose();
+			Assert.That(stuck, Is.False, "the worker left its box open");
+			Assert.That(Shown, Does.Not.Contain(Res("EMMC")), "the worker showed an error box");
+		}
+
+		// Elements added with their sizes are laid out when the container's bounds are set; the
+		// newest comes first and the last one takes what the cells before it leave.
+		[Test]
+		public void FlowLayoutPlacesElementsAddedWithTheirSizes()
+		{
+			FlowLayoutContainer bar = new FlowLayoutContainer(3, true);
+			Prodige.Drawing.Rectangle first = new Prodige.Drawing.Rectangle(), second = new Prodige.Drawing.Rectangle();
+			bar.AddElement(first, default(FlowLayoutContainer.SizeInfo));
+			bar.AddElement(second, default(FlowLayoutContainer.SizeInfo));
+			bar.Bounds = new FRectangle(10, 5, 200, 30);
+			Assert.That(second.Bounds, Is.EqualTo(new FRectangle(10, 5, 0, 30)));
+			Assert.That(first.Bounds, Is.EqualTo(new FRectangle(10, 5, 200, 30)));
+		}
+
 		[TestCase("9.9.9", true)]
 		[TestCase("0.9.0", false)]
 		public void UpdateIsOfferedOnlyWhenNewer(string version, bool offered)

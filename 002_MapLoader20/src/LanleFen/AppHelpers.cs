@@ -152,7 +152,12 @@ namespace LanleFen
 						_bytes_downloaded += (ulong)readBytes;
 					}while(readBytes > 0 && !_cancelDownload);
 				}
-
+				if(_cancelDownload)
+				{
+					_cancelDownload = false;
+					File.Delete(file_name);
+					return false;
+				}
 			}
 			catch
 			{
@@ -204,8 +209,9 @@ namespace LanleFen
 
 					data = target.ToArray();
 				}
+				bool cancelled = _cancelDownload;
 				_cancelDownload = false;
-			return true;
+			return !cancelled;
 		}
 		
 		public static ulong GetLastBytesDownloaded()
@@ -400,8 +406,6 @@ namespace LanleFen
 				return;
 			if( !stream.CanRead)
 				return;
-			if( stream.Length <= 0)
-				return;
 
 			FileStream streamWriter = null;
 			try
@@ -409,7 +413,7 @@ namespace LanleFen
 				byte[] localBuffer = new byte[65536];
 				streamWriter = new FileStream(fullName, FileMode.Create);
 				
-				if(uncompressedSize > 0)
+				if(uncompressedSize != 0)	// -1: size unknown until the entry's data is read
 				{
 					int size;				
 					while((size = stream.Read(localBuffer, 0, localBuffer.Length)) > 0)

@@ -120,12 +120,12 @@ namespace LanleFen
 				if (bytesRemaining == 0)
 					return;
 
-				bytes_dloaded = _downloadedBytes;
-				if (_currentItem != null)
-					bytes_dloaded +=_currentItem.BytesDownloaded();
-
 				lock(_lock)
 				{
+					bytes_dloaded = _downloadedBytes;
+					if (_currentItem != null)
+						bytes_dloaded +=_currentItem.BytesDownloaded();
+
 					if (_currentItem != null)
 					{
 						description = _currentItem.GetDescription();

@@ -59,7 +59,8 @@ namespace LanleFen
 		/// </summary>
 		private void SetMessage(string message, string title, string yes_string, string no_string)
 		{
-			_dialogBoxView.SetMessage(message,title,yes_string,no_string,Graphics.FromHwnd(Handle));
+			using (Graphics g = Graphics.FromHwnd(Handle))
+				_dialogBoxView.SetMessage(message,title,yes_string,no_string,g);
 			Height=(int)_dialogBoxView.Height + 5;
 		}
 

@@ -9,6 +9,7 @@ using System.Reflection;
 using System.Drawing.Text;
 using System.Drawing;
 using System.IO;
+using System.Runtime.InteropServices;
 
 namespace LanleFen
 {
@@ -21,7 +22,7 @@ namespace LanleFen
 	{
 		private static PrivateFontCollection pfc = new PrivateFontCollection();
 
-		public unsafe static void LoadFonts() 
+		public static void LoadFonts() 
 		{
             Assembly assembly = Assembly.GetExecutingAssembly();
             string[] resources = assembly.GetManifestResourceNames();
@@ -35,12 +36,11 @@ namespace LanleFen
                     s.Read(buf, 0, (int)s.Length);
                     s.Close();
 
-                    // fixed pins buf so the garbage collector cannot move it while its address is
-                    // passed to AddMemoryFont.
-                    fixed(byte* ptr = buf)
-                    {
-                        pfc.AddMemoryFont((IntPtr)ptr, buf.Length);
-                    }
+                    // The collection reads the font from this memory for as long as it lives, so
+                    // the copy is made outside the garbage collector's heap and never freed.
+                    IntPtr ptr = Marshal.AllocCoTaskMem(buf.Length);
+                    Marshal.Copy(buf, 0, ptr, buf.Length);
+                    pfc.AddMemoryFont(ptr, buf.Length);
                 }
             }
 

@@ -83,6 +83,8 @@ namespace LanleFen
             if (_cellsSizes.Count != Elements.Count)
                 // all cells look equally-sized
                 SplitEven(newBounds);
+            else
+                DoLayout(newBounds);
         
             return true;
         }
@@ -101,10 +103,10 @@ namespace LanleFen
                     width = si.Value;
 
                 totalWidth += width;
-                posX += width;
                 if (Elements.IndexOf(b) == Elements.Count - 1)
-                    width = newBounds.Width - posX;
+                    width = newBounds.Right - posX;
                 b.Bounds = new FRectangle(posX, posY, width, height);
+                posX += width;
             }
 
         }

@@ -66,7 +66,8 @@ namespace LanleFen
 
 		void SetMessage(string message, string title)
 		{
-			helpMsgBoxView.SetMessage(Program.GetString("DONOTSHOWAGAIN"), message, title, System.Drawing.Graphics.FromHwnd(this.Handle));
+			using (System.Drawing.Graphics g = System.Drawing.Graphics.FromHwnd(this.Handle))
+				helpMsgBoxView.SetMessage(Program.GetString("DONOTSHOWAGAIN"), message, title, g);
 
 			this.Height = (int) helpMsgBoxView.Height + 5;
 		}

@@ -99,7 +99,14 @@ namespace LanleFen
 			ff = EmbeddedFont.GetFontFamily(Program.FontName(Program.MLFonts.MLFont_Bold));	//use embedded font
 			if (ff == null)
 			{
-				ff = new FontFamily(Program.FontName(Program.MLFonts.MLFont_Bold));
+				try
+				{
+					ff = new FontFamily(Program.FontName(Program.MLFonts.MLFont_Bold));
+				}
+				catch (ArgumentException)	// the family is not installed
+				{
+					ff = null;
+				}
 				if (ff == null)
 					ff = new FontFamily(System.Drawing.Text.GenericFontFamilies.SansSerif);
 			}
@@ -208,7 +215,7 @@ namespace LanleFen
 			// Check if the selected item is already in the list
 			foreach (MLCustomList.MLItemList e in this.listDownload.Items)
 			{
-				if (((MLAPI.URLInfo)item._tag)._id == ((MLAPI.URLInfo)e._tag)._id)
+				if (item != null && ((MLAPI.URLInfo)item._tag)._id == ((MLAPI.URLInfo)e._tag)._id)
 				{
 					this._msgBox = new MessageBox(this, Program.GetString("EMAPDUPLICATE"));
 					this._msgBox.ShowDialog(this);
@@ -583,21 +590,22 @@ namespace LanleFen
 		}
 
 		/// <summary>
-		/// Runs on the worker thread. It removes map data in either map mode and refreshes free
-		/// space. It then waits for OnClearMaps to signal that _msgBox is assigned, and posts Close
-		/// through BeginInvoke so the close runs on the UI thread.
+		/// Runs on the worker thread. It removes map data in either map mode, unless the card fails
+		/// (OnClearMaps reports that once the box is closed), and refreshes free space. It then
+		/// waits for OnClearMaps to signal that _msgBox is assigned, and posts Close through
+		/// BeginInvoke so the close runs on the UI thread.
 		/// </summary>
 		private void ClearMapsThreadCallback(object sender, System.ComponentModel.DoWorkEventArgs e)
 		{
-			if (this.HandleMLAPIErrors(MLAPI.InitCard(), false))
-				return;
-
-			switch (this._mode)
+			if (MLAPI.InitCard() == 0)
 			{
-				case MainForm.Mode.DEFAULT_MAPS:    // Note: same as Mode.PND
-				case MainForm.Mode.PND:
-					MLAPI.RemoveMapData();
-					break;
+				switch (this._mode)
+				{
+					case MainForm.Mode.DEFAULT_MAPS:    // Note: same as Mode.PND
+					case MainForm.Mode.PND:
+						MLAPI.RemoveMapData();
+						break;
+				}
 			}
 
 			this.UpdateMMCStatus(true);

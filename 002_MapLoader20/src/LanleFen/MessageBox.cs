@@ -116,7 +116,8 @@ namespace LanleFen
 		{
 			// Reading Handle creates the window so the text can be measured. A view 120 high gives
 			// a form 125 high, and that size change raises Resize.
-			this.msgBoxView.SetMessage(message, title, Graphics.FromHwnd(base.Handle), buttonEnabled);
+			using (Graphics g = Graphics.FromHwnd(base.Handle))
+				this.msgBoxView.SetMessage(message, title, g, buttonEnabled);
 			base.Height = (int)this.msgBoxView.Height + 5;
 		}
 

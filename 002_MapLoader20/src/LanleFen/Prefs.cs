@@ -66,9 +66,8 @@ namespace LanleFen
 			try
 			{
 				XmlSerializer deserializer = new XmlSerializer( typeof(Prefs) );
-    	        TextReader reader = new StreamReader( Path.Combine( _prefsFolder, _prefsName ) );
-                _prefs = (Prefs)deserializer.Deserialize( reader );
-				reader.Close();
+    	        using ( TextReader reader = new StreamReader( Path.Combine( _prefsFolder, _prefsName ) ) )
+                    _prefs = (Prefs)deserializer.Deserialize( reader );
 			}
 			catch(Exception)
 			{

@@ -143,7 +143,7 @@ namespace LanleFen
             {
                 // Check HTTP offline setting
 
-                RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Internet Settings",true);
+                using RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Internet Settings",true);
                 if (key == null)
                     return true;
                 object offline = key.GetValue("GlobalUserOffline");

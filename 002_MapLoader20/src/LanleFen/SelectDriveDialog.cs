@@ -34,8 +34,11 @@ namespace LanleFen
             // Must run first so that selectDriveDlg1 exists before the setters below use it.
             this.InitializeComponent();
             KeyPress += new KeyPressEventHandler(SelectDriveDialog_KeyPress);
-            selectDriveDlg1.SetHeaderText(Graphics.FromHwnd(this.Handle), Program.GetString("CHOOSEDRIVE"));
-            selectDriveDlg1.SetHintText(Graphics.FromHwnd(this.Handle), Program.GetString("CHOOSEDRIVENOTE"));
+            using (Graphics g = Graphics.FromHwnd(this.Handle))
+            {
+                selectDriveDlg1.SetHeaderText(g, Program.GetString("CHOOSEDRIVE"));
+                selectDriveDlg1.SetHintText(g, Program.GetString("CHOOSEDRIVENOTE"));
+            }
             selectDriveDlg1.SetHeaderDeviceText(Program.GetString("DISKLABEL"));
             selectDriveDlg1.SetHeaderCapacityText(Program.GetString("DISKSIZE"));
             selectDriveDlg1.SetHeaderAvailableText(Program.GetString("DISKMAPSSPACE"));
