@@ -45,6 +45,7 @@ namespace LanleFen.UIElements
 		{
 			this.message.Text = message;
 			this.checkBox.Text = checkbox;
+			this.pointText1.Text = title;
 
 			SizeF sz = MsgBox.MeasureString(message, g, this.message.TextAppearance, this.message.Width);
 			if (!sz.IsEmpty)
