@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Net;
 using System.ComponentModel;
 using System.Diagnostics;
-using System.Runtime.InteropServices;
 using MSAPINET;
 
 
@@ -117,7 +116,7 @@ namespace MapLoader20
                     header = f1.ReadByte() == 0x4d && f1.ReadByte() == 0x5a;
 
                 // executable header "MZ" and a signature that Windows trusts...
-                if (!header || !IsTrusted(destinationFile))
+                if (!header || !MapLoader.WinTrust.IsTrusted(destinationFile))
                 {
                     MessageBox mb = new MessageBox(null, Program.GetString("DOWNLOADFILECORRUPT"));
                     mb.ShowDialog();
@@ -344,52 +343,6 @@ namespace MapLoader20
         private static bool CreateFolder(string folder_name)
         {
             return CreateFolder(folder_name, false);
-        }
-
-        // Authenticode: WinVerifyTrust answers 0 only for a file whose signature is intact and trusted.
-        // Where it can't be asked (no wintrust.dll), the file counts as untrusted.
-        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
-        class WinTrustFileInfo
-        {
-            public int cbStruct = Marshal.SizeOf(typeof(WinTrustFileInfo));
-            public string pcwszFilePath;
-            public IntPtr hFile, pgKnownSubject;
-        }
-
-        [StructLayout(LayoutKind.Sequential)]
-        class WinTrustData
-        {
-            public int cbStruct = Marshal.SizeOf(typeof(WinTrustData));
-            public IntPtr pPolicyCallbackData, pSIPClientData;
-            public int dwUIChoice = 2, fdwRevocationChecks, dwUnionChoice = 1; // no UI, a file
-            public IntPtr pFile;
-            public int dwStateAction;
-            public IntPtr hWVTStateData, pwszURLReference;
-            public int dwProvFlags, dwUIContext;
-        }
-
-        [DllImport("wintrust.dll", CharSet = CharSet.Unicode)]
-        static extern int WinVerifyTrust(IntPtr hwnd, [MarshalAs(UnmanagedType.LPStruct)] Guid action, WinTrustData data);
-
-        private static bool IsTrusted(string file)
-        {
-            IntPtr info = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(WinTrustFileInfo)));
-            Marshal.StructureToPtr(new WinTrustFileInfo { pcwszFilePath = file }, info, false);
-            try
-            {
-                // WINTRUST_ACTION_GENERIC_VERIFY_V2
-                return WinVerifyTrust(IntPtr.Zero, new Guid("00AAC56B-CD44-11d0-8CC2-00C04FC295EE"), new WinTrustData { pFile = info }) == 0;
-            }
-            catch (Exception e)
-            {
-                Program.Log_Exception(System.Reflection.MethodBase.GetCurrentMethod(), e);
-                return false;
-            }
-            finally
-            {
-                Marshal.DestroyStructure(info, typeof(WinTrustFileInfo));
-                Marshal.FreeHGlobal(info);
-            }
         }
     }
 }
