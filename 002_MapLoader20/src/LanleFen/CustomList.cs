@@ -124,10 +124,8 @@ namespace LanleFen
 				{
 					bytes_dloaded = _downloadedBytes;
 					if (_currentItem != null)
-						bytes_dloaded +=_currentItem.BytesDownloaded();
-
-					if (_currentItem != null)
 					{
+						bytes_dloaded +=_currentItem.BytesDownloaded();
 						description = _currentItem.GetDescription();
 						action = _currentItem.GetActionName();
 						itemIndex = CurrentItemIndex();
