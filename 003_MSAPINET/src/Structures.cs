@@ -14,9 +14,7 @@ namespace MSAPINET{
 	    PCS_IRDA = 2,           // ActiveSync Infrared
         PCS_SERIAL = 3,         // ActiveSync Serial
 	    FS_USB = 4,             // File Storage over USB
-        UNKNOWN = 0xff,
-        // aliases the code uses (icons: DriveTypeIcon, tooltips: MainBackground.SetDriveType)
-        usb = FS_USB, E_USB_CONNECTION = FS_USB, Cable = PCS_USB, bt = PCS_USB, irda = PCS_BT, serial = PCS_IRDA, winsocket = PCS_SERIAL, none = UNKNOWN
+        UNKNOWN = 0xff
     }
     public enum InitializeFlags{
         SHOW_DEFAULT      = 0,

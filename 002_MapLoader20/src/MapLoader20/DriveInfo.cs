@@ -101,7 +101,7 @@ namespace MapLoader20
                     return ServicePageOption.SP_UNSUPPORTED_CLIENT;
                 }
 
-                if( _drive.connection_type() == ConnectionType.E_USB_CONNECTION ) {
+                if( _drive.connection_type() == ConnectionType.FS_USB ) {
                     return ServicePageOption.SP_UNSUPPORTED_CLIENT;
                 }
 

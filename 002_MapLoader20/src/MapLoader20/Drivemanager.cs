@@ -77,7 +77,7 @@ namespace MapLoader20
 
 		public static bool ValidConnected(PhoneDrive phone_drive)
 		{
-			if (phone_drive.connection_type() != ConnectionType.Cable)
+			if (phone_drive.connection_type() != ConnectionType.PCS_USB)
 				return true;
 
 			Phone phone = Program.MainForm.PhoneOfDrive(phone_drive);

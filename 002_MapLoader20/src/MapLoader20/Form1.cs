@@ -191,7 +191,7 @@ namespace MapLoader20
 					Program.ShowResMsgBox("_ERR_PHONE_INFO");
 					break;
 				default:
-					if (CurrentDrive.Drive.connection_type() == ConnectionType.E_USB_CONNECTION && !S40 && CurrentDrive.Version.major < 3)
+					if (CurrentDrive.Drive.connection_type() == ConnectionType.FS_USB && !S40 && CurrentDrive.Version.major < 3)
 						Program.ShowResMsgBox("_SELECT_PCCS_MODE");
 					break;
 			}

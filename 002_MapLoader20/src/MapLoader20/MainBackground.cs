@@ -328,11 +328,11 @@ namespace MapLoader20
             string msg = "";
             switch (type)
             {
-                case ConnectionType.usb: msg = Program.GetString("_TT_USB"); break;
-                case ConnectionType.bt: msg = Program.GetString("_TT_PCCS_USB"); break;
-                case ConnectionType.irda: msg = Program.GetString("_TT_PCCS_BT"); break;
-                case ConnectionType.serial: msg = Program.GetString("_TT_PCCS_IRDA"); break;
-                case ConnectionType.winsocket: msg = Program.GetString("_TT_PCCS_SERIAL"); break;
+                case ConnectionType.FS_USB: msg = Program.GetString("_TT_USB"); break;
+                case ConnectionType.PCS_USB: msg = Program.GetString("_TT_PCCS_USB"); break;
+                case ConnectionType.PCS_BT: msg = Program.GetString("_TT_PCCS_BT"); break;
+                case ConnectionType.PCS_IRDA: msg = Program.GetString("_TT_PCCS_IRDA"); break;
+                case ConnectionType.PCS_SERIAL: msg = Program.GetString("_TT_PCCS_SERIAL"); break;
             }
             SetToolTip(drive_type, msg);
         }
@@ -341,7 +341,7 @@ namespace MapLoader20
         {
             if (current_drive == null)
             {
-                SetDriveType(ConnectionType.none);
+                SetDriveType(ConnectionType.UNKNOWN);
                 string none = Program.FormatString("_NO_CURRENT_DRIVE", Drivemanager.Instance.Count);
                 SetDriveText(none);
             }
