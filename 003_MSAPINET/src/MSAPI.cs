@@ -5,7 +5,7 @@ using System.Net;
 namespace MSAPINET{
     public class MSAPI{
         public enum Result{
-            rOK = 0, OK = 0, SUCCESS = 0, MSAPI_Success = 0,
+            rOK = 0, SUCCESS = 0, MSAPI_Success = 0,
             // the same values as MapsService.Status
             failed = 1, rConnection_Error = 2, rIE_NETWORK_OFFLINE = 3, rCancelled = 4, rInternet_Error = 5,
             rCard_Write_Error = 6, rDisk_Full = 7, rWrite_Protected = 8, rCorrupt_Download = 9
@@ -59,7 +59,7 @@ namespace MSAPINET{
                 foreach (Dictionary<string, string> rec in MapsService.Catalogue.Fetch(pkg, lang, ver, platform))
                     if (new ServerRecord(rec).get_attribute("type").ToLower() == "update")
                         fill.Set(new ServerRecord(rec));
-                return Result.OK;
+                return Result.rOK;
             }
             catch (WebException)
             {
@@ -166,22 +166,13 @@ namespace MSAPINET{
             return (Result)MapsService.Engine.Download(ids);
         }
 
-        // called both on the instance and on the type
-        public static Result delete_all_maps()
+        public Result delete_all_maps()
         {
             return (Result)MapsService.Engine.DeleteAll();
         }
-        public Result delete_all_maps(int unused = 0)
-        {
-            return MSAPI.delete_all_maps();
-        }
-        public static void cancel_operation()
+        public void cancel_operation()
         {
             MapsService.Engine.Cancel();
-        }
-        public void cancel_operation(int unused = 0)
-        {
-            MSAPI.cancel_operation();
         }
     }
 

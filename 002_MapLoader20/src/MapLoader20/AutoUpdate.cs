@@ -64,7 +64,7 @@ namespace MapLoader20
 
             URLInfo urli = new URLInfo();
             MSAPI.Result r = Program.Get_MSAPI.GetUpdatePackage("maploaderpkg", "", "", target_platform_id, urli);
-            if (r != MSAPI.Result.OK)
+            if (r != MSAPI.Result.rOK)
                 return UpdateStatus.ConnectionError;
             
             if (urli == null)

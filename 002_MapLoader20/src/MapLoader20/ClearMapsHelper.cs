@@ -44,7 +44,7 @@ public class	ClearMapsHelper: Component {
 		if (System.Threading.Thread.CurrentThread.Name == null)
 			System.Threading.Thread.CurrentThread.Name = "ClearMaps";
 		try {
-			MSAPINET.MSAPI.Result result = MSAPINET.MSAPI.delete_all_maps();
+			MSAPINET.MSAPI.Result result = Program.Get_MSAPI.delete_all_maps();
 
 			//report result
 			async_operation.PostOperationCompleted(new SendOrPostCallback(ClearMapsCompletedSuccessfully), result);
@@ -77,7 +77,7 @@ public class	ClearMapsHelper: Component {
 
 	public	void	ClearMapsCancelAsync(object userState)
 	{
-		MSAPINET.MSAPI.cancel_operation ();
+		Program.Get_MSAPI.cancel_operation ();
 		cancelled = true;
 	}
 
