@@ -1,4 +1,3 @@
-using Microsoft.VisualC; 
 namespace MSAPINET{
     public enum DeviceType{
         DT_UNKNOWN =	0,

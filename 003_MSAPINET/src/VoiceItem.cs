@@ -1,5 +1,4 @@
 using System; 
-using Microsoft.VisualC; 
 namespace MSAPINET{
     public class VoiceItem{
         unsafe public VoiceItem(MapsService.VoiceItem* vi)
