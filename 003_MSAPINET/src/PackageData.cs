@@ -1,6 +1,5 @@
 using System; 
 using System.Collections.Generic; 
-using Microsoft.VisualC; 
 namespace MSAPINET{
     public class PackageData{
         public PackageData()
