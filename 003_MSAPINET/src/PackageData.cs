@@ -8,11 +8,11 @@ namespace MSAPINET{
         }
         public ServerRecord Find(String key, String value)
         {
-            foreach(ServerRecord tmp in m_package_data)
+            foreach(ServerRecord record in m_package_data)
             {
-                if(tmp.get_attribute(key).ToLower() == value.ToLower())
+                if(record.get_attribute(key).ToLower() == value.ToLower())
                 {
-                    return tmp;
+                    return record;
                 }
             }
             return null;
