@@ -19,8 +19,8 @@ namespace LanleFen.UIElements
 
 		#region Component Designer generated code
 		private void InitializeComponent() {
-			Prodige.Drawing.Styles.TextAppearance g=new TextAppearance(Color.FromArgb(223, 214, 217));
-			Prodige.Drawing.Styles.Stroke i=new Stroke(Color.FromArgb(37, 38, 33));
+			Prodige.Drawing.Styles.TextAppearance textAppearance1=new TextAppearance(Color.FromArgb(223, 214, 217));
+			Prodige.Drawing.Styles.Stroke stroke1=new Stroke(Color.FromArgb(37, 38, 33));
 			this.pointText1 = new PointText();
 			this.systemButtonRed = new LanleFen.UIElements.SystemButtonRed();
 			((System.ComponentModel.ISupportInitialize)(this.systemButtonRed)).BeginInit();
@@ -44,14 +44,14 @@ namespace LanleFen.UIElements
 																	this.pointText1,
 								  });
 
-			g.FaceName="Tahoma";
-			g.FontStyle=System.Drawing.FontStyle.Bold;
-			g.Size=16f;
-			g.SizeUnit=GraphicsUnit.Pixel;
-			i.Width=1f;
-			g.Stroke=i;
-			g.StrokeVisible=true;
-			this.Styles.Add(new Prodige.Drawing.Styles.Style("text", null, null, g, null));
+			textAppearance1.FaceName="Tahoma";
+			textAppearance1.FontStyle=System.Drawing.FontStyle.Bold;
+			textAppearance1.Size=16f;
+			textAppearance1.SizeUnit=GraphicsUnit.Pixel;
+			stroke1.Width=1f;
+			textAppearance1.Stroke=stroke1;
+			textAppearance1.StrokeVisible=true;
+			this.Styles.Add(new Prodige.Drawing.Styles.Style("text", null, null, textAppearance1, null));
 
 			this.WindowOperation=WindowOperation.Close;
 
@@ -61,9 +61,9 @@ namespace LanleFen.UIElements
 		#endregion
 
 		private void systemButton_Click(object sender, InputEventArgs e) {
-			Canvas c=GetCanvas();
-			if (c != null)
-				((System.Windows.Forms.Form)(c.ParentForm)).Close();
+			Canvas canvas=GetCanvas();
+			if (canvas != null)
+				((System.Windows.Forms.Form)(canvas.ParentForm)).Close();
 		}
 	}
 }

@@ -125,19 +125,19 @@ namespace LanleFen.UIElements {
 		/// </summary>
 		void InitializeComponent()
 		{
-			Prodige.Drawing.Styles.TextAppearance c = new TextAppearance(System.Drawing.Color.White);
-			Prodige.Drawing.Styles.TextAppearance e = new TextAppearance(System.Drawing.Color.White);
-			Prodige.Drawing.Styles.TextAppearance g = new TextAppearance(System.Drawing.Color.White);
+			Prodige.Drawing.Styles.TextAppearance progress0TextAppearance = new TextAppearance(System.Drawing.Color.White);
+			Prodige.Drawing.Styles.TextAppearance progress50TextAppearance = new TextAppearance(System.Drawing.Color.White);
+			Prodige.Drawing.Styles.TextAppearance progress100TextAppearance = new TextAppearance(System.Drawing.Color.White);
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ProgressMsgBox));
-			Prodige.Drawing.Styles.Stroke m = new Stroke(Color.FromArgb(112, 113, 107));
-			Prodige.Drawing.Styles.TextAppearance r = new TextAppearance(Color.Black);
-			Prodige.Drawing.Styles.TextAppearance v = new TextAppearance(Color.Black);
-			Prodige.Drawing.Styles.Stroke w = new Stroke(Color.FromArgb(0, 69, 106));
-			Prodige.Drawing.Styles.Stroke x = new Stroke(Color.FromArgb(179, 0, 124));
-			Prodige.Drawing.Styles.LinearGradientFill y = new LinearGradientFill(GradientType.ForwardDiagonal);
-			Prodige.Drawing.Styles.TextAppearance z = new TextAppearance(Color.Black);
-			Prodige.Drawing.Styles.LinearGradientFill aa = new LinearGradientFill(GradientType.ForwardDiagonal);
-			Prodige.Drawing.Styles.TextAppearance ab = new TextAppearance(Color.White);
+			Prodige.Drawing.Styles.Stroke backgroundStroke = new Stroke(Color.FromArgb(112, 113, 107));
+			Prodige.Drawing.Styles.TextAppearance headlineTextAppearance = new TextAppearance(Color.Black);
+			Prodige.Drawing.Styles.TextAppearance textTextAppearance = new TextAppearance(Color.Black);
+			Prodige.Drawing.Styles.Stroke progressBarBgStroke = new Stroke(Color.FromArgb(0, 69, 106));
+			Prodige.Drawing.Styles.Stroke progressBarStroke = new Stroke(Color.FromArgb(179, 0, 124));
+			Prodige.Drawing.Styles.LinearGradientFill progressBarFill = new LinearGradientFill(GradientType.ForwardDiagonal);
+			Prodige.Drawing.Styles.TextAppearance smallTextAppearance = new TextAppearance(Color.Black);
+			Prodige.Drawing.Styles.LinearGradientFill mainHeaderFill = new LinearGradientFill(GradientType.ForwardDiagonal);
+			Prodige.Drawing.Styles.TextAppearance mainHeaderTextAppearance = new TextAppearance(Color.White);
 			this.background = new Rectangle();
 			this.progress0 = new Rectangle();
 			this.progress50 = new Rectangle();
@@ -173,11 +173,11 @@ namespace LanleFen.UIElements {
 			this.progress0.Location = new Vector(45f, 100f);
 			this.progress0.Size = new FSize(36f, 18f);
 			this.progress0.Text = "0%";
-			c.FaceName = "Tahoma";
-			c.HorizontalAlignment = System.Drawing.StringAlignment.Near;
-			c.RenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
-			c.Size = 9f;
-			this.progress0.TextAppearance = c;
+			progress0TextAppearance.FaceName = "Tahoma";
+			progress0TextAppearance.HorizontalAlignment = System.Drawing.StringAlignment.Near;
+			progress0TextAppearance.RenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
+			progress0TextAppearance.Size = 9f;
+			this.progress0.TextAppearance = progress0TextAppearance;
 			// 
 			// progress50
 			// 
@@ -186,11 +186,11 @@ namespace LanleFen.UIElements {
 			this.progress50.Location = new Vector(185f, 100f);
 			this.progress50.Size = new FSize(36f, 18f);
 			this.progress50.Text = "50%";
-			e.FaceName = "Tahoma";
-			e.HorizontalAlignment = System.Drawing.StringAlignment.Near;
-			e.RenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
-			e.Size = 9f;
-			this.progress50.TextAppearance = e;
+			progress50TextAppearance.FaceName = "Tahoma";
+			progress50TextAppearance.HorizontalAlignment = System.Drawing.StringAlignment.Near;
+			progress50TextAppearance.RenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
+			progress50TextAppearance.Size = 9f;
+			this.progress50.TextAppearance = progress50TextAppearance;
 			// 
 			// progress100
 			// 
@@ -199,11 +199,11 @@ namespace LanleFen.UIElements {
 			this.progress100.Location = new Vector(312f, 100f);
 			this.progress100.Size = new FSize(49f, 18f);
 			this.progress100.Text = "100%";
-			g.FaceName = "Tahoma";
-			g.HorizontalAlignment = System.Drawing.StringAlignment.Near;
-			g.RenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
-			g.Size = 9f;
-			this.progress100.TextAppearance = g;
+			progress100TextAppearance.FaceName = "Tahoma";
+			progress100TextAppearance.HorizontalAlignment = System.Drawing.StringAlignment.Near;
+			progress100TextAppearance.RenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
+			progress100TextAppearance.Size = 9f;
+			this.progress100.TextAppearance = progress100TextAppearance;
 			// 
 			// remainingLabel
 			// 
@@ -303,45 +303,45 @@ namespace LanleFen.UIElements {
 																	 this.downloadProgressBarLabel,
 																	 this.saveProgressBarLabel});
 			this.ImageDataObjects.Add(new ImageData("NokiaIcon", ((System.Drawing.Image)(resources.GetObject("$this.ImageDataObjects")))));
-			m.Alignment = System.Drawing.Drawing2D.PenAlignment.Inset;
-			m.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
-			m.Width = 1f;
-			r.FaceName = "Nokia Standard Multiscript";
-			r.HorizontalAlignment = System.Drawing.StringAlignment.Near;
-			r.RenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
-			r.Size = 14f;
-			v.FaceName = "Nokia Standard Light";
-			v.HorizontalAlignment = System.Drawing.StringAlignment.Near;
-			v.LeftPadding = 0f;
-			v.RenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
-			v.Size = 11f;
-			w.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
-			w.Width = 1f;
-			x.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
-			x.Width = 1f;
-			y.Angle = 90f;
-			y.BlendFocus = 0.36f;
-			y.BlendFocusScale = 1f;
-			y.EndColor = System.Drawing.Color.FromArgb(229, 157, 191);
-			y.StartColor = System.Drawing.Color.FromArgb(179, 0, 124);
-			z.FaceName = "Nokia Standard Light";
-			z.HorizontalAlignment = System.Drawing.StringAlignment.Near;
-			z.LeftPadding = 0f;
-			z.RenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
-			z.Size = 9f;
-			aa.EndColor = System.Drawing.Color.FromArgb(90, 90, 80);
-			aa.StartColor = System.Drawing.Color.FromArgb(60, 59, 54);
-			ab.FaceName = "Nokia Standard Multiscript";
-			ab.RenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
-			ab.Size = 15f;
-			ab.SizeUnit = System.Drawing.GraphicsUnit.Pixel;
-			this.Styles.Add(new Prodige.Drawing.Styles.Style("background", m, new SolidFill(Color.FromArgb(201, 201, 201)), null, null));
-			this.Styles.Add(new Prodige.Drawing.Styles.Style("text_headline", null, null, r, null));
-			this.Styles.Add(new Prodige.Drawing.Styles.Style("text", null, null, v, null));
-			this.Styles.Add(new Prodige.Drawing.Styles.Style("progressBarBg", w, new SolidFill(Color.FromArgb(94, 141, 167)), null, null));
-			this.Styles.Add(new Prodige.Drawing.Styles.Style("progressBar", x, y, null, null));
-			this.Styles.Add(new Prodige.Drawing.Styles.Style("text_small", null, null, z, null));
-			this.Styles.Add(new Prodige.Drawing.Styles.Style("mainHeader", null, aa, ab, null));
+			backgroundStroke.Alignment = System.Drawing.Drawing2D.PenAlignment.Inset;
+			backgroundStroke.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
+			backgroundStroke.Width = 1f;
+			headlineTextAppearance.FaceName = "Nokia Standard Multiscript";
+			headlineTextAppearance.HorizontalAlignment = System.Drawing.StringAlignment.Near;
+			headlineTextAppearance.RenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
+			headlineTextAppearance.Size = 14f;
+			textTextAppearance.FaceName = "Nokia Standard Light";
+			textTextAppearance.HorizontalAlignment = System.Drawing.StringAlignment.Near;
+			textTextAppearance.LeftPadding = 0f;
+			textTextAppearance.RenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
+			textTextAppearance.Size = 11f;
+			progressBarBgStroke.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
+			progressBarBgStroke.Width = 1f;
+			progressBarStroke.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
+			progressBarStroke.Width = 1f;
+			progressBarFill.Angle = 90f;
+			progressBarFill.BlendFocus = 0.36f;
+			progressBarFill.BlendFocusScale = 1f;
+			progressBarFill.EndColor = System.Drawing.Color.FromArgb(229, 157, 191);
+			progressBarFill.StartColor = System.Drawing.Color.FromArgb(179, 0, 124);
+			smallTextAppearance.FaceName = "Nokia Standard Light";
+			smallTextAppearance.HorizontalAlignment = System.Drawing.StringAlignment.Near;
+			smallTextAppearance.LeftPadding = 0f;
+			smallTextAppearance.RenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
+			smallTextAppearance.Size = 9f;
+			mainHeaderFill.EndColor = System.Drawing.Color.FromArgb(90, 90, 80);
+			mainHeaderFill.StartColor = System.Drawing.Color.FromArgb(60, 59, 54);
+			mainHeaderTextAppearance.FaceName = "Nokia Standard Multiscript";
+			mainHeaderTextAppearance.RenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
+			mainHeaderTextAppearance.Size = 15f;
+			mainHeaderTextAppearance.SizeUnit = System.Drawing.GraphicsUnit.Pixel;
+			this.Styles.Add(new Prodige.Drawing.Styles.Style("background", backgroundStroke, new SolidFill(Color.FromArgb(201, 201, 201)), null, null));
+			this.Styles.Add(new Prodige.Drawing.Styles.Style("text_headline", null, null, headlineTextAppearance, null));
+			this.Styles.Add(new Prodige.Drawing.Styles.Style("text", null, null, textTextAppearance, null));
+			this.Styles.Add(new Prodige.Drawing.Styles.Style("progressBarBg", progressBarBgStroke, new SolidFill(Color.FromArgb(94, 141, 167)), null, null));
+			this.Styles.Add(new Prodige.Drawing.Styles.Style("progressBar", progressBarStroke, progressBarFill, null, null));
+			this.Styles.Add(new Prodige.Drawing.Styles.Style("text_small", null, null, smallTextAppearance, null));
+			this.Styles.Add(new Prodige.Drawing.Styles.Style("mainHeader", null, mainHeaderFill, mainHeaderTextAppearance, null));
 			((System.ComponentModel.ISupportInitialize)(this.downloadProgressBar)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.cancelButton)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.closeButton1)).EndInit();

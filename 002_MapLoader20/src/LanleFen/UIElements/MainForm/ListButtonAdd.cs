@@ -21,7 +21,7 @@ namespace LanleFen.UIElements.MainForm
 
 		#region Component Designer generated code
 		private void InitializeComponent() {
-			Prodige.Drawing.Styles.Stroke k=new Stroke(Color.White);
+			Prodige.Drawing.Styles.Stroke style_stroke=new Stroke(Color.White);
 			this.listButton1 = new ListButton();
 			this.polyline1 = new Polyline();
 			this.polyline2 = new Polyline();
@@ -56,11 +56,11 @@ namespace LanleFen.UIElements.MainForm
 			// 
 			this.Elements.AddRange(new Element[] {
 													 this.group1});
-			k.DashStyle=System.Drawing.Drawing2D.DashStyle.Solid;
-			k.EndCap=System.Drawing.Drawing2D.LineCap.Round;
-			k.StartCap=System.Drawing.Drawing2D.LineCap.Round;
-			k.Width=2f;
-			this.Styles.Add(new Prodige.Drawing.Styles.Style("stroke", k, null, null, null));
+			style_stroke.DashStyle=System.Drawing.Drawing2D.DashStyle.Solid;
+			style_stroke.EndCap=System.Drawing.Drawing2D.LineCap.Round;
+			style_stroke.StartCap=System.Drawing.Drawing2D.LineCap.Round;
+			style_stroke.Width=2f;
+			this.Styles.Add(new Prodige.Drawing.Styles.Style("stroke", style_stroke, null, null, null));
 			((System.ComponentModel.ISupportInitialize)(this.listButton1)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this)).EndInit();
 		}
