@@ -38,8 +38,8 @@ namespace LanleFen.UIElements
         private void InitializeComponent()
         {
             TextAppearance textAppearance1 = new TextAppearance();
-            Stroke style_title_stroke = new Stroke(System.Drawing.Color.FromArgb(((int)(((byte)(222)))), ((int)(((byte)(222)))), ((int)(((byte)(222))))));
-            Stroke style_line2_stroke = new Stroke(System.Drawing.Color.FromArgb(((int)(((byte)(133)))), ((int)(((byte)(133)))), ((int)(((byte)(125))))));
+            Stroke polyline1_stroke = new Stroke(System.Drawing.Color.FromArgb(((int)(((byte)(222)))), ((int)(((byte)(222)))), ((int)(((byte)(222))))));
+            Stroke polyline2_stroke = new Stroke(System.Drawing.Color.FromArgb(((int)(((byte)(133)))), ((int)(((byte)(133)))), ((int)(((byte)(125))))));
             TextAppearance style_text_textAppearance = new TextAppearance(System.Drawing.Color.Black);
             LinearGradientFill style_background_fill = new Prodige.Drawing.Styles.LinearGradientFill();
             this.middleFiller = new Prodige.Drawing.Path();
@@ -66,16 +66,16 @@ namespace LanleFen.UIElements
             this.polyline1.Points.AddRange(new Prodige.Drawing.Vector[] {
             new Prodige.Drawing.Vector(220F, 0F),
             new Prodige.Drawing.Vector(0F, 0F)});
-            style_title_stroke.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
-            style_title_stroke.Width = 1F;
-            this.polyline1.Stroke = style_title_stroke;
+            polyline1_stroke.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
+            polyline1_stroke.Width = 1F;
+            this.polyline1.Stroke = polyline1_stroke;
             this.polyline2.DrawAction = Prodige.Drawing.ShapeDrawAction.Stroke;
             this.polyline2.Points.AddRange(new Prodige.Drawing.Vector[] {
             new Prodige.Drawing.Vector(220F, 18F),
             new Prodige.Drawing.Vector(0F, 18F)});
-            style_line2_stroke.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
-            style_line2_stroke.Width = 1F;
-            this.polyline2.Stroke = style_line2_stroke;
+            polyline2_stroke.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
+            polyline2_stroke.Width = 1F;
+            this.polyline2.Stroke = polyline2_stroke;
             this.Elements.AddRange(new Prodige.Drawing.Element[] {
             this.middleFiller,
             this.title,
