@@ -416,8 +416,8 @@ namespace LanleFen.UIElements
 		#region Interface Event Handler Methods
 		private void backgroundRect_MouseDown(object sender, Prodige.Drawing.ElementMouseEventArgs e)
 		{
-			Form f = ((ContainerControl) GetCanvas()).ParentForm;
-			if(f.WindowState == FormWindowState.Maximized)
+			Form form = GetCanvas().ParentForm;
+			if(form.WindowState == FormWindowState.Maximized)
 			{
 				return;
 			}
@@ -426,23 +426,22 @@ namespace LanleFen.UIElements
 			_startDrag = new Point((int) e.DevicePoint.X, (int) e.DevicePoint.Y) ;
 
 			if (sender == this.sizer)
-				f.Cursor = Cursors.SizeNWSE;
+				form.Cursor = Cursors.SizeNWSE;
 		}
 
 		private void backgroundRect_MouseMove(object sender, Prodige.Drawing.ElementMouseEventArgs e)
 		{
-			Vector p = e.DevicePoint ;
-			Point canvasPoint = new Point((int) p.X , (int) e.DevicePoint.Y );
+			Point canvasPoint = new Point((int) e.DevicePoint.X , (int) e.DevicePoint.Y );
 
 			//compare the point
 			if (_startDrag.X != 0 ||_startDrag.Y != 0 ) 
 			{
 				if (Math.Abs(canvasPoint.X - _startDrag.X) > 3 || Math.Abs(canvasPoint.Y - _startDrag.Y) > 3)
 				{
-					Form Form =  ((ContainerControl) GetCanvas()).ParentForm ;
+					Form form =  GetCanvas().ParentForm ;
 					
 					// calculate the new location
-					Form.Location = new Point(Form.Location.X + canvasPoint.X - _startDrag.X,Form.Location.Y + canvasPoint.Y - _startDrag.Y);			
+					form.Location = new Point(form.Location.X + canvasPoint.X - _startDrag.X,form.Location.Y + canvasPoint.Y - _startDrag.Y);			
 				}
 			}
 		}
@@ -464,14 +463,13 @@ namespace LanleFen.UIElements
 			if (!this._resizeEnabled)
 				return ;
 
-			Form Form =  ((ContainerControl) GetCanvas()).ParentForm ;
+			Form form =  GetCanvas().ParentForm ;
 
-			Vector p = e.DevicePoint ;
-			Point canvasPoint = new Point((int) p.X , (int) e.DevicePoint.Y );
+			Point canvasPoint = new Point((int) e.DevicePoint.X , (int) e.DevicePoint.Y );
 
-			if(Form.WindowState != FormWindowState.Maximized)
+			if(form.WindowState != FormWindowState.Maximized)
 			{
-				Form.Cursor = Cursors.SizeNWSE;
+				form.Cursor = Cursors.SizeNWSE;
 			}
 
 			//compare the point
@@ -479,17 +477,17 @@ namespace LanleFen.UIElements
 			{
 				if(this.dragging)
 				{
-					if(Form.Size.Width == Form.MinimumSize.Width && canvasPoint.X < (Form.Width-2))
+					if(form.Size.Width == form.MinimumSize.Width && canvasPoint.X < (form.Width-2))
 					{
 						_startDrag.X = canvasPoint.X;
 					}
 
-					if(Form.Size.Height == Form.MinimumSize.Height && canvasPoint.Y < (Form.Height-2))
+					if(form.Size.Height == form.MinimumSize.Height && canvasPoint.Y < (form.Height-2))
 					{
 						_startDrag.Y = canvasPoint.Y;
 					}
 				}
-				Form.Size = new Size( Form.Size.Width + canvasPoint.X - _startDrag.X , Form.Size.Height + canvasPoint.Y - _startDrag.Y) ;
+				form.Size = new Size( form.Size.Width + canvasPoint.X - _startDrag.X , form.Size.Height + canvasPoint.Y - _startDrag.Y) ;
 				this.dragging = true;
 				_startDrag = canvasPoint ;
 			}
@@ -500,13 +498,13 @@ namespace LanleFen.UIElements
 			//release the capture and set dragging false
 			this.sizer.ReleaseMouseCapture();
 			_startDrag = new Point(0,0);
-			((ContainerControl) GetCanvas()).ParentForm.Cursor = Cursors.Default;
+			GetCanvas().ParentForm.Cursor = Cursors.Default;
 			this.dragging = false;
 		}
 
 		private void sizer_MouseLeave(object sender, Prodige.Drawing.InputEventArgs e)
 		{
-			((ContainerControl) GetCanvas()).ParentForm.Cursor = Cursors.Default;
+			GetCanvas().ParentForm.Cursor = Cursors.Default;
 		}
 
 		#endregion
@@ -565,7 +563,7 @@ namespace LanleFen.UIElements
 			if (_resizeEnabled)
 			{
 				MaximizeButton maximizeButton = (MaximizeButton) FindControl(this.systemMenu, "MaximizeButton");
-				MaximizeButton.ToggleMaximize(maximizeButton, ((ContainerControl) GetCanvas()).ParentForm);
+				MaximizeButton.ToggleMaximize(maximizeButton, GetCanvas().ParentForm);
 			}
 		}
 
