@@ -63,7 +63,7 @@ namespace LanleFen.UIElements
 		private void systemButton_Click(object sender, InputEventArgs e) {
 			Canvas canvas=GetCanvas();
 			if (canvas != null)
-				((System.Windows.Forms.Form)(canvas.ParentForm)).Close();
+				canvas.ParentForm.Close();
 		}
 	}
 }

@@ -88,9 +88,9 @@ namespace LanleFen.UIElements
 			if (btn != null) btn.DrawState(form.WindowState != FormWindowState.Maximized);
 		}
 
-		void DrawState(bool maximized)
+		void DrawState(bool showMaximize)
 		{
-			if (maximized)
+			if (showMaximize)
 			{
 				this.rectangle1.Location = new Prodige.Drawing.Vector(4F, 4F);
 				this.rectangle1.Size = new Prodige.Drawing.FSize(11F, 11F);
@@ -122,7 +122,7 @@ namespace LanleFen.UIElements
 
 		private void systemButton_Click(object sender, Prodige.Drawing.InputEventArgs e)
 		{
-			MaximizeButton.ToggleMaximize(this, ((ContainerControl)this.GetCanvas()).ParentForm);
+			MaximizeButton.ToggleMaximize(this, this.GetCanvas().ParentForm);
 		}
 	}
 }
