@@ -1,7 +1,6 @@
 using System.Drawing;
 using Prodige.Drawing;
 using Prodige.Drawing.Styles;
-using Rectangl = Prodige.Drawing.Rectangle;
 
 namespace LanleFen.UIElements
 {
@@ -19,7 +18,7 @@ namespace LanleFen.UIElements
 		{
 			Prodige.Drawing.Styles.Stroke stroke1 = new Prodige.Drawing.Styles.Stroke(System.Drawing.Color.FromArgb(37, 38, 33));
 			
-			this.rectangle1 = new Rectangl();
+			this.rectangle1 = new Prodige.Drawing.Rectangle();
 			
 			
 			this.systemButton = new SystemButton();
