@@ -149,7 +149,7 @@ namespace LanleFen.UIElements
         public void UpdateStatus(long totalDownloadBytes, long totalAvailableBytes)
         {
 
-            if (totalAvailableBytes == -3L)
+            if (totalAvailableBytes == MLAPI.EMMCNOTPRESENT)
             {
 
                 status_label = Program.GetString("ENOMMC");
