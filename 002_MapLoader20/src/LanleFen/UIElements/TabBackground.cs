@@ -23,7 +23,6 @@ namespace LanleFen.UIElements
 			polyline2.Tag = new LayoutAnchor(true, false, true, true);
 
 			_layoutBuilder = new LayoutBuilder(this);
-			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(AppRes));
 		}
 
 		public void FitToCanvas()
