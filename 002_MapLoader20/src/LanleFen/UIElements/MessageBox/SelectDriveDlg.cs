@@ -137,10 +137,8 @@ namespace LanleFen.UIElements.MessageBox
 
         private void FitControlTotext(Graphics g, Shape control)
         {
-            Prodige.Drawing.Styles.TextAppearance tt = control.TextAppearance;
-
             SizeF size_of_text;
-            using (Font font = tt.ToFont())
+            using (Font font = control.TextAppearance.ToFont())
             using (StringFormat format = new StringFormat(StringFormatFlags.NoClip))
                 size_of_text = g.MeasureString(control.Text, font,
                                                  (int)control.Width, // force word wrap here
@@ -154,10 +152,10 @@ namespace LanleFen.UIElements.MessageBox
         public void AddDrive(DriveInfo drive)
         {
             string s_name = _checkboxes.Count.ToString();
-            CheckBox cbox = new CheckBox((float)_checkbox_width);
+            CheckBox cbox = new CheckBox(_checkbox_width);
             cbox.Checked= false;
-            float height = ptHeaderDevice.Bottom + (_checkboxes.Count + 1) * (cbox.Height * 1.5f);
-            cbox.Location = new Vector(GetXPos(ptHeader.Left, _checkbox_width), height);
+            float top = ptHeaderDevice.Bottom + (_checkboxes.Count + 1) * (cbox.Height * 1.5f);
+            cbox.Location = new Vector(GetXPos(ptHeader.Left, _checkbox_width), top);
             cbox.Name = "checkBox" + s_name;
             cbox.FontSize = 10;
             if (Program.RightToLeft())
@@ -168,13 +166,13 @@ namespace LanleFen.UIElements.MessageBox
             cbox.WindowOperation = Prodige.Drawing.WindowOperation.None;
             cbox.Click +=new InputEventHandler(checkBox_Click);
             PointText pt_capacity = new PointText();
-            pt_capacity.Location = new Vector(ptHeaderCapacity.Left, height);
+            pt_capacity.Location = new Vector(ptHeaderCapacity.Left, top);
             pt_capacity.Style = "text";
             pt_capacity.Text = AppHelpers.format_byte_size(drive._total_bytes) + " " +  Program.GetString("MB");
             pt_capacity.TextAppearance = new Prodige.Drawing.Styles.TextAppearance();
             pt_capacity.TextAppearance.RightToLeft = Program.RightToLeft();
             PointText pt_available = new PointText();
-            pt_available.Location = new Vector(ptHeaderAvailable.Left, height);
+            pt_available.Location = new Vector(ptHeaderAvailable.Left, top);
             pt_available.Style = "text";
             pt_available.Text = AppHelpers.format_byte_size(drive._free_bytes) + " " + Program.GetString("MB");
             pt_available.TextAppearance = new Prodige.Drawing.Styles.TextAppearance();
