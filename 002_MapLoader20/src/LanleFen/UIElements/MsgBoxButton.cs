@@ -128,7 +128,7 @@ namespace LanleFen.UIElements
 		private void background_MouseMove(object sender, Prodige.Drawing.ElementMouseEventArgs e)
 		{
 			// A held button keeps the pressed style while dragging.
-			if (e.Button != 0)
+			if (e.Button != System.Windows.Forms.MouseButtons.None)
 				return;
 			
 			background.Style = "mouse_over";
