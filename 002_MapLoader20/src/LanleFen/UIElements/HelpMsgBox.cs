@@ -41,10 +41,10 @@ namespace LanleFen.UIElements
 			Program.CHS_Hack(this.Elements);
 		}
 
-		public void SetMessage(string checkbox, string message, string title, Graphics g)
+		public void SetMessage(string checkboxLabel, string message, string title, Graphics g)
 		{
 			this.message.Text = message;
-			this.checkBox.Text = checkbox;
+			this.checkBox.Text = checkboxLabel;
 			this.pointText1.Text = title;
 
 			SizeF sz = MsgBox.MeasureString(message, g, this.message.TextAppearance, this.message.Width);
