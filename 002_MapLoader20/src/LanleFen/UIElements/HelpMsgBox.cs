@@ -41,10 +41,10 @@ namespace LanleFen.UIElements
 			Program.CHS_Hack(this.Elements);
 		}
 
-		public void SetMessage(string checkbox, string message, string title, Graphics g)
+		public void SetMessage(string checkboxLabel, string message, string title, Graphics g)
 		{
 			this.message.Text = message;
-			this.checkBox.Text = checkbox;
+			this.checkBox.Text = checkboxLabel;
 			this.pointText1.Text = title;
 
 			SizeF sz = MsgBox.MeasureString(message, g, this.message.TextAppearance, this.message.Width);
@@ -68,16 +68,16 @@ namespace LanleFen.UIElements
 			Prodige.Drawing.Styles.TextAppearance textAppearance1 = new Prodige.Drawing.Styles.TextAppearance(System.Drawing.Color.FromArgb(((System.Byte)(0)), ((System.Byte)(0)), ((System.Byte)(0))));
 			Prodige.Drawing.Styles.TextAppearance textAppearance2 = new Prodige.Drawing.Styles.TextAppearance();
 			Prodige.Drawing.Styles.Stroke stroke1 = new Prodige.Drawing.Styles.Stroke(System.Drawing.Color.FromArgb(((System.Byte)(112)), ((System.Byte)(113)), ((System.Byte)(107))));
-			Prodige.Drawing.Styles.TextAppearance textAppearance5 = new Prodige.Drawing.Styles.TextAppearance(System.Drawing.Color.Black);
-			Prodige.Drawing.Styles.TextAppearance textAppearance6 = new Prodige.Drawing.Styles.TextAppearance(System.Drawing.Color.Black);
+			Prodige.Drawing.Styles.TextAppearance textAppearance3 = new Prodige.Drawing.Styles.TextAppearance(System.Drawing.Color.Black);
+			Prodige.Drawing.Styles.TextAppearance textAppearance4 = new Prodige.Drawing.Styles.TextAppearance(System.Drawing.Color.Black);
 			Prodige.Drawing.Styles.Stroke stroke2 = new Prodige.Drawing.Styles.Stroke(System.Drawing.Color.FromArgb(((System.Byte)(0)), ((System.Byte)(69)), ((System.Byte)(106))));
 			Prodige.Drawing.Styles.Stroke stroke3 = new Prodige.Drawing.Styles.Stroke(System.Drawing.Color.FromArgb(((System.Byte)(179)), ((System.Byte)(0)), ((System.Byte)(124))));
 			Prodige.Drawing.Styles.LinearGradientFill linearGradientFill1 = new Prodige.Drawing.Styles.LinearGradientFill(Prodige.Drawing.Styles.GradientType.LinearGradient);
 			Prodige.Drawing.Styles.Stroke stroke4 = new Prodige.Drawing.Styles.Stroke(System.Drawing.Color.FromArgb(((System.Byte)(179)), ((System.Byte)(0)), ((System.Byte)(124))));
 			Prodige.Drawing.Styles.LinearGradientFill linearGradientFill2 = new Prodige.Drawing.Styles.LinearGradientFill();
-			Prodige.Drawing.Styles.TextAppearance textAppearance7 = new Prodige.Drawing.Styles.TextAppearance(System.Drawing.Color.White);
+			Prodige.Drawing.Styles.TextAppearance textAppearance5 = new Prodige.Drawing.Styles.TextAppearance(System.Drawing.Color.White);
 			Prodige.Drawing.Styles.LinearGradientFill linearGradientFill3 = new Prodige.Drawing.Styles.LinearGradientFill(Prodige.Drawing.Styles.GradientType.LinearGradient);
-			Prodige.Drawing.Styles.TextAppearance textAppearance8 = new Prodige.Drawing.Styles.TextAppearance(System.Drawing.Color.White);
+			Prodige.Drawing.Styles.TextAppearance textAppearance6 = new Prodige.Drawing.Styles.TextAppearance(System.Drawing.Color.White);
 			this.background = new Prodige.Drawing.Rectangle();
 			this.message = new Prodige.Drawing.Rectangle();
 			this.path1 = new Prodige.Drawing.Path();
@@ -142,13 +142,13 @@ namespace LanleFen.UIElements
 			stroke1.Alignment = System.Drawing.Drawing2D.PenAlignment.Inset;
 			stroke1.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
 			stroke1.Width = 1F;
-			resources.ApplyResources(textAppearance5, "textAppearance3");
-			textAppearance5.HorizontalAlignment = System.Drawing.StringAlignment.Near;
-			textAppearance5.RenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
-			resources.ApplyResources(textAppearance6, "textAppearance4");
-			textAppearance6.HorizontalAlignment = System.Drawing.StringAlignment.Near;
-			textAppearance6.LeftPadding = 0F;
-			textAppearance6.RenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
+			resources.ApplyResources(textAppearance3, "textAppearance3");
+			textAppearance3.HorizontalAlignment = System.Drawing.StringAlignment.Near;
+			textAppearance3.RenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
+			resources.ApplyResources(textAppearance4, "textAppearance4");
+			textAppearance4.HorizontalAlignment = System.Drawing.StringAlignment.Near;
+			textAppearance4.LeftPadding = 0F;
+			textAppearance4.RenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
 			stroke2.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
 			stroke2.Width = 1F;
 			stroke3.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
@@ -163,21 +163,21 @@ namespace LanleFen.UIElements
 			linearGradientFill2.Angle = 90F;
 			linearGradientFill2.EndColor = System.Drawing.Color.FromArgb(((System.Byte)(179)), ((System.Byte)(0)), ((System.Byte)(124)));
 			linearGradientFill2.StartColor = System.Drawing.Color.FromArgb(((System.Byte)(229)), ((System.Byte)(157)), ((System.Byte)(191)));
-			resources.ApplyResources(textAppearance7, "textAppearance5");
-			textAppearance7.HotkeyDisplay = Prodige.Drawing.Styles.HotkeyDisplay.Show;
-			textAppearance7.RenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
+			resources.ApplyResources(textAppearance5, "textAppearance5");
+			textAppearance5.HotkeyDisplay = Prodige.Drawing.Styles.HotkeyDisplay.Show;
+			textAppearance5.RenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
 			linearGradientFill3.EndColor = System.Drawing.Color.FromArgb(((System.Byte)(90)), ((System.Byte)(90)), ((System.Byte)(80)));
 			linearGradientFill3.StartColor = System.Drawing.Color.FromArgb(((System.Byte)(60)), ((System.Byte)(59)), ((System.Byte)(54)));
-			resources.ApplyResources(textAppearance8, "textAppearance6");
-			textAppearance8.RenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
-			textAppearance8.SizeUnit = System.Drawing.GraphicsUnit.Pixel;
+			resources.ApplyResources(textAppearance6, "textAppearance6");
+			textAppearance6.RenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
+			textAppearance6.SizeUnit = System.Drawing.GraphicsUnit.Pixel;
 			this.Styles.Add(new Prodige.Drawing.Styles.Style("background", stroke1, new Prodige.Drawing.Styles.SolidFill(System.Drawing.Color.FromArgb(((System.Byte)(201)), ((System.Byte)(201)), ((System.Byte)(201)))), null, null));
-			this.Styles.Add(new Prodige.Drawing.Styles.Style("text_headline", null, null, textAppearance5, null));
-			this.Styles.Add(new Prodige.Drawing.Styles.Style("text", null, null, textAppearance6, null));
+			this.Styles.Add(new Prodige.Drawing.Styles.Style("text_headline", null, null, textAppearance3, null));
+			this.Styles.Add(new Prodige.Drawing.Styles.Style("text", null, null, textAppearance4, null));
 			this.Styles.Add(new Prodige.Drawing.Styles.Style("progressBarBg", stroke2, new Prodige.Drawing.Styles.SolidFill(System.Drawing.Color.FromArgb(((System.Byte)(94)), ((System.Byte)(141)), ((System.Byte)(167)))), null, null));
 			this.Styles.Add(new Prodige.Drawing.Styles.Style("progressBar", stroke3, linearGradientFill1, null, null));
-			this.Styles.Add(new Prodige.Drawing.Styles.Style("normal", stroke4, linearGradientFill2, textAppearance7, null));
-			this.Styles.Add(new Prodige.Drawing.Styles.Style("mainHeader", null, linearGradientFill3, textAppearance8, null));
+			this.Styles.Add(new Prodige.Drawing.Styles.Style("normal", stroke4, linearGradientFill2, textAppearance5, null));
+			this.Styles.Add(new Prodige.Drawing.Styles.Style("mainHeader", null, linearGradientFill3, textAppearance6, null));
 			((System.ComponentModel.ISupportInitialize)(this.okButton)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.checkBox)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.closeButton1)).EndInit();
