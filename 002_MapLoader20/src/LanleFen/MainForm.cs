@@ -213,9 +213,9 @@ namespace LanleFen
 			MLCustomList.MLItemList item = this.mlExplorer.SelectedItem();
 
 			// Check if the selected item is already in the list
-			foreach (MLCustomList.MLItemList e in this.listDownload.Items)
+			foreach (MLCustomList.MLItemList row in this.listDownload.Items)
 			{
-				if (item != null && ((MLAPI.URLInfo)item._tag)._id == ((MLAPI.URLInfo)e._tag)._id)
+				if (item != null && ((MLAPI.URLInfo)item._tag)._id == ((MLAPI.URLInfo)row._tag)._id)
 				{
 					this._msgBox = new MessageBox(this, Program.GetString("EMAPDUPLICATE"));
 					this._msgBox.ShowDialog(this);
@@ -226,13 +226,13 @@ namespace LanleFen
 			if (item != null)
 			{
 				MLAPI.URLInfo sel = (MLAPI.URLInfo)item._tag;
-				MLAPI.URLInfo ur;
+				MLAPI.URLInfo rowUrl;
 
 				// Check if this item (or its parent) is already subscribed:
-				foreach (MLCustomList.MLItemList t in this.listDownload.Items)
+				foreach (MLCustomList.MLItemList row in this.listDownload.Items)
 				{
-					ur = (MLAPI.URLInfo)t._tag;
-					if (MLAPI.IsChildParentRelation(sel._id, ur._id))
+					rowUrl = (MLAPI.URLInfo)row._tag;
+					if (MLAPI.IsChildParentRelation(sel._id, rowUrl._id))
 					{
 						this.ShowMsgBox("ALREADYCONTAINED");
 						return;
@@ -277,30 +277,29 @@ namespace LanleFen
 				return;
 			}
 
-			// num advances once per row, so slots are filled in list order.
-			DownloadItem[] array = new DownloadItem[this.listDownload.Items.Count];
-			int num = 0;
-			foreach (object current in this.listDownload.Items)
+			// itemIndex advances once per row, so slots are filled in list order.
+			DownloadItem[] downloadItems = new DownloadItem[this.listDownload.Items.Count];
+			int itemIndex = 0;
+			foreach (MLCustomList.MLItemList row in this.listDownload.Items)
 			{
-				MLCustomList.MLItemList mLItemList = (MLCustomList.MLItemList)current;
-				MLAPI.InetItemBase inetItemBase = (MLAPI.InetItemBase)mLItemList._tag;
+				MLAPI.InetItemBase item = (MLAPI.InetItemBase)row._tag;
 
 				switch (this._mode)
 				{
 					case Mode.PND:
 						{
-							MLAPI.URLInfo uRLInfo = (MLAPI.URLInfo)inetItemBase;
+							MLAPI.URLInfo urlInfo = (MLAPI.URLInfo)item;
 
-							string path = null;
-							string path2 = null;
+							string targetFolder = null;
+							string ttfFolder = null;
 							// Voice files use IfDifferentSize and regions use IfGreater; Always is
 							// kept only when neither type matched, and such an item is rejected
 							// below.
-							AppHelpers.OverwriteMode mode = AppHelpers.OverwriteMode.Always;
+							AppHelpers.OverwriteMode overwriteMode = AppHelpers.OverwriteMode.Always;
 
-							// A _type other than "Voice" or "Region" leaves path null, which
+							// A _type other than "Voice" or "Region" leaves targetFolder null, which
 							// aborts the whole download before anything is fetched.
-							if (uRLInfo._type == "Voice")
+							if (urlInfo._type == "Voice")
 							{
 								if (this._voicefile_path == "")
 								{
@@ -317,11 +316,11 @@ namespace LanleFen
 									return;
 								}
 
-								path = this._voicefile_path;
-								mode = AppHelpers.OverwriteMode.IfDifferentSize;
+								targetFolder = this._voicefile_path;
+								overwriteMode = AppHelpers.OverwriteMode.IfDifferentSize;
 							}
 
-							if (uRLInfo._type == "Region")
+							if (urlInfo._type == "Region")
 							{
 								if (this._diskcache_path == "")
 								{
@@ -336,32 +335,32 @@ namespace LanleFen
 									return;
 								}
 
-								path = this._diskcache_path;
+								targetFolder = this._diskcache_path;
 								// An empty ttf path passes null as the second target.
-								path2 = ((0 < this._ttf_path.Length) ? this._ttf_path : null);
-								mode = AppHelpers.OverwriteMode.IfGreater;
+								ttfFolder = ((0 < this._ttf_path.Length) ? this._ttf_path : null);
+								overwriteMode = AppHelpers.OverwriteMode.IfGreater;
 							}
 
-							if (path == null)
+							if (targetFolder == null)
 							{
-								this._msgBox = new MessageBox(this, "Illegal download item: " + uRLInfo._name);
+								this._msgBox = new MessageBox(this, "Illegal download item: " + urlInfo._name);
 								this._msgBox.ShowDialog(this);
 								return;
 							}
 
-							array[num] = new DownloadItemZippedRegion(uRLInfo, path, path2, mode);
+							downloadItems[itemIndex] = new DownloadItemZippedRegion(urlInfo, targetFolder, ttfFolder, overwriteMode);
 						}
 						break;
 
 					case Mode.DEFAULT_MAPS:
 						throw new System.Exception("Not implemented.");
 				}
-				num++;
+				itemIndex++;
 			}
 
 			// Download returns its result only when it has finished, and that result decides the
 			// follow-up steps.
-			Downloader downloader = new Downloader(array, this, true);
+			Downloader downloader = new Downloader(downloadItems, this, true);
 			Downloader.DownloadResult result = downloader.Download();
 			// The list is cleared whatever the result, so after a cancel or failure the packages
 			// must be chosen again.
@@ -445,18 +444,17 @@ namespace LanleFen
 		}
 
 		/// <summary>
-		/// Adds ByteSize of every row, converted through ulong to long; an empty list gives 0.
+		/// Adds ByteSize of every row, converted to long; an empty list gives 0.
 		/// </summary>
 		private long DownloadSizeBytes()
 		{
-			long num = 0L;
-			foreach (object current in this.listDownload.Items)
+			long totalBytes = 0L;
+			foreach (MLCustomList.MLItemList row in this.listDownload.Items)
 			{
-				MLCustomList.MLItemList mLItemList = (MLCustomList.MLItemList)current;
-				MLAPI.InetItemBase inetItemBase = (MLAPI.InetItemBase)mLItemList._tag;
-				num += (long)((ulong)inetItemBase.ByteSize());
+				MLAPI.InetItemBase item = (MLAPI.InetItemBase)row._tag;
+				totalBytes += (long)item.ByteSize();
 			}
-			return num;
+			return totalBytes;
 		}
 
 		/// <summary>
@@ -493,42 +491,40 @@ namespace LanleFen
 		{
 			this.Cursor = Cursors.WaitCursor;
 
-			MLAPI.URLInfo[] array = MLAPI.URLArray(url._id);
-			if (array == null)
+			MLAPI.URLInfo[] children = MLAPI.URLArray(url._id);
+			if (children == null)
 			{
 				this.Cursor = Cursors.Default;
 				return null;
 			}
 
-			Array.Sort<MLAPI.URLInfo>(array, new Comparison<MLAPI.URLInfo>(MLAPI.CompareURLItemAZ));
-			MLCustomList.MLItemList[] array2 = new MLCustomList.MLItemList[array.Length];
-			for (int i = 0; i < array2.Length; i++)
+			Array.Sort<MLAPI.URLInfo>(children, new Comparison<MLAPI.URLInfo>(MLAPI.CompareURLItemAZ));
+			MLCustomList.MLItemList[] rows = new MLCustomList.MLItemList[children.Length];
+			for (int i = 0; i < rows.Length; i++)
 			{
-				array2[i] = new MLCustomList.MLItemList();
-				array2[i]._showIcon = ((MLAPI.InetItemBase)array[i]).CanDownload();
-				array2[i]._hasSubItems = (array[i]._hasChildren != 0u);
-				array2[i]._text = array[i]._name;
+				rows[i] = new MLCustomList.MLItemList();
+				rows[i]._showIcon = ((MLAPI.InetItemBase)children[i]).CanDownload();
+				rows[i]._hasSubItems = (children[i]._hasChildren != 0u);
+				rows[i]._text = children[i]._name;
 				// The suffix is added only when _downloadSize is nonzero, but the figure shown is
 				// _contentSize formatted by format_byte_size and followed by the MB string.
-				if (array[i]._downloadSize != 0ul)
+				if (children[i]._downloadSize != 0ul)
 				{
-					MLCustomList.MLItemList item = array2[i];
-					string text = item._text;
-					item._text = string.Concat(new object[]
+					rows[i]._text = string.Concat(new object[]
 					{
-						text,
+						rows[i]._text,
 						" (",
-						AppHelpers.format_byte_size((long)array[i]._contentSize),
+						AppHelpers.format_byte_size((long)children[i]._contentSize),
 						" ",
 						Program.GetString("MB"),
 						")"
 					});
 				}
-				array2[i]._tag = array[i];
+				rows[i]._tag = children[i];
 			}
 
 			this.Cursor = Cursors.Default;
-			return array2;
+			return rows;
 		}
 
 		/// <summary>
@@ -547,7 +543,7 @@ namespace LanleFen
 		/// </summary>
 		public bool HandleMLAPIErrors(int error, bool startup)
 		{
-			string str = null;
+			string message = null;
 			if (error == 0)
 				return false;
 
@@ -556,34 +552,34 @@ namespace LanleFen
 			switch (error)
 			{
 				case -6:
-					str = Program.GetString("EINTERNET");
+					message = Program.GetString("EINTERNET");
 					break;
 
 				case -4:
 				case -3:
 				case -2:
 					if (startup)
-						str = Program.GetString("EMMCSTARTUP");
+						message = Program.GetString("EMMCSTARTUP");
 					else
-						str = Program.GetString("EMMC");
+						message = Program.GetString("EMMC");
 					break;
 
 				case -11:
-					str = Program.GetString("DISKWRITEPROTECTED");
+					message = Program.GetString("DISKWRITEPROTECTED");
 					break;
 
 				case -12:
-					str = Program.GetString("ENOTENOUGHSPACE");
+					message = Program.GetString("ENOTENOUGHSPACE");
 					break;
 
 				default:
-					str = Program.GetString("EUNKNOWN");
+					message = Program.GetString("EUNKNOWN");
 					break;
 			}
 
-			if (str != null)
+			if (message != null)
 			{
-				this._msgBox = new MessageBox(this, str);
+				this._msgBox = new MessageBox(this, message);
 				this._msgBox.ShowDialog();
 			}
 			return true;
@@ -661,7 +657,7 @@ namespace LanleFen
 			versionInfo._feature,
 			(versionInfo._house_polys == 1u) ? "h" : ""
 		  });
-			string value = MLAPI.GetDataPath("voice_mode");
+			string voice_mode = MLAPI.GetDataPath("voice_mode");
 
 			MLAPI.ClearURLs();
 
@@ -673,16 +669,16 @@ namespace LanleFen
 
 			MLAPI.DownloadURLs("maploaderzippkg", lid, app_version, "");
 
-			bool fatal = MLAPI.URLArray(0u) == null;
+			bool noMapPackages = MLAPI.URLArray(0u) == null;
 			MLAPI.DownloadURLs("maploadervoicepkg", lid, "", "");
-			MLAPI.URLInfo[] array = MLAPI.URLArray(0u);
+			MLAPI.URLInfo[] roots = MLAPI.URLArray(0u);
 			this._diskcache_path = MLAPI.GetDataPath("diskcache");
 			this._voicefile_path = MLAPI.GetDataPath("voicefiles");
 
-			if (array == null)
+			if (roots == null)
 				return -1;
 
-			if (fatal)
+			if (noMapPackages)
 			{
 				Splash.CloseSplash();
 				MessageBox messageBox = new MessageBox(this, Program.GetString("VERSIONERROR"));
@@ -691,7 +687,7 @@ namespace LanleFen
 			}
 
 			// Clicking a row appends that entry's children to the explorer.
-			System.EventHandler itemClick = new System.EventHandler(delegate(object sender2, System.EventArgs e2)
+			System.EventHandler itemClick = new System.EventHandler(delegate(object sender, System.EventArgs e)
 			{
 				MLCustomList.MLItemList sel = this.mlExplorer.SelectedItem();
 				if (sel != null)
@@ -702,20 +698,20 @@ namespace LanleFen
 			});
 
 			LanleFen.UIElements.TopButton firstTopButton = null;
-			foreach (MLAPI.URLInfo url in array)
+			foreach (MLAPI.URLInfo url in roots)
 			{
 				// Each top button restarts the explorer with its own root's children and brings
 				// itself to the front.
-				Prodige.Drawing.InputEventHandler eventHandler = delegate(object sender, Prodige.Drawing.InputEventArgs e)
+				Prodige.Drawing.InputEventHandler topButtonClick = delegate(object sender, Prodige.Drawing.InputEventArgs e)
 				{
 					LanleFen.UIElements.TopButton tb = (LanleFen.UIElements.TopButton)sender;
-					MLCustomList.MLItemList[] ar = this.ItemListArray((MLAPI.URLInfo)tb.Tag);
+					MLCustomList.MLItemList[] rows = this.ItemListArray((MLAPI.URLInfo)tb.Tag);
 					this.formBackground.BringTopButtonToFront(tb);
-					this.mlExplorer.StartList(ar, this._plusIconClick, itemClick, null);
+					this.mlExplorer.StartList(rows, this._plusIconClick, itemClick, null);
 				};
 
 				// The last argument is true only for the button whose _id matches the first root.
-				LanleFen.UIElements.TopButton topButton = this.formBackground.AddTopButton(url, eventHandler, url._id == array[0]._id);
+				LanleFen.UIElements.TopButton topButton = this.formBackground.AddTopButton(url, topButtonClick, url._id == roots[0]._id);
 				Program.CHS_Hack(topButton.Elements);
 
 				if (firstTopButton == null)
@@ -725,8 +721,8 @@ namespace LanleFen
 			this.formBackground.FitToCanvas();	// lay out the top buttons just added
 			this.formBackground.BringTopButtonToFront(firstTopButton);
 
-			MLCustomList.MLItemList[] array2 = this.ItemListArray(array[0]);
-			this.mlExplorer.StartList(array2, this._plusIconClick, itemClick, null);
+			MLCustomList.MLItemList[] firstRootRows = this.ItemListArray(roots[0]);
+			this.mlExplorer.StartList(firstRootRows, this._plusIconClick, itemClick, null);
 			return 0;
 		}
 
@@ -753,42 +749,41 @@ namespace LanleFen
 		/// </summary>
 		private int SelectAndInit()
 		{
-			int num = -3;
-			MLAPI.DriveInfo[] array = null;
-			num = MLAPI.GetDrives(out array);
-			if (num == 0)
+			int err = -3;
+			MLAPI.DriveInfo[] drives = null;
+			err = MLAPI.GetDrives(out drives);
+			if (err == 0)
 			{
-				int num2 = 0;
-				if (1 < array.Length)
+				int driveIndex = 0;
+				if (1 < drives.Length)
 				{
 					Splash.CloseSplash();
-					num2 = this.SelectDrive(array);
+					driveIndex = this.SelectDrive(drives);
 					Splash.ShowSplash();
 				}
-				if (-1 == num2)
+				if (-1 == driveIndex)
 				{
 					System.Environment.Exit(-1);
 				}
-				num = MLAPI.SelectDrive(ref array[num2], 1);
-				if (-14 == num)
+				err = MLAPI.SelectDrive(ref drives[driveIndex], 1);
+				if (-14 == err)
 				{
 					Splash.CloseSplash();
 					this._msgBox = new MessageBox(this, Program.GetString("MAPDATAUPDATE"), true, false);
 					this._msgBox.ShowDialog();
-					System.Windows.Forms.DialogResult result = this._msgBox.Result;
-					if (result == System.Windows.Forms.DialogResult.Cancel)
+					if (this._msgBox.Result == System.Windows.Forms.DialogResult.Cancel)
 					{
 						System.Environment.Exit(-1);
 					}
 					Splash.ShowSplash();
-					num = 0;
+					err = 0;
 				}
-				if (num == 0)
+				if (err == 0)
 				{
-					num = MLAPI.SelectDrive(ref array[num2], 2);
+					err = MLAPI.SelectDrive(ref drives[driveIndex], 2);
 				}
 			}
-			return num;
+			return err;
 		}
 
 		protected override void Dispose(bool disposing)
