@@ -551,24 +551,24 @@ namespace LanleFen
 
 			switch (error)
 			{
-				case -6:
+				case MLAPI.EREGNOINTERNET:
 					message = Program.GetString("EINTERNET");
 					break;
 
-				case -4:
-				case -3:
-				case -2:
+				case MLAPI.EMMCINVALID:
+				case MLAPI.EMMCNOTPRESENT:
+				case MLAPI.EMMCNOTINIT:
 					if (startup)
 						message = Program.GetString("EMMCSTARTUP");
 					else
 						message = Program.GetString("EMMC");
 					break;
 
-				case -11:
+				case MLAPI.EMMCWRITEPROTECTED:
 					message = Program.GetString("DISKWRITEPROTECTED");
 					break;
 
-				case -12:
+				case MLAPI.EMMCDISKFULL:
 					message = Program.GetString("ENOTENOUGHSPACE");
 					break;
 
@@ -742,14 +742,14 @@ namespace LanleFen
 		}
 
 		/// <summary>
-		/// Asks only when more than one drive exists, and a cancel exits. SelectDrive runs with 1
-		/// and then with 2. When the first call returns -14, the user sees MAPDATAUPDATE; Cancel
-		/// exits, any other answer counts as 0 and the second call follows. The last code is
-		/// returned for HandleMLAPIErrors.
+		/// Asks only when more than one drive exists, and a cancel exits. SelectDrive runs with
+		/// QUERY_UPDATE and then with FORCE_UPDATE. When the first call returns EMMCMAPUPDATE, the
+		/// user sees MAPDATAUPDATE; Cancel exits, any other answer counts as 0 and the second call
+		/// follows. The last code is returned for HandleMLAPIErrors.
 		/// </summary>
 		private int SelectAndInit()
 		{
-			int err = -3;
+			int err = MLAPI.EMMCNOTPRESENT;
 			MLAPI.DriveInfo[] drives = null;
 			err = MLAPI.GetDrives(out drives);
 			if (err == 0)
@@ -765,8 +765,8 @@ namespace LanleFen
 				{
 					System.Environment.Exit(-1);
 				}
-				err = MLAPI.SelectDrive(ref drives[driveIndex], 1);
-				if (-14 == err)
+				err = MLAPI.SelectDrive(ref drives[driveIndex], MLAPI.QUERY_UPDATE);
+				if (MLAPI.EMMCMAPUPDATE == err)
 				{
 					Splash.CloseSplash();
 					this._msgBox = new MessageBox(this, Program.GetString("MAPDATAUPDATE"), true, false);
@@ -780,7 +780,7 @@ namespace LanleFen
 				}
 				if (err == 0)
 				{
-					err = MLAPI.SelectDrive(ref drives[driveIndex], 2);
+					err = MLAPI.SelectDrive(ref drives[driveIndex], MLAPI.FORCE_UPDATE);
 				}
 			}
 			return err;
