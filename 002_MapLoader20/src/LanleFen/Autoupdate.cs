@@ -36,29 +36,29 @@ namespace LanleFen
                 throw new Exception("Invalid Map Loader version string. See version_is_bigger function.");
             }
 
-            int v1major2 = int.Parse(v1split[0]);
-            int v2major2 = int.Parse(v2split[0]);
+            int v1major = int.Parse(v1split[0]);
+            int v2major = int.Parse(v2split[0]);
 
-            int v1minor2 = int.Parse(v1split[1]);
-            int v2minor2 = int.Parse(v2split[1]);
+            int v1minor = int.Parse(v1split[1]);
+            int v2minor = int.Parse(v2split[1]);
 
             int v1revision = int.Parse(v1split[2]);
             int v2revision = int.Parse(v2split[2]);
 
-            if (v1major2 > v2major2)
+            if (v1major > v2major)
             {
                 return true;
             }
-            if (v1major2 < v2major2)
+            if (v1major < v2major)
             {
                 return false;
             }
 
-            if (v1minor2 > v2minor2)
+            if (v1minor > v2minor)
             {
                 return true;
             }
-            if (v1minor2 < v2minor2)
+            if (v1minor < v2minor)
             {
                 return false;
             }
