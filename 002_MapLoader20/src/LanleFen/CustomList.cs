@@ -137,7 +137,7 @@ namespace LanleFen
 
 				if (_remainingTimeUpdateSkip % 10 == 0)
 				{
-					seconds_remaining = progress == 0 ? -1 : (Int64)((((double)(1.0 / progress) * duration)) - duration);
+					seconds_remaining = progress == 0 ? -1 : (Int64)(((1.0 / progress) * duration) - duration);
 					if (transferring)
 						seconds_remaining = -1;
 				}
@@ -228,9 +228,9 @@ namespace LanleFen
 		UInt64 DownloadByteSize()
 		{
 			UInt64 byteSize = 0;
-			foreach (DownloadItem urlInfo in _DLItems)
+			foreach (DownloadItem item in _DLItems)
 			{
-				byteSize += urlInfo.GetDownloadSize();
+				byteSize += item.GetDownloadSize();
 			}
 			return byteSize;
 		}
@@ -247,11 +247,11 @@ namespace LanleFen
 				_cancelDownload = false;
 			}
 
-			foreach (DownloadItem urlInfo in _DLItems)
+			foreach (DownloadItem item in _DLItems)
 			{
 				lock (_lock)
 				{
-					_currentItem = urlInfo;
+					_currentItem = item;
 				}
 
 				if (_cancelDownload)
@@ -260,12 +260,12 @@ namespace LanleFen
 					break;
 				}
 
-				_downloadResult = urlInfo.Download();
+				_downloadResult = item.Download();
 				if (_downloadResult != DownloadResult.OK)
 					break;
 				lock (_lock)
 				{
-					_seconds_spent_transferring += urlInfo.SecondsSpentTransferring();
+					_seconds_spent_transferring += item.SecondsSpentTransferring();
 					_downloadedBytes += _currentItem.GetDownloadSize();
 				}
 			}
