@@ -13,8 +13,8 @@ namespace LanleFen
             if (oldBounds.IsEmpty)
                 return;
 
-			float scaleX = (float)(newBounds.Width) / oldBounds.Width;
-			float scaleY = (float)(newBounds.Height) / oldBounds.Height;
+			float scaleX = newBounds.Width / oldBounds.Width;
+			float scaleY = newBounds.Height / oldBounds.Height;
 
 			foreach(Element e in c.Elements)
 			{
@@ -28,7 +28,7 @@ namespace LanleFen
                     float leftMargin = e.Left - oldBounds.Left;
                     float topMargin = e.Top - oldBounds.Top;            
                     float rightMargin = oldBounds.Right - e.Right;
-                    float botomMargin = oldBounds.Bottom - e.Bottom;            
+                    float bottomMargin = oldBounds.Bottom - e.Bottom;            
                                         
 					if(a.Left)
 					{
@@ -60,7 +60,7 @@ namespace LanleFen
 						eNewBounds.Y = newBounds.Y + topMargin;
 						if(a.Bottom)
 						{
-							eNewBounds.Height = newBounds.Height - (botomMargin + topMargin);
+							eNewBounds.Height = newBounds.Height - (bottomMargin + topMargin);
 						}
 						else
 						{
@@ -74,7 +74,7 @@ namespace LanleFen
 							eNewBounds.Height *= scaleY;
 						if(a.Bottom)
 						{
-							eNewBounds.Y = newBounds.Bottom - eNewBounds.Height - botomMargin;
+							eNewBounds.Y = newBounds.Bottom - eNewBounds.Height - bottomMargin;
 						}
 						else
 							eNewBounds.Y = newBounds.Top + scaleY * topMargin;
