@@ -131,7 +131,7 @@ namespace LanleFen
 
         public static void DebugShowException(System.Exception ex)
         {
-            ShowException(ex, (string)null);
+            ShowException(ex, null);
         }
 
         public static void ShowException(System.Exception ex, string additional_info)
