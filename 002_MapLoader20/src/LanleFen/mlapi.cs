@@ -99,15 +99,15 @@ namespace LanleFen
         public static Int32 SelectDrive( ref DriveInfo drive, Int32 update )
         {
             Int32 ret = -1;
-            IntPtr v = Marshal.AllocHGlobal( Marshal.SizeOf( drive ) );
+            IntPtr drive_block = Marshal.AllocHGlobal( Marshal.SizeOf( drive ) );
             try
             {
-                Marshal.StructureToPtr( drive, v, false );
-                ret = mmc_select_drive( v, update );
+                Marshal.StructureToPtr( drive, drive_block, false );
+                ret = mmc_select_drive( drive_block, update );
             }
             finally
             {
-                Marshal.FreeHGlobal( v );
+                Marshal.FreeHGlobal( drive_block );
             }
 
             return ret;
