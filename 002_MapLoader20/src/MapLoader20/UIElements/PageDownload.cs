@@ -119,10 +119,10 @@ namespace MapLoader20.UIElements
             this._pageControls.Add(_mlExplorer);
             InitializeComponent();
 
-            (rectangle1.Tag) = new LayoutAnchor(true, true, true, true);
-            (fillTopBar1.Tag) = new LayoutAnchor(true, true, false, false, true, false);
-            (selectionTopBar1.Tag) = new LayoutAnchor(false, true, true, false, true, false);
-            (downloadCmdPanel1.Tag) = new LayoutAnchor(false, false, true, true, true, false);
+            rectangle1.Tag = new LayoutAnchor(true, true, true, true);
+            fillTopBar1.Tag = new LayoutAnchor(true, true, false, false, true, false);
+            selectionTopBar1.Tag = new LayoutAnchor(false, true, true, false, true, false);
+            downloadCmdPanel1.Tag = new LayoutAnchor(false, false, true, true, true, false);
             
             this.SetFont();
             _layoutBuilder = new LayoutBuilder(this);      
@@ -158,10 +158,10 @@ namespace MapLoader20.UIElements
 			this.InitializeComponent();
 			this.InitMLCustomControls();
 
-            (rectangle1.Tag) = new LayoutAnchor(true, true, true, true);
-            (fillTopBar1.Tag) = new LayoutAnchor(true, true, false, false, true, false);
-            (selectionTopBar1.Tag) = new LayoutAnchor(false, true, true, false, true, false);
-            (downloadCmdPanel1.Tag) = new LayoutAnchor(false, false, true, true, true, false);
+            rectangle1.Tag = new LayoutAnchor(true, true, true, true);
+            fillTopBar1.Tag = new LayoutAnchor(true, true, false, false, true, false);
+            selectionTopBar1.Tag = new LayoutAnchor(false, true, true, false, true, false);
+            downloadCmdPanel1.Tag = new LayoutAnchor(false, false, true, true, true, false);
           
             this.SetFont();
             _layoutBuilder = new LayoutBuilder(this);
@@ -210,7 +210,7 @@ namespace MapLoader20.UIElements
 			{
 				MLItemList item = (MLItemList)value;
 				DownloadItem download_item= (DownloadItem)item._tag;
-				selDownloadItemsId.Add( (uint)download_item.id());
+				selDownloadItemsId.Add( download_item.id());
 			}
 			ulong download_size = 0;
 			ulong download_bytes = 0;
