@@ -315,12 +315,12 @@ namespace MapLoader20.UIElements
 		/// </summary>
 		public static Color GetColor(DownloadItem item)
 		{
-			DownloadItem.ItemType temptype = DownloadItem.ItemType.ITEM_INSTALLER;
+			DownloadItem.ItemType child_type = DownloadItem.ItemType.ITEM_INSTALLER;
 			List<DownloadItem> sub_items; 
 			sub_items = item.sub_items();
 			if ( sub_items != null  &&  sub_items.Count > 0 )
-				temptype = sub_items[0].type();
-			switch ( temptype)
+				child_type = sub_items[0].type();
+			switch ( child_type)
 			{
 				case DownloadItem.ItemType.ITEM_MAP:
 					return UI.PageMapsBGColor;
@@ -335,12 +335,12 @@ namespace MapLoader20.UIElements
 		/// </summary>
 		public static Color GetTextColor(DownloadItem item)
 		{
-			DownloadItem.ItemType temptype = DownloadItem.ItemType.ITEM_INSTALLER;
+			DownloadItem.ItemType child_type = DownloadItem.ItemType.ITEM_INSTALLER;
 			List<DownloadItem> sub_items; 
 			sub_items = item.sub_items();
 			if ( sub_items != null && sub_items.Count > 0 )
-				temptype = sub_items[0].type();
-			switch ( temptype)
+				child_type = sub_items[0].type();
+			switch ( child_type)
 			{
 				case DownloadItem.ItemType.ITEM_MAP:
 					return UI.PageMapsFGColor;
@@ -382,12 +382,12 @@ namespace MapLoader20.UIElements
 				if( d_item.id() == id)
 					return d_item;
 			}
-			DownloadItem re;
+			DownloadItem found;
 			foreach( DownloadItem d_item  in item.sub_items() )
 			{
-				re = GetById( d_item, id );
-				if( re != null )
-					return re;
+				found = GetById( d_item, id );
+				if( found != null )
+					return found;
 			}
 
 			return null;
