@@ -81,7 +81,7 @@ namespace MapLoader20.UIElements
             this.percentageText});
 
             Stroke stroke1 = new Stroke(System.Drawing.Color.FromArgb(((int)(((byte)(119)))), ((int)(((byte)(119)))), ((int)(((byte)(119))))));
-            stroke1.DashStyle = ((System.Drawing.Drawing2D.DashStyle)(System.Drawing.Drawing2D.DashStyle.Solid));
+            stroke1.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
             stroke1.Width = 1F;
             Stroke stroke4 = new Stroke(System.Drawing.Color.FromArgb(((int)(((byte)(150)))), ((int)(((byte)(232)))), ((int)(((byte)(115))))));
             stroke4.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
