@@ -66,12 +66,12 @@ namespace MapLoader20.UIElements
             // 
             this.percentageText.Location = new Prodige.Drawing.Vector(150F, 7F);
             this.percentageText.Text = "0.0 %";
-            TextAppearance test_appearance = new TextAppearance(System.Drawing.Color.Black);
-            test_appearance.FaceName = "Nokia Standard Light";
-            test_appearance.FillVisible = true;
-            test_appearance.RenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
-            test_appearance.Size = 9F;
-            this.percentageText.TextAppearance = test_appearance;
+            TextAppearance text_appearance = new TextAppearance(System.Drawing.Color.Black);
+            text_appearance.FaceName = "Nokia Standard Light";
+            text_appearance.FillVisible = true;
+            text_appearance.RenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
+            text_appearance.Size = 9F;
+            this.percentageText.TextAppearance = text_appearance;
             // 
             // ProgressBar
             // 
