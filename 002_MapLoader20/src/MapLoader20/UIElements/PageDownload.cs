@@ -119,10 +119,10 @@ namespace MapLoader20.UIElements
             this._pageControls.Add(_mlExplorer);
             InitializeComponent();
 
-            (rectangle1.Tag) = new LayoutAnchor(true, true, true, true);
-            (fillTopBar1.Tag) = new LayoutAnchor(true, true, false, false, true, false);
-            (selectionTopBar1.Tag) = new LayoutAnchor(false, true, true, false, true, false);
-            (downloadCmdPanel1.Tag) = new LayoutAnchor(false, false, true, true, true, false);
+            rectangle1.Tag = new LayoutAnchor(true, true, true, true);
+            fillTopBar1.Tag = new LayoutAnchor(true, true, false, false, true, false);
+            selectionTopBar1.Tag = new LayoutAnchor(false, true, true, false, true, false);
+            downloadCmdPanel1.Tag = new LayoutAnchor(false, false, true, true, true, false);
             
             this.SetFont();
             _layoutBuilder = new LayoutBuilder(this);      
@@ -158,10 +158,10 @@ namespace MapLoader20.UIElements
 			this.InitializeComponent();
 			this.InitMLCustomControls();
 
-            (rectangle1.Tag) = new LayoutAnchor(true, true, true, true);
-            (fillTopBar1.Tag) = new LayoutAnchor(true, true, false, false, true, false);
-            (selectionTopBar1.Tag) = new LayoutAnchor(false, true, true, false, true, false);
-            (downloadCmdPanel1.Tag) = new LayoutAnchor(false, false, true, true, true, false);
+            rectangle1.Tag = new LayoutAnchor(true, true, true, true);
+            fillTopBar1.Tag = new LayoutAnchor(true, true, false, false, true, false);
+            selectionTopBar1.Tag = new LayoutAnchor(false, true, true, false, true, false);
+            downloadCmdPanel1.Tag = new LayoutAnchor(false, false, true, true, true, false);
           
             this.SetFont();
             _layoutBuilder = new LayoutBuilder(this);
@@ -210,7 +210,7 @@ namespace MapLoader20.UIElements
 			{
 				MLItemList item = (MLItemList)value;
 				DownloadItem download_item= (DownloadItem)item._tag;
-				selDownloadItemsId.Add( (uint)download_item.id());
+				selDownloadItemsId.Add( download_item.id());
 			}
 			ulong download_size = 0;
 			ulong download_bytes = 0;
@@ -315,12 +315,12 @@ namespace MapLoader20.UIElements
 		/// </summary>
 		public static Color GetColor(DownloadItem item)
 		{
-			DownloadItem.ItemType temptype = DownloadItem.ItemType.ITEM_INSTALLER;
+			DownloadItem.ItemType child_type = DownloadItem.ItemType.ITEM_INSTALLER;
 			List<DownloadItem> sub_items; 
 			sub_items = item.sub_items();
 			if ( sub_items != null  &&  sub_items.Count > 0 )
-				temptype = sub_items[0].type();
-			switch ( temptype)
+				child_type = sub_items[0].type();
+			switch ( child_type)
 			{
 				case DownloadItem.ItemType.ITEM_MAP:
 					return UI.PageMapsBGColor;
@@ -335,12 +335,12 @@ namespace MapLoader20.UIElements
 		/// </summary>
 		public static Color GetTextColor(DownloadItem item)
 		{
-			DownloadItem.ItemType temptype = DownloadItem.ItemType.ITEM_INSTALLER;
+			DownloadItem.ItemType child_type = DownloadItem.ItemType.ITEM_INSTALLER;
 			List<DownloadItem> sub_items; 
 			sub_items = item.sub_items();
 			if ( sub_items != null && sub_items.Count > 0 )
-				temptype = sub_items[0].type();
-			switch ( temptype)
+				child_type = sub_items[0].type();
+			switch ( child_type)
 			{
 				case DownloadItem.ItemType.ITEM_MAP:
 					return UI.PageMapsFGColor;
@@ -382,12 +382,12 @@ namespace MapLoader20.UIElements
 				if( d_item.id() == id)
 					return d_item;
 			}
-			DownloadItem re;
+			DownloadItem found;
 			foreach( DownloadItem d_item  in item.sub_items() )
 			{
-				re = GetById( d_item, id );
-				if( re != null )
-					return re;
+				found = GetById( d_item, id );
+				if( found != null )
+					return found;
 			}
 
 			return null;
