@@ -14,21 +14,21 @@ namespace MapLoader20
     {
         internal static bool version_is_bigger(string v1, string v2)
         {
-            string[] array1 = v1.Split(new char[] { '.' });
-            string[] array2 = v2.Split(new char[] { '.' });
+            string[] v1_parts = v1.Split(new char[] { '.' });
+            string[] v2_parts = v2.Split(new char[] { '.' });
 
-            if (array1.Length != 3)
+            if (v1_parts.Length != 3)
                 return false;
 
-            if (array2.Length < 3)
+            if (v2_parts.Length < 3)
                 throw new Exception("Invalid Map Loader version string. See version_is_bigger function.");
 
-            int v1_major = int.Parse(array1[0]);
-            int v2_major = int.Parse(array2[0]);
-            int v1_minor = int.Parse(array1[1]);
-            int v2_minor = int.Parse(array2[1]);
-            int v1_rev = int.Parse(array1[2]);
-            int v2_rev = int.Parse(array2[2]);
+            int v1_major = int.Parse(v1_parts[0]);
+            int v2_major = int.Parse(v2_parts[0]);
+            int v1_minor = int.Parse(v1_parts[1]);
+            int v2_minor = int.Parse(v2_parts[1]);
+            int v1_rev = int.Parse(v1_parts[2]);
+            int v2_rev = int.Parse(v2_parts[2]);
 
             if (v1_major > v2_major)
                 return true;
@@ -92,18 +92,18 @@ namespace MapLoader20
                 }
 
                 // then download the file.
-                DownLoader ul = new DownLoader(urli, target_folder);
-                DownLoader.DownloadResult res = ul.Download();
+                DownLoader downloader = new DownLoader(urli, target_folder);
+                DownLoader.DownloadResult res = downloader.Download();
                 if (res == DownLoader.DownloadResult.Cancel)
                 {
-                    MessageBox mb1 = new MessageBox(null, Program.GetString("DOWNLOADCANCELLED"));
-                    mb1.ShowDialog();
+                    MessageBox cancelled_box = new MessageBox(null, Program.GetString("DOWNLOADCANCELLED"));
+                    cancelled_box.ShowDialog();
                     return UpdateStatus.UpdateCancelled; // user cancelled the download
                 }
                 else if (res != DownLoader.DownloadResult.OK)
                 {
-                    MessageBox mb2 = new MessageBox(null, Program.GetString("EUNKNOWN"));
-                    mb2.ShowDialog();
+                    MessageBox failed_box = new MessageBox(null, Program.GetString("EUNKNOWN"));
+                    failed_box.ShowDialog();
                     return UpdateStatus.DownloadFailed; // failure in the download
                 }
 
@@ -193,7 +193,7 @@ namespace MapLoader20
                     _msg_box = new MessageBox(null, Program.GetString("DOWNLOADING"), true, true);
                     _msg_box.Show();
 
-                    bw.RunWorkerAsync((object)_args);
+                    bw.RunWorkerAsync(_args);
 
                     while (bw.IsBusy)
                     {
@@ -217,7 +217,7 @@ namespace MapLoader20
 
                 // store the result
                 args._result = res;
-                e.Result = (object)args;
+                e.Result = args;
             }
 
             private void worker_thread_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
