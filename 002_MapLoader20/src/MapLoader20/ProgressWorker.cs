@@ -129,7 +129,7 @@ namespace MapLoader20
                                     {
                                         _progress_data._progress_status = _new_status;
                                         _progress_data._current_action = _new_action;
-                                        _progress_data._download_size = (UInt64)msg.m_bytes_1;
+                                        _progress_data._download_size = msg.m_bytes_1;
                                         _progress_data._downloaded_bytes = 0;
                                         _progress_data._item_index = 0;
                                     }
@@ -144,8 +144,8 @@ namespace MapLoader20
                                     lock (_progress_data)
                                     {
                                         _last_progress = _current_progress;
-                                        _current_progress = new ProgressMessageBox.Progress((UInt64)msg.m_bytes_1, msg.m_percent_1, _progress_data._download_size, _last_progress);
-                                        _progress_data._downloaded_bytes = (UInt64)msg.m_bytes_1;
+                                        _current_progress = new ProgressMessageBox.Progress(msg.m_bytes_1, msg.m_percent_1, _progress_data._download_size, _last_progress);
+                                        _progress_data._downloaded_bytes = msg.m_bytes_1;
                                     }
                                 }
                                 break;
@@ -201,8 +201,8 @@ namespace MapLoader20
                                     lock (_progress_data)
                                     {
                                         _last_progress = _current_progress;
-                                        _current_progress = new ProgressMessageBox.Progress((UInt64)msg.m_bytes_2, msg.m_percent_2, _progress_data._download_size, _last_progress);
-                                        _progress_data._downloaded_bytes = (UInt64)msg.m_bytes_2;
+                                        _current_progress = new ProgressMessageBox.Progress(msg.m_bytes_2, msg.m_percent_2, _progress_data._download_size, _last_progress);
+                                        _progress_data._downloaded_bytes = msg.m_bytes_2;
                                     }
                                 }
                                 break;
@@ -218,7 +218,7 @@ namespace MapLoader20
                                         _progress_data._progress_status = _new_status;
                                         _progress_data._current_action = _new_action;
                                         _progress_data._download_start_time = DateTime.Now;
-                                        _progress_data._download_size = (UInt64)msg.m_bytes_1;
+                                        _progress_data._download_size = msg.m_bytes_1;
                                         _progress_data._downloaded_bytes = 0;
                                         _progress_data._item_index = 0;
                                     }
@@ -453,11 +453,11 @@ namespace MapLoader20
                         {
                             if (status == ProgressMessageBox.ProgressStatus.Downloading && progress != 0)
                             {
-                                double result = ((double)ticks * ((UInt64)size - downloaded_bytes)) / (double)downloaded_bytes;
+                                double result = ((double)ticks * (size - downloaded_bytes)) / (double)downloaded_bytes;
 
                                 seconds_remaining = (Int64)result / 10000000;
 
-                                UInt64 seconds = (UInt64)ticks / 10000000;
+                                UInt64 seconds = ticks / 10000000;
 
                                 UInt64 dl = _last_downloaded_bytes == 0 ? 0 : downloaded_bytes - _last_downloaded_bytes;
 
