@@ -7,8 +7,6 @@ using System.Text;
 using Prodige.Drawing.Styles;
 using Prodige.Drawing;
 
-using MainWindow = MapLoader20;
-
 using MLCustomList;
 
 using MSAPINET;
@@ -33,7 +31,7 @@ namespace MapLoader20
 
         public Color FGColor
         {
-            get { return (Color)(base.Styles["main_background"].TextAppearance as FillParent).Color; }
+            get { return (base.Styles["main_background"].TextAppearance as FillParent).Color; }
             set { (base.Styles["main_background"].TextAppearance as FillParent).Color = value; }
         }
 
@@ -63,13 +61,13 @@ namespace MapLoader20
             Elements.Add(drive_type);
             
 
-            ((Prodige.Drawing.Element)this.rect_status).Tag = new MainWindow.LayoutAnchor(true, false, true, true);
-            ((Prodige.Drawing.Element)this.versionText).Tag = new MainWindow.LayoutAnchor(false, false, false, true);
-            ((Prodige.Drawing.Element)this.copyRightText).Tag = new MainWindow.LayoutAnchor(false, false, true, true);
-            ((Prodige.Drawing.Element)this.current_drive).Tag = new MainWindow.LayoutAnchor(true, false, false, true);
-            ((Prodige.Drawing.Element)this.button_select_drive).Tag = new MainWindow.LayoutAnchor(true, false, false, true);
-            ((Prodige.Drawing.Element)this.drive_type).Tag = new MainWindow.LayoutAnchor(true, false, false, true);
-            ((Prodige.Drawing.Element)this.tabBackground).Tag = new MainWindow.LayoutAnchor(true, true, true, true);
+            this.rect_status.Tag = new LayoutAnchor(true, false, true, true);
+            this.versionText.Tag = new LayoutAnchor(false, false, false, true);
+            this.copyRightText.Tag = new LayoutAnchor(false, false, true, true);
+            this.current_drive.Tag = new LayoutAnchor(true, false, false, true);
+            this.button_select_drive.Tag = new LayoutAnchor(true, false, false, true);
+            this.drive_type.Tag = new LayoutAnchor(true, false, false, true);
+            this.tabBackground.Tag = new LayoutAnchor(true, true, true, true);
 
 
             copyRightText.Text = Program.GetString("COPYRIGHT");
@@ -228,13 +226,13 @@ namespace MapLoader20
 
         public void FitToCanvas()
         {
-            if (GetCanvas() != null && !(GetCanvas() as System.Windows.Forms.Control).Bounds.IsEmpty)
+            if (GetCanvas() != null && !GetCanvas().Bounds.IsEmpty)
             {
-                Canvas cnv = GetCanvas() as Canvas;
+                Canvas cnv = GetCanvas();
                 cnv.SuspendLayout();
 
-                Program.Log_Info(MethodBase.GetCurrentMethod(), "MainBackGround.FitToCanvas {0}", (cnv as System.Windows.Forms.Control).Bounds);
-                SetBoundsCore((FRectangle)(cnv as System.Windows.Forms.Control).Bounds, BoundsChanges.SetLocation | BoundsChanges.SetSize);
+                Program.Log_Info(MethodBase.GetCurrentMethod(), "MainBackGround.FitToCanvas {0}", cnv.Bounds);
+                SetBoundsCore((FRectangle)cnv.Bounds, BoundsChanges.SetLocation | BoundsChanges.SetSize);
 
                 cnv.ResumeLayout();
             }
