@@ -171,8 +171,7 @@ namespace MapLoader20
         }
 
         public DownloadItem GetDownloadItem( uint id ) {
-            DownloadItem item = GetDownloadItem( Downloaditems, id );
-            return item;
+            return GetDownloadItem( Downloaditems, id );
         }
 
         #region PRIVATE

@@ -54,8 +54,7 @@ namespace MapLoader20
 
 		private static void TextAppearance_FindFontFamily(object sender, FindFontFamilyEventArgs args)
 		{
-			string name = args.FamilyName.ToLower();
-			args.FontFamily = GetFontFamily(name);
+			args.FontFamily = GetFontFamily(args.FamilyName.ToLower());
 		}
 	}
 }

@@ -36,8 +36,6 @@ namespace MapLoader20
 
 			Picture.Visible = false;
 
-			new System.Resources.ResourceManager( typeof(AppRes) );
-
 			// Turns literal backslash-n pairs in the message into real line breaks.
 			SetMessage(message.Replace("\\n", "\n"), Program.AppTitle);
 			InitCheckbox();

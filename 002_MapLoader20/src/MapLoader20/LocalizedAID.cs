@@ -155,12 +155,7 @@ namespace MapLoader20
             string url = Program.ContentServer;
             url += server_file_name;
 
-            XmlDocument xml = GetXMLFile(url);
-            if (xml == null) {
-                return null;
-            }
-            
-            return xml;
+            return GetXMLFile(url);
         }
 
                 

@@ -201,8 +201,7 @@ namespace MapLoader20
 
                 int x, y, w, h;
 
-                System.Drawing.Rectangle bounds = client.Bounds;
-                x = bounds.X;
+                x = client.Bounds.X;
                 y = client.Bounds.Y;
                 w = client.Width;
                 h = client.Height;
@@ -210,8 +209,7 @@ namespace MapLoader20
                 // centering.
                 if (!client.Visible)
                 {
-                    Size size = SystemInformation.PrimaryMonitorSize;
-                    w = size.Width;
+                    w = SystemInformation.PrimaryMonitorSize.Width;
                     h = SystemInformation.PrimaryMonitorSize.Height;
 
                 }

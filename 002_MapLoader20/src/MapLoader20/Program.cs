@@ -69,8 +69,7 @@ namespace MapLoader20
 		{
 			get
 			{
-				string title = GetString("APPTITLE");
-				return title;
+				return GetString("APPTITLE");
 			}
 		}
 		#endregion
@@ -219,8 +218,7 @@ namespace MapLoader20
 		{
 			if (null != style)
 			{
-				string fn = FontName(eFont);
-				style.TextAppearance.FaceName = fn;
+				style.TextAppearance.FaceName = FontName(eFont);
 			}
 		}
 		public static string FontName(MLFonts font)
