@@ -348,7 +348,7 @@ namespace MapLoader20
             Rectangle rect2 = new Rectangle(rc.Right - rdi_w, rc.Bottom - rdi_h, rdi_w, rdi_h);
 
 
-            SmoothingMode plugged = g.SmoothingMode;
+            SmoothingMode saved_mode = g.SmoothingMode;
             g.SmoothingMode = sm;
 
             if (brush_bg != null)
@@ -379,7 +379,7 @@ namespace MapLoader20
             g.FillPath(brush, path);
             path.Dispose();
 
-            g.SmoothingMode = plugged;
+            g.SmoothingMode = saved_mode;
         }
 
 

@@ -36,14 +36,14 @@ namespace MapLoader20
 		public Int32 Count
 		{
 			get {
-				Int32 i = 0;
+				Int32 count = 0;
 				lock(this.drives) {
 					foreach(DriveInfo drive in this.drives) {
 						if (drive.Drive.is_online()) {
-							i++;
+							count++;
 						   }
 				   }
-				   return i;
+				   return count;
 				}
 				}
 		}
@@ -151,9 +151,9 @@ namespace MapLoader20
 				}
 				
 				// not found, create new
-				DriveInfo _drive = new DriveInfo(phone_drive);
-				drives.Add(_drive);
-                return _drive;
+				DriveInfo new_drive = new DriveInfo(phone_drive);
+				drives.Add(new_drive);
+                return new_drive;
 			}
 		}
 

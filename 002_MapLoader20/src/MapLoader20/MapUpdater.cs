@@ -188,25 +188,25 @@ namespace MapLoader20
 				return;
 
 			// It takes time to calculate total transfer size; so - first, get sizes
-			ulong ds = 0;
-			ulong ts = 0;
+			ulong download_size = 0;
+			ulong transfer_size = 0;
 			_download_item_list = new List<MSAPINET.DownloadItem>();
-			msapi_result = Program.Get_MSAPI.get_download_size(_region_list, _voices_list, out ds, out ts, ref _download_item_list);
-			Program.Log_Info(MethodInfo.GetCurrentMethod(), "Get_download_size returned {0} ({1},{2})", msapi_result, ds, ts);
+			msapi_result = Program.Get_MSAPI.get_download_size(_region_list, _voices_list, out download_size, out transfer_size, ref _download_item_list);
+			Program.Log_Info(MethodInfo.GetCurrentMethod(), "Get_download_size returned {0} ({1},{2})", msapi_result, download_size, transfer_size);
 
 			// Initialize for status update
 			SetItemCount(_download_item_list.Count);
-			_progress_data._download_size = ds;
-			_progress_data._transfer_size = ts;
+			_progress_data._download_size = download_size;
+			_progress_data._transfer_size = transfer_size;
 
-			List<uint> list = new List<uint>(_region_list);
+			List<uint> ids = new List<uint>(_region_list);
 			foreach (MSAPINET.VoiceItem vi in _voices_list)
 			{
-				list.Add(vi.id);
+				ids.Add(vi.id);
 			}
 
 			// Download
-			msapi_result = Program.Get_MSAPI.download(list);
+			msapi_result = Program.Get_MSAPI.download(ids);
 			Program.Log_Info(MethodInfo.GetCurrentMethod(), "Download returned {0}", msapi_result);
 		}
 		private void reload_thread_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)

@@ -124,11 +124,11 @@ namespace MapLoader20
 
         public void RemoveDrive(uint id)
         {
-            int res = selectDriveDlg1.RemoveDrive(id);
+            int remaining = selectDriveDlg1.RemoveDrive(id);
             Height = (int)selectDriveDlg1.Height + 5;
             // With fewer than two drives there is nothing to choose, so the first is selected and
             // the dialog closes by itself.
-            if (res < 2)
+            if (remaining < 2)
             {
                 // Один диск или даже ни одного.
                 selectDriveDlg1.SelectFirstDrive();
