@@ -18,15 +18,15 @@ namespace MapLoader20
 	{
 		static PrivateFontCollection pfc = new PrivateFontCollection();
 		
-		public static unsafe void LoadFonts()
+		public static void LoadFonts()
 		{
-			Assembly assbly = Assembly.GetExecutingAssembly();
-			string[] resourceNames = assbly.GetManifestResourceNames();
+			Assembly assembly = Assembly.GetExecutingAssembly();
+			string[] resourceNames = assembly.GetManifestResourceNames();
 			foreach(string name in resourceNames)
 			{
 				if (name.ToLower().EndsWith(".ttf"))
 				{
-					Stream stream = assbly.GetManifestResourceStream(name);
+					Stream stream = assembly.GetManifestResourceStream(name);
 					byte[] data=new byte[stream.Length];
 					stream.Read(data, 0, (int)stream.Length);
 					stream.Close();
