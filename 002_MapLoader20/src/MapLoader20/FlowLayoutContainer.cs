@@ -90,9 +90,6 @@ namespace MapLoader20
             _bounds = newBounds;
             if (Elements.Count == 0) { return true; }
 
-            int cells_count = _cellsSizes.Count;
-            int elements_count = Elements.Count;
-            
             return true;
         }
 
@@ -108,8 +105,6 @@ namespace MapLoader20
             float width;
             float height = newBounds.Height;
 
-            float temp_width = 0.0f;
-
             foreach (Element e in Elements) {
                 SizeInfo sizeInfo = (SizeInfo) _cellsSizes[Elements.IndexOf(e)];
                 if (sizeInfo.Type == SizeInfo.TYPE.Percent) {
@@ -118,7 +113,6 @@ namespace MapLoader20
                     width = sizeInfo.Value;
                 }
 
-                temp_width += width;
                 if (Elements.IndexOf(e) == Elements.Count - 1) {
                     width = newBounds.Right - x;
                 }
