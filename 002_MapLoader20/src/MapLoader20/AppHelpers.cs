@@ -94,7 +94,7 @@ namespace MapLoader20
                 case 83:
                     result = "esl";
                     break;
-                case 5: // polish
+                case 5: // italian
                     result = "ita";
                     break;
                 case 3: // german
