@@ -13,7 +13,7 @@ namespace MapLoader20.UIElements
         public DriveTypeIcon()
         {
             this.InitializeComponent();
-            this._connection_type = 0xff;
+            this._connection_type = (int)ConnectionType.UNKNOWN;
             this.image1.ImageData = "NokiaIcon";
         }
 
@@ -31,25 +31,25 @@ namespace MapLoader20.UIElements
         public void SetConnectionType(int connection_type)
         {
             this._connection_type = connection_type;
-            switch (this._connection_type)
+            switch ((ConnectionType)this._connection_type)
             {
-                case 4:
+                case ConnectionType.FS_USB:
                     this.image1.ImageData = "USB";
                     return;
 
-                case 0:
+                case ConnectionType.PCS_USB:
                     this.image1.ImageData = "PCS_USB";
                     return;
 
-                case 1:
+                case ConnectionType.PCS_BT:
                     this.image1.ImageData = "PCS_BT";
                     return;
 
-                case 2:
+                case ConnectionType.PCS_IRDA:
                     this.image1.ImageData = "PCS_IR";
                     return;
 
-                case 3:
+                case ConnectionType.PCS_SERIAL:
                     this.image1.ImageData = "PCS_SERIAL";
                     return;
             }
