@@ -345,7 +345,7 @@ namespace MapLoader20
             }
             else
             {
-                ConnectionType conn_type = (MSAPINET.ConnectionType)current_drive.Drive.connection_type();
+                ConnectionType conn_type = current_drive.Drive.connection_type();
                 SetDriveType(conn_type);
                 string disp = Program.FormatString("_CURRENT_DRIVE",
                         current_drive.Phone.friendly_name(),

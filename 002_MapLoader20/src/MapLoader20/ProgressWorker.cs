@@ -111,7 +111,7 @@ namespace MapLoader20
                 {
                     if (_progressMsgBox != null)
                     {
-                        if (msg.m_result != 0)
+                        if (msg.m_result != MSAPI.Result.rOK)
                         {
                             return;
                         }
@@ -189,7 +189,7 @@ namespace MapLoader20
                 {
                     if (_progressMsgBox != null)
                     {
-                        if (msg.m_result != 0)
+                        if (msg.m_result != MSAPI.Result.rOK)
                         {
                             return;
                         }
@@ -302,7 +302,7 @@ namespace MapLoader20
             {
                 if (_progressMsgBox != null)
                 {
-                    if (msg.m_result != 0)
+                    if (msg.m_result != MSAPI.Result.rOK)
                     {
                         return;
                     }
